@@ -1,0 +1,13 @@
+using System;
+
+namespace ObvaZo.Mobile.CxPool.Model
+{
+    /// <summary>
+    /// Index identifies the chosen interval, and Label is the text shown for it.
+    /// </summary>
+    public class SnychronizationInterval
+    {
+        public int Index { get; set; }
+        public string Label { get; set; }
+    }
+}

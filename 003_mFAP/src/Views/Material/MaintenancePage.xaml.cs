@@ -1,0 +1,279 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using mFAP.Models;
+using mFAP.ViewModels.Material;
+using mFAP.ViewModels;
+using mFAP.Resx;
+using mFAP.Classes;
+using ObvaZo.Mobile.CxPool;
+using mFAP.Views.Common;
+
+namespace mFAP.Views.Material
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MaintenancePage : ContentPage
+    {
+        /// <summary>
+        /// Code-behind for the maintenance page: finds an item by text, picker or scanned barcode,
+        /// lists its planned maintenance jobs, and gates the toolbar by rights and licence.
+        /// </summary>
+        MaintenancePageViewModel viewModel;
+        DisplayMode displayMode;
+
+        public MaintenancePage()
+        {
+            InitializeComponent();
+
+            BindingContext = viewModel = new MaintenancePageViewModel();
+
+            // Reloads the list when the edit page reports it was popped, so added or changed jobs
+            // show up.
+            MessagingCenter.Subscribe<EditMaintenancePage>(this, "popped", (sender) =>
+            {
+                viewModel.LoadMaintenancesAsync();
+            });
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (App.IsDarkTheme)
+            {
+                SearchButton.Source = "magnify_24_white";
+                ScanBarcodeButton.Source = "barcodescan_24_white";
+            }
+
+            // The right is checked on every appearance; without bit 1 the user is sent back to the
+            // home page.
+            await Authenticate();
+
+            // Restores the last search text kept in App so it survives leaving and returning to
+            // the page.
+            viewModel.SearchValue = App.MaterialSearchValue;
+            await viewModel.LoadHeader();
+            await viewModel.LoadMaintenancesAsync();
+
+            // Runs after loading because the rights depend on the loaded item's MandantGuid and
+            // Guid.
+            ApplySecurity();
+        }
+
+        async Task Authenticate()
+        {
+            var rightError = await App.AuthorizeAndAuthenticate("475979CC-320B-4627-8464-C831710D87D9");
+
+            if (!CxSec.IsRight(rightError, 1u))
+            {
+                await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
+                await Shell.Current.GoToAsync("//home/homePage");
+            }
+        }
+
+        /// <summary>
+        /// Recomputes toolbar state from scratch; every path starts disabled and read-only, so it
+        /// must run again after any change of item or selection.
+        /// </summary>
+        void ApplySecurity()
+        {
+            uint typeRight = App.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
+            uint articleTypeRight = CxSec.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"));
+
+            AddToolBarItem.IsEnabled = false;
+            EditToolBarItem.IsEnabled = false;
+            DeleteToolBarItem.IsEnabled = false;
+            EditToolBarItem.IconImageSource = App.IsDarkTheme ? "pencil_white" : "pencil";
+            displayMode = DisplayMode.Readonly;
+
+            // Without a valid licence or with no item loaded, all three toolbar items stay
+            // disabled.
+            if (CxLic.IsLicValid("WinFAP.Mobile.CxMaintenance") &&
+                viewModel.ArticleViewModel.Guid != Guid.Empty)
+            {
+                // Adding needs bit 256 on the type right and bit 512 on the item-type right, and
+                // is never offered for the rootContainerNotAssigned item.
+                if (CxSec.IsRight(typeRight, 256u) &&
+                    CxSec.IsRight(articleTypeRight, 512u) &&
+                    viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                {
+                    AddToolBarItem.IsEnabled = true;
+                }
+
+                // Edit is offered with only the view bit (1); whether the edit page opens writable
+                // or read-only is decided below through displayMode.
+                if (MaintenanceViewModelsListView.SelectedItem != null &&
+                    CxSec.IsRight(typeRight, 1u))
+                {
+                    EditToolBarItem.IsEnabled = true;
+
+                    // Bit 256 without the unassigned item switches to write mode; otherwise the
+                    // icon changes to read so the user sees the page will open read-only.
+                    if (CxSec.IsRight(typeRight, 256u) &&
+                        viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                    {
+                        EditToolBarItem.IconImageSource = App.IsDarkTheme ? "pencil_white" : "pencil";
+                        displayMode = DisplayMode.Write;
+                    }
+                    else
+                    {
+                        EditToolBarItem.IconImageSource = App.IsDarkTheme ? "read_white" : "read";
+                    }
+
+                    // Deleting needs bit 256 plus bit 1024 on the item-type right.
+                    if (CxSec.IsRight(typeRight, 256u) &&
+                        CxSec.IsRight(articleTypeRight, 1024u) &&
+                        viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                    {
+                        DeleteToolBarItem.IsEnabled = true;
+                    }
+                }
+            }
+        }
+
+        async void SearchEntry_Completed(object sender, EventArgs e)
+        {
+            await Search();
+        }
+
+        async void SearchButton_Clicked(object sender, EventArgs e)
+        {
+            await Search();
+        }
+
+        async Task Search()
+        {
+            Guid searchGuid = Guid.Empty;
+
+            // An empty search opens the picker restricted to items instead of a text search.
+            if (string.IsNullOrEmpty(viewModel.SearchValue))
+            {
+                searchGuid = await SelectArticlePage.PushModalSelectArticlePageAsync(this, ArticleSelectionRestriction.OnlyArticle, ignoreSecurity: true);
+            }
+            else
+            {
+                searchGuid = await SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, SearchForType.Artikel, "", true);
+            }
+
+            // Guid.Empty means the user cancelled or nothing was found, so the current item and
+            // list are kept.
+            if (searchGuid != Guid.Empty)
+            {
+                App.MaterialSelectedArticleGuid = searchGuid;
+
+                await viewModel.LoadHeader();
+                await viewModel.LoadMaintenancesAsync();
+
+                ApplySecurity();
+            }
+
+            // Stored even when nothing was found, so the typed text is restored next time.
+            App.MaterialSearchValue = viewModel.SearchValue;
+        }
+
+        void ListViewItem_Tapped(object sender, EventArgs e)
+        {
+            try
+            {
+                // Selection is shown through BackgroundColor, so the previously highlighted row is
+                // reset first.
+                var previouslySelected = viewModel.MaintenanceViewModels.Where(r => r.BackgroundColor == App.SelectedColor).FirstOrDefault();
+
+                if (previouslySelected != null)
+                    previouslySelected.BackgroundColor = Color.Transparent;
+
+                var maintenanceViewModel = (MaintenanceViewModel)((Grid)sender).BindingContext;
+
+                if (maintenanceViewModel != null)
+                    maintenanceViewModel.BackgroundColor = App.SelectedColor;
+
+                MaintenanceViewModelsListView.SelectedItem = maintenanceViewModel;
+
+                ApplySecurity();
+            }
+            catch (Exception exc)
+            {
+                CxCommon.HandleError(this, exc);
+            }
+        }
+
+        void ListViewItem_DoubleTapped(object sender, EventArgs e)
+        {
+            try
+            {
+                // On Android the double tap is not preceded by the single-tap handler, so
+                // selection is applied here first.
+                if (Device.RuntimePlatform == Device.Android)
+                    ListViewItem_Tapped(sender, e);
+
+                // Follows the rights already applied, so a double tap does nothing where Edit is
+                // disabled.
+                if (EditToolBarItem.IsEnabled)
+                    EditToolBarItem_Clicked(sender, e);
+            }
+            catch (Exception exc)
+            {
+                CxCommon.HandleError(this, exc);
+            }
+        }
+
+        async void AddToolBarItem_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                var maintenanceGuid = await SelectWartungPage.PushModalSelectWartungPageAsync(this, viewModel.ArticleViewModel.Guid);
+
+                // A new job starts with no job Guid and the chosen maintenance type's Guid.
+                if (maintenanceGuid != Guid.Empty)
+                    await Navigation.PushModalAsync(new NavigationPage(new EditMaintenancePage(Guid.Empty, maintenanceGuid, DisplayMode.Add)));
+            }
+            catch (Exception exc)
+            {
+                CxCommon.HandleError(this, exc);
+            }
+        }
+
+        async void EditToolBarItem_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                MaintenanceViewModel selectedViewModel = (MaintenanceViewModel)MaintenanceViewModelsListView.SelectedItem;
+
+                await Navigation.PushModalAsync(new NavigationPage(new EditMaintenancePage(selectedViewModel.Guid, Guid.Empty, displayMode)));
+
+                ApplySecurity();
+            }
+            catch (Exception exc)
+            {
+                CxCommon.HandleError(this, exc);
+            }
+        }
+
+        async void DeleteToolBarItem_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                MaintenanceViewModel selectedViewModel = (MaintenanceViewModel)MaintenanceViewModelsListView.SelectedItem;
+                await viewModel.DeletePlannedMaintenanceAsync(selectedViewModel);
+                ApplySecurity();
+            }
+            catch (Exception exc)
+            {
+                CxCommon.HandleError(this, exc);
+            }
+        }
+
+        async void ScanBarcodeButton_Clicked(object sender, EventArgs e)
+        {
+            var barcode = await Camera.ReadBarcode(this);
+
+            // An empty result means the scan was cancelled and the current search is kept.
+            if (!string.IsNullOrEmpty(barcode))
+            {
+                viewModel.SearchValue = barcode;
+                await Search();
+            }
+        }
+    }
+}

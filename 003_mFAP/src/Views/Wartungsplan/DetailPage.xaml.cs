@@ -1,0 +1,116 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using System;
+using System.Threading.Tasks;
+
+using ObvaZo.Mobile.CxPool;
+using mFAP.Resx;
+using mFAP.ViewModels.Wartungsplan;
+
+using mFAP.Classes;
+
+namespace mFAP.Views.Wartungsplan
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DetailPage : ContentPage
+    {
+
+        private DetailPageViewModel viewModel;
+
+        public DetailPage()
+        {
+            InitializeComponent ();
+
+            BindingContext = viewModel = new DetailPageViewModel();
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (App.IsDarkTheme)
+            {
+                SearchButton.Source = "magnify_24_white";
+                ScanBarcodeButton.Source = "barcodescan_24_white";
+            }
+
+            // Access is checked before the saved plan is loaded. On a failed check the page only
+            // shows an alert and navigates home, so the code after this call still runs.
+            await Authenticate();
+
+            // The search text and the selected plan are stored on App, so they survive leaving the
+            // page. They are restored on every appearance, including the return from the modal
+            // search or select page.
+            viewModel.SearchValue = App.WartungsplanSearchValue;
+            viewModel.WartungsViewModel.Guid = App.WartungsplanSelectedWartungsplanGuid;
+
+            await viewModel.LoadAsync();
+        }
+
+        private async Task Authenticate()
+        {
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("28FD106F-D94E-44B3-B77B-BE4AC9C9F85D"),
+                1u))
+            {
+                await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
+
+                await Shell.Current.GoToAsync("//home/homePage");
+            }
+        }
+
+        private async void SearchEntry_Completed(object sender, EventArgs e)
+        {
+            await Search();
+        }
+
+        private async void SearchButton_Clicked(object sender, EventArgs e)
+        {
+            await Search();
+        }
+
+        private async Task Search()
+        {
+            var guid = Guid.Empty;
+
+            // Empty search text opens the full plan list. Any other text goes to the search page
+            // filtered to maintenance plans.
+            if (String.IsNullOrEmpty(viewModel.SearchValue))
+            {
+                guid = await Common.SelectWartungPage.PushModalSelectWartungPageAsync(this, Guid.Empty);
+            }
+            else
+            {
+                guid = await Common.SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue,
+                SearchForType.Wartung, "", true);
+            }
+
+            // Guid.Empty means the user cancelled or nothing matched. In that case the current
+            // plan stays loaded.
+            if (guid != Guid.Empty)
+            {
+                viewModel.WartungsViewModel.Guid = guid;
+                App.WartungsplanSelectedWartungsplanGuid = guid;
+
+                await viewModel.LoadAsync();
+            }
+
+            // The typed text is stored even when no plan was chosen.
+            App.WartungsplanSearchValue = viewModel.SearchValue;
+        }
+
+        private async void ScanBarcodeButton_Clicked(object sender, EventArgs e)
+        {
+            string barcode = await ObvaZo.Mobile.CxPool.Camera.ReadBarcode(this, null, null, null);
+
+            // An empty or cancelled scan changes nothing. A successful scan is treated as if the
+            // user had typed it and then searched.
+            if (!String.IsNullOrEmpty(barcode))
+            {
+                viewModel.SearchValue = barcode;
+
+                await Search();
+            }
+        }
+    }
+}
