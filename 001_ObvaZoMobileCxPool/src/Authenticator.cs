@@ -1,6 +1,6 @@
 using System;
 using System.Security.Cryptography;
-using ObvaZo.Core.Utilities;
+using OtpNet;
 
 namespace ObvaZo.Mobile.CxPool
 {

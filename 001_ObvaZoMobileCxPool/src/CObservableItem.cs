@@ -1,9 +1,3 @@
-using ObvaZo.Core.ObvaZoLib;
-using ObvaZo.Core.LicServer;
-using ObvaZo.Core.Report;
-using ObvaZo.Core.Utilities;
-using ObvaZo.Mobile.CxPool.Controls;
-using ICs.CxUtils.Crypto;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

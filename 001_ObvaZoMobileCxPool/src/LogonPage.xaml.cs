@@ -94,7 +94,7 @@ namespace ObvaZo.Mobile.CxPool
 							}
 
 							// check login credentials
-							if (CheckPassword(sPassword, sHashPWRead, sUserIDRead))
+							if (CxSec.CheckPassword(sPassword, sHashPWRead, sUserIDRead))
 							{
 								userID = sRealUserID;
 								Preferences.Set(CxSec.REGKEY_CU_SEC + "LastLogonUser", sUserID);
@@ -105,7 +105,7 @@ namespace ObvaZo.Mobile.CxPool
 								// its an alternative user login, try if it works with the alternative user name
 								sUserIDRead = drCheckPW.GetString("strUserID2");
 
-								if (CheckPassword(sPassword, sHashPWRead, sUserIDRead))
+								if (CxSec.CheckPassword(sPassword, sHashPWRead, sUserIDRead))
 								{
 									userID = sRealUserID;
 									Preferences.Set(CxSec.REGKEY_CU_SEC + "LastLogonUser", sUserID);
@@ -171,7 +171,7 @@ namespace ObvaZo.Mobile.CxPool
 			string sHash = savedSalt + userID + plainPassword;
 
 			// compute the total hash string for this password
-			return savedSalt + CxCrypt.GetMD5Hash(sHash, lowerCase) == savedHash;
+			return savedSalt + CxCrypt.HashMd5(sHash, lowerCase) == savedHash;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using ObvaZo.Mobile.CxPool.CxSync;
-using ObvaZo.Mobile.CxPool.Resources;
 using ObvaZo.Mobile.CxPool.Resx;
 using System;
 using Xamarin.Forms;

@@ -58,7 +58,7 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
             base.OnAppearing();
 
             // Only the dark theme swaps icons; the light icons come from the XAML defaults.
-            if (App.Current.RequestedTheme == OSAppTheme.Dark)
+            if (Application.Current.RequestedTheme == OSAppTheme.Dark)
             {
                 CloseToolbarItem.IconImageSource = "close_white";
                 QRCodeScanToolbarItem.IconImageSource = "qrcodescan_white";

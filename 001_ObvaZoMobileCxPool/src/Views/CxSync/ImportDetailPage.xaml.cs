@@ -1,8 +1,6 @@
 using ObvaZo.Mobile.CxPool.Resx;
 using ObvaZo.Mobile.CxPool.ViewModels.CxSync;
-using ObjectLibrary.ObjectClasses;
 using System;
-using UserDialogsLibrary;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

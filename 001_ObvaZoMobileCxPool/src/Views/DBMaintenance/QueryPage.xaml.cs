@@ -5,10 +5,6 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.Data.Sqlite;
-using ObvaZo.Mobile.CxPool.Classes.Base;
-using ObvaZo.Mobile.CxPool.Exceptions;
-using ObvaZo.Mobile.CxPool.Classes.MasterData;
-using ObvaZo.Mobile.CxPool.Classes.Process;
 using Acr.UserDialogs;
 
 namespace ObvaZo.Mobile.CxPool.Views.DBMaintenance

@@ -1,5 +1,6 @@
-using ObvaZo.Mobile.VelroZa.Resx;
-using ObvaZo.Mobile.VelroZa.ViewModels.Authenticator;
+using ObvaZo.Mobile.CxPool.Resx;
+using ObvaZo.Mobile.CxPool.ViewModels.Authenticator;
+using ObvaZo.Mobile.CxPool.Views.Authenticator;
 using System;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -104,7 +105,7 @@ namespace ObvaZo.Mobile.VelroZa.Views.Authenticator
                     // Puts a space after every three characters, so 123456 becomes "123 456 ",
                     // with a trailing space.
                     viewModel.OneTimePassword = Regex.Replace(
-                        VelroZa.Authenticator.GenerateOneTimePassword(
+                        CxPool.Authenticator.GenerateOneTimePassword(
                             key,
                             viewModel.GetDigits(),
                             period

@@ -1,6 +1,6 @@
 using System;
-using ObvaZo.Mobile.VelroZa.Resx;
-using ObvaZo.Mobile.VelroZa.ViewModels.Authenticator;
+using ObvaZo.Mobile.CxPool.Resx;
+using ObvaZo.Mobile.CxPool.ViewModels.Authenticator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
