@@ -1,8 +1,6 @@
 using ObvaZo.Mobile.CxPool;
 using ObvaZo.Mobile.CxPool.CxSync;
-using ObvaZo.Mobile.CxPool.CxSync.BackgroundJob;
-using ObvaZo.Mobile.CxPool.CxSync.Logic;
-using ObvaZo.Mobile.CxPool.CxSync.Models.Common;
+using static ObvaZo.Mobile.CxPool.CxSync.BackgroundJob;
 using mFAP.Classes;
 using mFAP.Resx;
 using mFAP.Services;
@@ -54,7 +52,7 @@ namespace mFAP
             {
                 Trace.WriteLine($"OnTimer");
 
-                if (CxSync.GetCxSync().GetSyncStatus() == ESyncStatus.CommunicationConnectPendingForCommit)
+                if (CxSync.GetCxSync().GetSyncStatus() == ESyncStatus.InstallPending)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {

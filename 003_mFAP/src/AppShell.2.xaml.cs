@@ -1,13 +1,6 @@
 using mFAP.Resx;
 using mFAP.ViewModels;
-using mFAP.Views.Account;
-using mFAP.Views.Item;
-using mFAP.Views.ItemPersonalities;
 using mFAP.Views.Material;
-using mFAP.Views.MaterialPersonalities;
-using mFAP.Views.People;
-using mFAP.Views.PeoplePersonalities;
-using mFAP.Views.Settings;
 using mFAP.Views.Wartungsplan;
 using System;
 using Xamarin.Forms;
@@ -16,72 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace mFAP
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-
-            // The template is assigned before the routes and visibility flags. It applies to every
-            // flyout entry, so the style and layout changes below affect all rows.
-            ItemTemplate = CreateFlyoutItemTemplate();
-
-            // These names are the targets for Shell navigation, so callers must use exactly these
-            // strings. Each name may be registered only once for the lifetime of the app.
-            Routing.RegisterRoute("aboutPage", typeof(AboutView));
-            Routing.RegisterRoute("keyPage", typeof(KeyView));
-            Routing.RegisterRoute("tagsPage", typeof(TagsView));
-            Routing.RegisterRoute("themePage", typeof(ThemeView));
-
-            Routing.RegisterRoute("itemPage", typeof(ItemView));
-            Routing.RegisterRoute("itemDetail", typeof(ItemDetailView));
-
-            Routing.RegisterRoute("materialPage", typeof(MaterialView));
-            Routing.RegisterRoute("materialDetail", typeof(MaterialDetailView));
-
-            Routing.RegisterRoute("peoplePage", typeof(PeopleView));
-            Routing.RegisterRoute("peopleDetail", typeof(PeopleDetailView));
-
-            Routing.RegisterRoute("itemPersonalityPage", typeof(ItemPersonalityView));
-            Routing.RegisterRoute("itemPersonalityDetail", typeof(ItemPersonalityDetailView));
-
-            Routing.RegisterRoute("materialPersonalityPage", typeof(MaterialPersonalityView));
-            Routing.RegisterRoute("materialPersonalityDetail", typeof(MaterialPersonalityDetailView));
-
-            Routing.RegisterRoute("peoplePersonalityPage", typeof(PeoplePersonalityView));
-            Routing.RegisterRoute("peoplePersonalityDetail", typeof(PeoplePersonalityDetailView));
-
-            Routing.RegisterRoute("springerExportPage", typeof(SpringerExportView));
-            Routing.RegisterRoute("partnerPage", typeof(PartnerView));
-            Routing.RegisterRoute("dbMaintenancePage", typeof(DbMaintenanceView));
-            Routing.RegisterRoute("mFAPSyncPage", typeof(MFAPSyncView));
-            Routing.RegisterRoute("autorisierungPage", typeof(AutorisierungView));
-            Routing.RegisterRoute("autorisierungListPage", typeof(AutorisierungListViewModel));
-            
-            Routing.RegisterRoute("wartungsplanPage", typeof(WartungsplanView));
-            Routing.RegisterRoute("wartungsplanEditView", typeof(WartungsplanEditView));
-            Routing.RegisterRoute("wartungsplanListView", typeof(WartungsplanListView));
-
-            // Person and material entries depend only on the installed variant. If ApplicationName
-            // matches neither constant, both entries stay hidden.
-            personFlyoutItem.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppPeople;
-            materialFlyoutItem.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppMaterial;
-            // The maintenance plan entry needs both the material variant and the stored setting to
-            // be true. Stored text other than "true" or "false" makes Convert.ToBoolean throw,
-            // which aborts the shell constructor.
-            wartungsplanFlyoutItem.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppMaterial &&
-                Convert.ToBoolean(SettingsHandler.GetValueFromProperties(Constants.PROPERTYNAMEUSEBETREIBERBUCH));
-
-            // define visibility
-            Device.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppPeople;
-            Settings.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppPeople;
-            AdvanceOptions.IsVisible = SettingsHandler.ApplicationName == Resx.Constants.AppPeople;
-            // Unlike the entries above, database maintenance ignores the variant and follows only
-            // the advanced options setting.
-            dbMaintenanceFlyoutItem.IsVisible = Convert.ToBoolean(SettingsHandler.GetValueFromProperties(ObvaZo.Mobile.CxPool.AppConstants.PROPERTYNAMEADVANCEOPTIONSVISIBLE));
-        }
-
         /// <summary>
         /// template of a flyout entry: icon and title, the title takes the primary color
         /// while the row shows the disabled color

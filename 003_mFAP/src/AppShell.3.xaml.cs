@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace mFAP
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
         /// <summary>

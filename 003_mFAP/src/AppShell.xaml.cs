@@ -30,6 +30,10 @@ namespace mFAP
             InitializeComponent();
             BindingContext = this;
 
+            // The templates apply to every flyout entry and every menu item.
+            ItemTemplate = CreateFlyoutItemTemplate();
+            MenuItemTemplate = CreateMenuItemTemplate();
+
             AddLoginOrLogoutButton();
 
             instance = this;

@@ -8,5 +8,8 @@ namespace mFAP.Models
         Readonly = 0,
         Write = 1,
         Add = 2,
+        Editable = Write,
+        Open = Readonly,
+        Title = Readonly,
     }
 }

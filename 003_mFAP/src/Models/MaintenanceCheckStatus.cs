@@ -8,6 +8,7 @@ namespace mFAP.Models
         /// Separates a failed check still open from one failed and closed.
         /// </summary>
         Nok_Pending = 2,
-        Nok_Finished = 3
+        Nok_Finished = 3,
+        Nok_Finished_ByUser = 4
     }
 }

@@ -8,6 +8,7 @@ namespace mFAP.Models
         /// Numeric order is not the order of the workflow: Generated is 2, Working is 3.
         /// </summary>
         Generated = 2,
-        Working = 3
+        Working = 3,
+        Invalid = 4
     }
 }

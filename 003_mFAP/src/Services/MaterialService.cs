@@ -521,7 +521,7 @@ namespace mFAP.Services
 														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '' 
 														FROM syncArtikel
 														WHERE guid = '{guidArtikel}'";
-										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, PSQL.OBJ));
+										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, 1024));
 										specsCommand.ExecuteNonQuery();
 									}
 								}
@@ -541,7 +541,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@guidArtikel", guidArtikel);
 								dBCommand.Parameters.AddWithValue("@dblAnzahl", materialViewModel.Quantity);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", CxDatabase.PSQL(newPersMaterialPageViewModel.Remark != null ? newPersMaterialPageViewModel.Remark : string.Empty));
-								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, PSQL.OBJ));
+								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
 								// RevenueString is converted with the current culture. Text that
 								// cannot be parsed throws, which ends the whole loop through the
 								// catch below. Rows already inserted stay inserted, because no
@@ -560,7 +560,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@dblAnzahl", materialViewModel.Quantity);
 								dBCommand.Parameters.AddWithValue("@dblToPerson", materialViewModel.ToPerson);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", CxDatabase.PSQL(newPersMaterialPageViewModel.Remark != null ? newPersMaterialPageViewModel.Remark : string.Empty));
-								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, PSQL.OBJ));
+								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
 								dBCommand.Parameters.AddWithValue("@curErtrag", Convert.ToDouble(materialViewModel.RevenueString));
 							}
 							dBCommand.ExecuteNonQuery();
@@ -620,7 +620,7 @@ namespace mFAP.Services
 														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '' 
 														FROM syncArtikel
 														WHERE guid = '{guidArtikel}' ";
-										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, PSQL.OBJ));
+										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, 1024));
 										specsCommand.ExecuteNonQuery();
 									}
 
@@ -661,7 +661,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@guidArtikel", guidArtikel);
 								dBCommand.Parameters.AddWithValue("@dblAnzahl", materialViewModel.Quantity);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", remark);
-								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, PSQL.OBJ));
+								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
 								dBCommand.Parameters.AddWithValue("@curErtrag", Convert.ToDouble(materialViewModel.RevenueString));
 							}
 							else if (editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Mandant || editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Artikel && materialViewModel.SearchForType == SearchForType.Mandant)
@@ -675,7 +675,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@dblAnzahl", materialViewModel.Quantity);
 								dBCommand.Parameters.AddWithValue("@dblToPerson", materialViewModel.ToPerson);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", remark);
-								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, PSQL.OBJ));
+								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
 								dBCommand.Parameters.AddWithValue("@curErtrag", Convert.ToDouble(materialViewModel.RevenueString));
 							}
 							dBCommand.ExecuteNonQuery();

@@ -1,6 +1,5 @@
 using ObvaZo.Mobile.CxPool;
 using mFAP.Resx;
-using mFAP.Static;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -44,10 +43,10 @@ namespace mFAP.Views
 
 			switch (result)
 			{
-				case CxSec.LoginResult.Success:
+				case CxSec.LoginResult.Login_Done:
 					Close(false);
 					break;
-				case CxSec.LoginResult.UsernameNotFound:
+				case CxSec.LoginResult.Login_UserMissing:
 					await DisplayAlert(AppResources.AppName,
 						AppResources.UsernameDoesNotExistMessage, AppResources.OK);
 					usernameEntry.Focus();
@@ -56,7 +55,7 @@ namespace mFAP.Views
 					// zero-length selection.
 					usernameEntry.SelectionLength = viewModel.Username == null ? 0 : viewModel.Username.Length;
 					break;
-				case CxSec.LoginResult.WrongPassword:
+				case CxSec.LoginResult.Login_InvalidPassword:
 					await DisplayAlert(AppResources.AppName,
 						AppResources.WrongPasswordMessage, AppResources.OK);
 					passwordEntry.Focus();
@@ -64,11 +63,11 @@ namespace mFAP.Views
 					passwordEntry.SelectionLength = viewModel.Password == null ? 0 : viewModel.Password.Length;
 					break;
 				// Failed only shows the alert and leaves focus as it is.
-				case CxSec.LoginResult.Failed:
+				case CxSec.LoginResult.Login_Failed:
 					await DisplayAlert(AppResources.AppName,
 						AppResources.LoginFailedMessage, AppResources.OK);
 					break;
-				case CxSec.LoginResult.DemoMode:
+				case CxSec.LoginResult.Login_DemoModeActivated:
 					App.FillMyDemoModeData();
 					Close(true);
 					break;

@@ -1,5 +1,3 @@
-using CxPool;
-
 namespace WinFAPNames
 {
 /// <summary>

@@ -46,7 +46,7 @@ namespace mFAP.ViewModels.Common
         /// A null material leaves every field at its default, with Name and Detail left null rather
         /// than "-".
         /// </summary>
-        public MaterialViewModel(Material material, List<string> images)
+        public MaterialViewModel(Models.Material material, List<string> images)
         {
             if (material != null)
             {

@@ -18,7 +18,7 @@ namespace mFAP.ViewModels.Common
         /// <summary>
         /// A null person leaves every field at its default, including SearchForType.
         /// </summary>
-        public PersonViewModel(Person person)
+        public PersonViewModel(Models.Person person)
         {
             if (person != null)
             {

@@ -40,7 +40,7 @@ namespace mFAP.ViewModels.Common
         /// <summary>
         /// MandantViewModel is always set here, with an empty one when the person has no client.
         /// </summary>
-        public ResultViewModel(Person person)
+        public ResultViewModel(Models.Person person)
         {
             if (person != null)
             {

@@ -60,7 +60,7 @@ namespace mFAP.Views.Common
 			}
 			catch (Exception ex)
 			{
-				this.HandleError(ex);
+				CxCommon.HandleError(this, ex);
 			}
 		}
 		public async void Close()
@@ -93,7 +93,7 @@ namespace mFAP.Views.Common
 			}
 			catch (Exception ex)
 			{
-				this.HandleError(ex);
+				CxCommon.HandleError(this, ex);
 			}
 		}
 	}

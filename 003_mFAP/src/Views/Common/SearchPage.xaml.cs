@@ -1,4 +1,3 @@
-using ObvaZo.Mobile.CxPool.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;

@@ -7,7 +7,6 @@ using Xamarin.Essentials;
 using mFAP.Views.Common;
 using mFAP.ViewModels.Common;
 using mFAP.ViewModels.Material;
-using mFAP.Models.SQLite;
 using mFAP.Services;
 
 namespace mFAP.Views.Material

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using mFAP.Models;
 using mFAP.ViewModels.Material;
 using mFAP.ViewModels;
@@ -149,7 +150,7 @@ namespace mFAP.Views.Material
             // An empty search opens the picker restricted to items instead of a text search.
             if (string.IsNullOrEmpty(viewModel.SearchValue))
             {
-                searchGuid = await SelectArticlePage.PushModalSelectArticlePageAsync(this, ArticleSelectionRestriction.OnlyArticle, ignoreSecurity: true);
+                searchGuid = await SelectArticlePage.PushModalSelectArticlePageAsync(this, 0, true);
             }
             else
             {

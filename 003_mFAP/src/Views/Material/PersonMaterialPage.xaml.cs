@@ -70,8 +70,8 @@ namespace mFAP.Views.Material
 
         private async Task Authenticate()
         {
-            CxPool.CxRight.Enum right = await App.AuthorizeAndAuthenticate("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F");
-            if (!CxPool.CxSec.IsRight(right, CxPool.CxRight.Enum.Read))
+            uint right = await App.AuthorizeAndAuthenticate("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F");
+            if (!CxPool.CxSec.IsRight(right, CxPool.CxSec.SEC_RIGHT_READ))
             {
                 // With no Read right the user is told and sent to the home page.
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
@@ -99,14 +99,14 @@ namespace mFAP.Views.Material
                 // Add needs personal material to be available for the article, Write on the
                 // selected item, Create on material, and an article other than
                 // Defines.rootContainerNotAssigned.
-                if (viewModel.IsPersMaterialAvailable && CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxRight.Enum.Write)
-                    && CxPool.CxSec.IsRight(viewModel.SecRightMaterial, CxPool.CxRight.Enum.Create) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                if (viewModel.IsPersMaterialAvailable && CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxSec.SEC_RIGHT_WRITE)
+                    && CxPool.CxSec.IsRight(viewModel.SecRightMaterial, CxPool.CxSec.SEC_RIGHT_ADD) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                 {
                     AddToolBarItem.IsEnabled = true;
                 }
                 // Edit and Delete depend on the selected rows, so they stay off until at least one
                 // row is selected and the selected-item right grants Read.
-                if (viewModel.MaterialViewModels.Any(p => p.IsSelected == true) && CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxRight.Enum.Read))
+                if (viewModel.MaterialViewModels.Any(p => p.IsSelected == true) && CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxSec.SEC_RIGHT_READ))
                 {
                     foreach (MaterialViewModel materialModel in viewModel.MaterialViewModels.Where(p => p.IsSelected == true).ToList())
                     {
@@ -119,7 +119,7 @@ namespace mFAP.Views.Material
                             // Edit opens in write mode only with Write on the selected item and an
                             // assigned article. Otherwise the icon switches to "read" and the edit
                             // page gets DisplayMode.Readonly.
-                            if (CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxRight.Enum.Write) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                            if (CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxSec.SEC_RIGHT_WRITE) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                             {
                                 EditToolBarItem.IconImageSource = "pencil";
                                 displayMode = DisplayMode.Write;
@@ -128,7 +128,7 @@ namespace mFAP.Views.Material
                             {
                                 EditToolBarItem.IconImageSource = "read";
                             }
-                            if (CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxRight.Enum.Write) && CxPool.CxSec.IsRight(viewModel.SecRightMaterial, CxPool.CxRight.Enum.Delete) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+                            if (CxPool.CxSec.IsRight(viewModel.SecRightSelected, CxPool.CxSec.SEC_RIGHT_WRITE) && CxPool.CxSec.IsRight(viewModel.SecRightMaterial, CxPool.CxSec.SEC_RIGHT_DELETE) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                             {
                                 DeleteToolBarItem.IsEnabled = true;
                             }

@@ -2,8 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static ObvaZo.Mobile.CxPool.CxLib;
-using mFAP.V1;
 using System.Threading.Tasks;
 using System.Linq;
 
@@ -12,7 +10,6 @@ using mFAP.Classes;
 using mFAP.ViewModels;
 using mFAP.ViewModels.Common;
 using mFAP.ViewModels.Person;
-using mFAP.ViewModels.Data;
 using mFAP.Resx;
 using ObvaZo.Mobile.CxPool;
 using mFAP.Models;
@@ -75,7 +72,7 @@ namespace mFAP.Views.Person
 
         private async Task Authenticate()
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("7556AB0C-D847-41F0-888C-27D5B35B6516"), SecRight.READ))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("7556AB0C-D847-41F0-888C-27D5B35B6516"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
@@ -102,12 +99,12 @@ namespace mFAP.Views.Person
             // items stay disabled.
             if (CxLic.IsLicValid("WinFAP.Mobile.CxMaterial") && viewModel.PersonViewModel.Guid != Guid.Empty)
             {
-                if (CxSec.IsRight(viewModel.SecRightSelected, SecRight.READ) && CxSec.IsRight(viewModel.SecRightMaterial, SecRight.CREATE))
+                if (CxSec.IsRight(viewModel.SecRightSelected, CxSec.SEC_RIGHT_READ) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_ADD))
                     AddToolBarItem.IsEnabled = true;
 
                 // READ on the selected person is required before any own-client item can be edited
                 // or deleted.
-                if (viewModel.MaterialViewModels.Any(p => p.IsSelected) && CxSec.IsRight(viewModel.SecRightSelected, SecRight.READ))
+                if (viewModel.MaterialViewModels.Any(p => p.IsSelected) && CxSec.IsRight(viewModel.SecRightSelected, CxSec.SEC_RIGHT_READ))
                 {
                     // ToList takes a snapshot because the loop clears IsSelected on foreign items,
                     // which would change the filtered sequence while it is enumerated.
@@ -127,7 +124,7 @@ namespace mFAP.Views.Person
                             // without edit right; it then opens read-only with the "read" icon.
                             EditToolBarItem.IsEnabled = true;
 
-                            if (CxSec.IsRight(right, SecRight.EDIT) && CxSec.IsRight(viewModel.SecRightMaterial, SecRight.EDIT))
+                            if (CxSec.IsRight(right, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_WRITE))
                             {
                                 EditToolBarItem.IconImageSource = "pencil";
                                 displayMode = DisplayMode.Write;
@@ -135,7 +132,7 @@ namespace mFAP.Views.Person
                             else
                                 EditToolBarItem.IconImageSource = "read";
 
-                            if (CxSec.IsRight(right, SecRight.EDIT) && CxSec.IsRight(viewModel.SecRightMaterial, SecRight.DELETE))
+                            if (CxSec.IsRight(right, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_DELETE))
                                 DeleteToolBarItem.IsEnabled = true;
                         }
                         else

@@ -47,7 +47,7 @@ namespace mFAP.Views.Wartungsplan
 
         async Task Authenticate()
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("BFB11FC3-4664-45E8-9127-FAE9D21B342D"), CxAuthorizations.canRead))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("BFB11FC3-4664-45E8-9127-FAE9D21B342D"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync(@"//home/homePage");
@@ -70,9 +70,9 @@ namespace mFAP.Views.Wartungsplan
 
             // Empty search text opens the plan picker; otherwise the text goes to the search page.
             if (string.IsNullOrEmpty(viewModel.SearchValue))
-                unid = await SelectWartungPage.PushModalSelectWartungPageAsync(this);
+                unid = await SelectWartungPage.PushModalSelectWartungPageAsync(this, Guid.Empty);
             else
-                unid = await SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, SearchForType.Wartung, showCreateNewButton: true);
+                unid = await SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, SearchForType.Wartung, "", true);
 
             // Guid.Empty means nothing was chosen, so the current plan and its checklists stay as
             // they are.
