@@ -175,10 +175,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
         public void CloseApplication()
         {
-            Context ctx = Android.App.Application.Context;
-            // Application.Context may not be a MainActivity; in that case mainActivity is null and
-            // FinishAffinity throws.
-            MainActivity mainActivity = ctx as MainActivity;
+            MainActivity mainActivity = MainActivity.Instance;
             mainActivity.FinishAffinity();
         }
 
@@ -189,9 +186,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
         public byte[] MakeScreenshotSync()
         {
-            // Application.Context is normally the Application and not an activity, so this cast
-            // returns null unless the context is MainActivity.
-            MainActivity mainActivity = Android.App.Application.Context as MainActivity;
+            MainActivity mainActivity = MainActivity.Instance;
             if (mainActivity == null)
                 return null;
             Android.Views.View view = mainActivity.Window.DecorView;
@@ -218,7 +213,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 // Volume 100 is the maximum for ToneGenerator. The generator is never released, so
                 // each call holds a native audio resource.
                 ToneGenerator tg = new ToneGenerator(Android.Media.Stream.Music, 100);
-                if (beepType.Equals(BeepType.Success))
+                if (beepType.Equals(BeepType.OK))
                 {
                     // Short pip of 300 ms for success; any other BeepType plays a 600 ms error
                     // tone.

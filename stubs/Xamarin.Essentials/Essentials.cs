@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Essentials (its Android implementation can't be had here; the netstandard
-// build throws). Only the members the project calls. Preferences persist to a file in the app data
-// folder; the device values are this machine's.
+// build throws). Only the members the project calls. Preferences persist to a file in the app's data
+// folder (the Android stand-in's); the device values are this machine's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,9 +13,7 @@ namespace Xamarin.Essentials
 {
     public static class Preferences
     {
-        // The app data folder: MFAP_APPDATA, else the user's local application data.
-        public static string AppDataFolder => Environment.GetEnvironmentVariable("MFAP_APPDATA")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "mFAP");
+        static string AppDataFolder => Android.App.ActivityThread.DataFolder;
 
         static string FilePath => Path.Combine(AppDataFolder, "preferences.xml");
         static readonly object sync = new object();
@@ -55,9 +53,21 @@ namespace Xamarin.Essentials
         // The app is the assembly whose activity called Platform.Init; before that the entry assembly.
         internal static Assembly App = Assembly.GetEntryAssembly();
         public static string Name => App.GetName().Name;
-        public static string PackageName => App.GetName().Name;
+        public static string PackageName => Platform.AppContext.PackageName;
         public static Version Version => App.GetName().Version;
         public static string VersionString => Version.ToString(3);
+    }
+
+    public static class Platform
+    {
+        public static Android.Content.Context AppContext => Android.App.Application.Context;
+
+        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle) => AppInfo.App = activity.GetType().Assembly;
+    }
+
+    public static class Permissions
+    {
+        public static bool IsDeclaredInManifest(string permission) => Android.App.ActivityThread.IsDeclared(permission);
     }
 
     public static class VersionTracking
