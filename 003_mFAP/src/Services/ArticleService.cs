@@ -43,6 +43,7 @@ namespace mFAP.Services
 							Detail       = await GetParentBezeichnung(guid),
 							Mandant      = new Models.Mandant() { Guid = reader.GetGuid("guidMandant") },
 							Countable    = reader.GetBool("fCountable"),
+							ArticleType  = (ArticleType)reader.GetInt("lArtikeltypID"),
 							Foreign      = reader.GetBool("fForeignArtikel"),
 							PersMaterial = reader.GetBool("fPersMaterial")
 						};
