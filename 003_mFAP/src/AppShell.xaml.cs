@@ -21,6 +21,7 @@ namespace mFAP
         static FlyoutItem wartungsplanFlyoutItemStatic { get; set; }
         static FlyoutItem authenticatorFlyoutItemStatic { get; set; }
         static FlyoutItem dbMaintenanceFlyoutItemStatic { get; set; }
+        static ShellItem loginOrLogoutItemStatic { get; set; }
         public ICommand HelpCommand => new Command(() => OpenHelpAsync());
         public ICommand LogoutCommand => new Command(Logout);
         public ICommand LoginCommand => new Command(async () => await LoginAsync());
@@ -55,7 +56,7 @@ namespace mFAP
                     Command = LogoutCommand,
                     IconImageSource = "logout",
                 };
-                Items.Add(logoutMenuItem);
+                Items.Add(loginOrLogoutItemStatic = logoutMenuItem);
             }
             else
             {
@@ -65,7 +66,7 @@ namespace mFAP
                     Command = LoginCommand,
                     IconImageSource = "login",
                 };
-                Items.Add(loginMenuItem);
+                Items.Add(loginOrLogoutItemStatic = loginMenuItem);
             }
         }
         
@@ -107,6 +108,9 @@ namespace mFAP
             {
                 instance.Items.Add(dbMaintenanceFlyoutItemStatic);
             }
+
+            instance.Items.Remove(loginOrLogoutItemStatic);
+            ((AppShell)instance).AddLoginOrLogoutButton();
         }
 
         public async void OpenHelpAsync()

@@ -44,6 +44,7 @@ namespace mFAP.Views
 			switch (result)
 			{
 				case CxSec.LoginResult.Login_Done:
+					AppShell.Refresh();
 					Close(false);
 					break;
 				case CxSec.LoginResult.Login_UserMissing:
