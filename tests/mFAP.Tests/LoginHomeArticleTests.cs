@@ -6,9 +6,13 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
+using mFAP.ViewModels.Common;
+using mFAP.ViewModels.Material;
 using mFAP.Views;
+using mFAP.Views.Common;
 using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace mFAP.Tests
@@ -111,7 +115,7 @@ namespace mFAP.Tests
                         Click(login, Res("Login"));
                     });
                     await Until(app, () => app.Shown.Count > shown);
-                    Assert.Equal(message, ((Xamarin.Forms.Internals.AlertArguments)app.Shown.Last()).Message);
+                    Assert.Equal(message, ((AlertArguments)app.Shown.Last()).Message);
                     Assert.Same(login, await app.OnMain(Modal));
                     Assert.False(App.IsUserLoggedIn);
                 }
@@ -136,6 +140,227 @@ namespace mFAP.Tests
                 menu = await app.OnMain(Flyout);
                 Assert.Contains(Res("Login"), menu);
                 Assert.DoesNotContain(Res("Logout"), menu);
+            }
+        }
+
+        // A tap on the row of a list whose binding context matches, as its cell's tap recogniser gets it.
+        static void Tap(ListView list, Func<object, bool> match, int taps = 1)
+        {
+            View row = ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems.First(cell => match(cell.BindingContext))).View;
+            row.GestureRecognizers.OfType<TapGestureRecognizer>().First(g => g.NumberOfTapsRequired == taps).SendTapped(row);
+        }
+
+        static void Press(Page page, string toolbarItem)
+        {
+            ToolbarItem item = page.FindByName<ToolbarItem>(toolbarItem);
+            Assert.True(item.IsEnabled);
+            ((IMenuItemController)item).Activate();
+        }
+
+        // What the material data page shows: the article's name and place, then the value of each property row.
+        static List<string> Shown(Page dataPage)
+        {
+            var viewModel = (DataPageViewModel)dataPage.BindingContext;
+            return new[] { viewModel.ArticleViewModel.Name, viewModel.ArticleViewModel.Detail }
+                .Concat(dataPage.FindByName<ListView>("ArticlePropertyViewModelsListView").ItemsSource.Cast<ArticlePropertyViewModel>().Select(p => p.Value)).ToList();
+        }
+
+        static Task Search(AppHarness app, Page dataPage, string text) => app.OnMain(() =>
+        {
+            dataPage.FindByName<Entry>("SearchEntry").Text = text;
+            dataPage.FindByName<ImageButton>("SearchButton").SendClicked();
+        });
+
+        // Logged in as the demo administrator on the demo data, as demo/1234 on the login page leaves it.
+        static async Task<AppHarness> StartInDemoMode()
+        {
+            AppHarness app = await AppHarness.Start();
+            await app.OnMain(() =>
+            {
+                Assert.Equal(CxSec.LoginResult.Login_DemoModeActivated, CxSec.CheckLogin("demo", "1234", out _));
+                App.FillMyDemoModeData();
+            });
+            return app;
+        }
+
+        [Fact]
+        public async Task HomePageShowsTheFramesTheLicencesAndSettingsAllow_ItsButtonsGoToTheirRoutes()
+        {
+            using (AppHarness app = await AppHarness.Start())
+            {
+                Page home = await app.OnMain(() => Shell.Current.CurrentPage);
+                Func<string, bool> visible = frame => home.FindByName<Frame>(frame).IsVisible;
+                string[] frames = { "maintenancePlanFrame", "dBMaintenanceFrame", "authenticatorFrame", "loadDemoModeDataFrame", "loginFrame", "logoutFrame" };
+                Assert.Equal(new[] { false, false, true, false, true, false }, await app.OnMain(() => frames.Select(visible).ToArray()));
+                List<string> flyout = await app.OnMain(Flyout);
+                Assert.DoesNotContain(Res("MaintenancePlan"), flyout);
+                Assert.DoesNotContain(Res("DBMaintenance"), flyout);
+                Assert.Contains(Res("Authenticator"), flyout);
+
+                // The authenticator's button while it is shown; help opens the versioned help address.
+                await app.OnMain(() => Click(home, Res("Authenticator")));
+                await Until(app, () => Shell.Current.CurrentState.Location.ToString() == "//authenticator/authentication/authenticationPage");
+                await app.GoTo("//home/homePage");
+                await app.OnMain(() => Click(home, Res("Help")));
+                Assert.Equal(await app.OnMain(() => App.HelpURL), Xamarin.Essentials.Launcher.Opened.Single());
+                Assert.StartsWith("https://onlinehelp.example/WinFAP/V", Xamarin.Essentials.Launcher.Opened.Single());
+
+                // The licence rows (as a sync delivers them), the setting that hides the authenticator, a login.
+                Exec("INSERT INTO syncCxLic (strLicense) VALUES (@a), (@b)",
+                    ("@a", WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE), ("@b", WinFAPNames.License.LIC_F_MDE_DB_MAINTENANCE));
+                Exec("INSERT INTO syncCxSyncSettings (strName, strValue, lDataType) VALUES ('Hide2FAAuthenticator', '1', 3)");
+                await app.OnMain(() =>
+                {
+                    CxSec.CheckLogin("demo", "1234", out _);
+                    App.FillMyDemoModeData();
+                });
+                await app.GoTo("//cxSync/status/statusPage");
+                Assert.Same(home, await app.GoTo("//home/homePage"));
+                Assert.Equal(new[] { true, true, false, true, false, true }, await app.OnMain(() => frames.Select(visible).ToArray()));
+                flyout = await app.OnMain(Flyout);
+                Assert.Contains(Res("MaintenancePlan"), flyout);
+                Assert.Contains(Res("DBMaintenance"), flyout);
+                Assert.DoesNotContain(Res("Authenticator"), flyout);
+
+                foreach ((string button, string route) in new[] {
+                    ("Person", "//person/dataTab/dataPage"), ("Material", "//material/dataTab/dataPage"),
+                    ("MaintenancePlan", "//wartungsplan/dataTab/dataPage"), ("CxSync", "//cxSync/status/statusPage"),
+                    ("DBMaintenance", "//dbMaintenance/query/queryPage") })
+                {
+                    await app.OnMain(() => Click(home, Res(button)));
+                    await Until(app, () => Shell.Current.CurrentState.Location.ToString() == route);
+                    await app.GoTo("//home/homePage");
+                }
+
+                // Loading the demo data again asks first; only OK reloads it.
+                Exec("DELETE FROM syncArtikel");
+                int shown = app.Shown.Count;
+                await app.OnMain(() => Click(home, Res("LoadDemoModeData")));
+                await Until(app, () => app.Shown.Count > shown);
+                Assert.Equal(Res("LoadDemoModeAlertMessage"), ((AlertArguments)app.Shown.Last()).Message);
+                Assert.Equal("0", Rows("SELECT count(*) FROM syncArtikel").Single());
+                app.Answer(true);
+                await app.OnMain(() => Click(home, Res("LoadDemoModeData")));
+                await Until(app, () => Rows("SELECT count(*) FROM syncArtikel").Single() == "11");
+            }
+        }
+
+        [Fact]
+        public async Task MaterialFindsAnArticleByTextOrBarcode_OneHitShowsItsData_SeveralAreListed_NoneAlerts()
+        {
+            using (AppHarness app = await StartInDemoMode())
+            {
+                Page data = await app.GoTo("//material/dataTab/dataPage");
+                await Search(app, data, "PA-01");
+                await Until(app, () => Shown(data).Count > 2);
+                Assert.Null(await app.OnMain(Modal));
+                Assert.Equal(new[] { "Breathing apparatus PA-01", "Equipment box 1",
+                    "Breathing protection", "PA-01", "Compressed air breathing apparatus 300 bar", "Equipment box 1", "Equipment box 1", "Size M",
+                    "12.500", "60 x 30 x 20 cm", "Administrator", "Anna Keller", "Mask size M", "PA-01", "SN-4711", "ID-1001", Res("AS_Used"),
+                    "01.04.2019", "15.0", "01.04.2034" }, await app.OnMain(() => Shown(data)));
+
+                // No hit: an alert, and the shown article stays.
+                int shown = app.Shown.Count;
+                await Search(app, data, "zzz");
+                await Until(app, () => app.Shown.Count > shown);
+                Assert.Equal(Res("NoDataFoundMessage"), ((AlertArguments)app.Shown.Last()).Message);
+                Assert.Equal("Breathing apparatus PA-01", await app.OnMain(() => Shown(data)[0]));
+
+                // Several hits are listed; the one picked is shown, with its quantity and who holds it.
+                await Search(app, data, "Fire");
+                await Until(app, () => Modal() is SearchPage);
+                Page search = await app.OnMain(Modal);
+                Assert.Equal(new[] { "Fire helmet", "Fire jacket (pool)", "Fire station Northfield", "Fire station Southbrook", "Tank fire engine TLF 16" },
+                    await app.OnMain(() => ((SearchPageViewModel)search.BindingContext).SearchResultViewModels.Select(r => r.Label).ToArray()));
+                await app.OnMain(() =>
+                {
+                    Tap(search.FindByName<ListView>("SearchResultListView"), r => ((ResultViewModel)r).Label == "Fire helmet");
+                    Press(search, "OKToolbarItem");
+                });
+                await Until(app, () => Modal() == null && Shown(data)[0] == "Fire helmet");
+                Assert.Equal(new[] { "Fire helmet", "Fire station Northfield",
+                    "Clothing", "Helmet", "Fire helmet with visor and neck guard", "Fire station Northfield", "Clothing store", "",
+                    "1.400", "", "Administrator", "John Miller", "", "HE-10", "", Res("AS_New"),
+                    "20.00 pcs", Res("PersMat2ManyPerson"), "3/17" }, await app.OnMain(() => Shown(data)));
+
+                // The camera reads the box's number.
+                string camera = System.IO.Path.Combine(app.DataFolder, "camera.txt");
+                System.IO.File.WriteAllText(camera, "CODE_128\tBOX-01\n");
+                Environment.SetEnvironmentVariable("MFAP_CAMERA", camera);
+                try
+                {
+                    await app.OnMain(() => data.FindByName<ImageButton>("ScanBarcodeButton").SendClicked());
+                    await Until(app, () => Shown(data)[0] == "Equipment box 1");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("MFAP_CAMERA", null);
+                }
+                Assert.Equal("BOX-01", await app.OnMain(() => data.FindByName<Entry>("SearchEntry").Text));
+                Assert.Equal(Models.ArticleType.Container, await app.OnMain(() => ((DataPageViewModel)data.BindingContext).ArticleViewModel.ArticleType));
+                Assert.Same(data, await app.OnMain(() => Shell.Current.CurrentPage));
+            }
+        }
+
+        [Fact]
+        public async Task MaterialFindsAnArticleInTheContainerTree_FirstBackAndNextMoveThroughIt()
+        {
+            using (AppHarness app = await StartInDemoMode())
+            {
+                Page data = await app.GoTo("//material/dataTab/dataPage");
+                await app.OnMain(() => data.FindByName<ImageButton>("SearchButton").SendClicked());
+                await Until(app, () => Modal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
+                Page tree = await app.OnMain(Modal);
+                var viewModel = (SelectArticlePageViewModel)tree.BindingContext;
+                ListView list = tree.FindByName<ListView>("ResultViewModelListView");
+                string Level() => viewModel.Label + ": " + string.Join(", ", viewModel.ResultViewModels.Select(r => r.Name));
+                const string top = "Object list: Fire station Northfield, Fire station Southbrook";
+                const string station = "Fire station Northfield: Fire helmet, Fire jacket (pool), Protective gloves, Tank fire engine TLF 16";
+                const string vehicle = "Tank fire engine TLF 16: Equipment box 1, Hand lamp";
+                const string box = "Equipment box 1: Breathing apparatus PA-01, Hand lamp";
+                Assert.Equal(top, await app.OnMain(Level));
+                Assert.False(await app.OnMain(() => viewModel.IsPreviousButtonVisible || viewModel.IsFirstPageButtonVisible));
+
+                async Task Next(string row, string level)
+                {
+                    await app.OnMain(() => Tap(list, r => ((ResultViewModel)r).Name == row));
+                    await Until(app, () => viewModel.IsNextButtonVisible);
+                    await app.OnMain(() => tree.FindByName<Button>("NextButton").SendClicked());
+                    await Until(app, () => Level() == level);
+                }
+                async Task Button(string button, string level)
+                {
+                    await app.OnMain(() => tree.FindByName<Button>(button).SendClicked());
+                    await Until(app, () => Level() == level);
+                }
+                await Next("Fire station Northfield", station);
+                await Next("Tank fire engine TLF 16", vehicle);
+                // A double tap on a container opens it too.
+                await app.OnMain(() => Tap(list, r => ((ResultViewModel)r).Name == "Equipment box 1", 2));
+                await Until(app, () => Level() == box);
+                await Button("PreviousButton", vehicle);
+                await Button("PreviousButton", station);
+                await Next("Tank fire engine TLF 16", vehicle);
+                await Button("FirstPageButton", top);
+
+                await Next("Fire station Northfield", station);
+                await app.OnMain(() =>
+                {
+                    Tap(list, r => ((ResultViewModel)r).Name == "Fire helmet");
+                    Press(tree, "OKToolbarItem");
+                });
+                await Until(app, () => Modal() == null && Shown(data).Count > 2);
+                Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
+
+                // The tree opens again where the last article was picked; cancel keeps the shown article.
+                await app.OnMain(() => data.FindByName<ImageButton>("SearchButton").SendClicked());
+                await Until(app, () => Modal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
+                tree = await app.OnMain(Modal);
+                viewModel = (SelectArticlePageViewModel)tree.BindingContext;
+                Assert.Equal(station, await app.OnMain(Level));
+                await app.OnMain(() => Press(tree, "CancelToolbarItem"));
+                await Until(app, () => Modal() == null);
+                Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
             }
         }
 

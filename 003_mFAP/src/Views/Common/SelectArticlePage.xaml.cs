@@ -129,9 +129,7 @@ namespace mFAP.Views.Common
 		{
 			try {
 				OKToolbarItem.IsEnabled = false;
-				// This assigns the BackArticle object itself, so ParentArticle and BackArticle now
-				// point to the same instance and the next line writes through both.
-				viewModel.ParentArticle = viewModel.BackArticle;
+				viewModel.ParentArticle.Guid = viewModel.BackArticle.Guid;
 				viewModel.BackArticle.Guid = await ArticleService.GetParentGuid(viewModel.ParentArticle.Guid);
 				await viewModel.LoadArticles(articleType);
 				viewModel.LoadLabel();
