@@ -364,6 +364,113 @@ namespace mFAP.Tests
             }
         }
 
+        static async Task<Page> OpenEditor(AppHarness app, Page data)
+        {
+            await app.OnMain(() => Press(data, "EditToolBarItem"));
+            await Until(app, () => Modal() is Views.Material.EditArticlePage);
+            return await app.OnMain(Modal);
+        }
+
+        [Fact]
+        public async Task EditArticleSavesTheChangedFieldsAndPickedSpecifications_TheDataPageShowsThem()
+        {
+            using (AppHarness app = await StartInDemoMode())
+            {
+                Page data = await app.GoTo("//material/dataTab/dataPage");
+                await Search(app, data, "PA-01");
+                await Until(app, () => Shown(data).Count > 2);
+                Page editor = await OpenEditor(app, data);
+
+                // The location, weight, size, number, serial number and identification entries, in the page's order.
+                await app.OnMain(() =>
+                {
+                    List<Entry> entries = Descendants(editor).OfType<Entry>().ToList();
+                    Assert.Equal(new[] { "Equipment box 1", "12.500", "60 x 30 x 20 cm", "PA-01", "SN-4711", "ID-1001" }, entries.Select(e => e.Text));
+                    Assert.All(entries, e => Assert.True(e.IsEnabled && e.IsVisible));
+                    string[] values = { "Workshop", "13.25", "61 x 30 x 20 cm", "PA-01a", "SN-4712", "ID-1002" };
+                    for (int i = 0; i < entries.Count; i++)
+                        entries[i].Text = values[i];
+                    Picker status = Find<Picker>(editor);
+                    Assert.Equal(Res("AS_Used"), status.SelectedItem);
+                    status.SelectedItem = Res("AS_Inaktiv");
+                    editor.FindByName<Button>("EditSpeicificationButton").SendClicked();
+                });
+
+                // The specifications the article has are ticked; the ticked ones are joined in the list's order.
+                await Until(app, () => Modal() is EditPersMaterialSpecificationPage page && ((EditPersMaterialSpecificationPageViewModel)page.BindingContext).SpecificationViewModels.Count > 0);
+                Page specifications = await app.OnMain(Modal);
+                await app.OnMain(() =>
+                {
+                    ListView list = specifications.FindByName<ListView>("SpecificationViewModelsListView");
+                    Dictionary<string, CheckBox> boxes = ((ITemplatedItemsView<Cell>)list).TemplatedItems
+                        .ToDictionary(cell => ((SpecificationViewModel)cell.BindingContext).Description, cell => Find<CheckBox>(((ViewCell)cell).View));
+                    Assert.Equal(new[] { "Size M" }, boxes.Where(b => b.Value.IsChecked).Select(b => b.Key));
+                    boxes["Size M"].IsChecked = false;
+                    boxes["Size L"].IsChecked = true;
+                    boxes["Black"].IsChecked = true;
+                    Press(specifications, "OKToolbarItem");
+                });
+                await Until(app, () => Modal() == editor);
+                Assert.Equal("Black | Size L", await app.OnMain(() => ((EditArticlePageViewModel)editor.BindingContext).Specification.Value));
+
+                await app.OnMain(() => Press(editor, "OKToolbarItem"));
+                await Until(app, () => Modal() == null);
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000004|PA-01a|SN-4712|ID-1002|Workshop|Black | Size L|13.25|61 x 30 x 20 cm|9|2034-04-01 00:00:00.000|"
+                    + "|artikelNr|serienNr|identifikation|standort|specs|weight|dimension|status|ausmusterung|" },
+                    Rows("SELECT lower(guid), strArtikelNr, strSerienNr, strIdentifikation, strStandort, strSpecs, dblWeight, strDimension, lStatus, dtAusmusterung, strChange FROM syncArtikelChanged"));
+                await Until(app, () => Shown(data).Contains("Workshop"));
+                Assert.Equal(new[] { "Breathing apparatus PA-01", "Equipment box 1",
+                    "Breathing protection", "PA-01", "Compressed air breathing apparatus 300 bar", "Equipment box 1", "Workshop", "Black | Size L",
+                    "13.250", "61 x 30 x 20 cm", "Administrator", "Anna Keller", "Mask size M", "PA-01a", "SN-4712", "ID-1002", Res("AS_Inaktiv"),
+                    "01.04.2019", "01.04.2034", "15.0", "01.04.2034" }, await app.OnMain(() => Shown(data)));
+            }
+        }
+
+        [Fact]
+        public async Task EditArticleOfAForeignArticleLetsNothingBeEdited()
+        {
+            using (AppHarness app = await StartInDemoMode())
+            {
+                Page data = await app.GoTo("//material/dataTab/dataPage");
+                await Search(app, data, "jacket");
+                await Until(app, () => Shown(data).Count > 2);
+                Assert.Equal("Fire jacket (pool)", await app.OnMain(() => Shown(data)[0]));
+                Page editor = await OpenEditor(app, data);
+                await app.OnMain(() =>
+                {
+                    Assert.All(Descendants(editor).OfType<Entry>(), e => Assert.False(e.IsEnabled || e.IsVisible));
+                    Assert.False(Find<Picker>(editor).IsEnabled);
+                    Assert.False(editor.FindByName<Button>("EditSpeicificationButton").IsEnabled);
+                    Press(editor, "CancelToolbarItem");
+                });
+                await Until(app, () => Modal() == null);
+                Assert.Empty(Rows("SELECT guid FROM syncArtikelChanged"));
+            }
+        }
+
+        [Fact]
+        public async Task IssuingAnArticleWithANewSpecificationToTwoPersonsKeepsOnePendingArticleRow()
+        {
+            using (AppHarness app = await StartInDemoMode())
+            {
+                await app.OnMain(async () =>
+                {
+                    // As the article's page issues the hand lamp, with its specification changed on each line.
+                    var issue = new NewPersMaterialPageViewModel { ResultViewModel = new ResultViewModel { SearchForType = Classes.SearchForType.Artikel, Guid = new Guid("D5000000-0000-4000-8000-000000000005") } };
+                    App.PersonSelectedSearchForType = Classes.SearchForType.Person;
+                    await issue.ArticleViewModelsAdd(new Guid("D2000000-0000-4000-8000-000000000001"));
+                    await issue.ArticleViewModelsAdd(new Guid("D2000000-0000-4000-8000-000000000002"));
+                    issue.MaterialViewModels[0].Specification = "Black";
+                    issue.MaterialViewModels[1].Specification = "Reflective stripes";
+                    issue.SaveAsync();
+                });
+                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001|", "d2000000-0000-4000-8000-000000000002|" },
+                    Rows("SELECT lower(guidPerson), strSpecs FROM syncPersonArtikelChanged ORDER BY guidPerson"));
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Reflective stripes|HL-200||specs|" },
+                    Rows("SELECT lower(guid), strSpecs, strArtikelNr, strChange FROM syncArtikelChanged"));
+            }
+        }
+
         [Fact]
         public async Task Demo1234OnAnEmptyUserTableTurnsOnDemoModeWithTheDemoDataOfBothParts()
         {

@@ -513,6 +513,12 @@ namespace mFAP.Services
 								if (materialViewModel.OldSpecification != materialViewModel.Specification)
 								{
 									string strChange = "|specs|";
+									using (var deleteCommand = dbCon.CreateCommand())
+									{
+										deleteCommand.CommandText = "DELETE FROM syncArtikelChanged WHERE guid = @guid";
+										deleteCommand.Parameters.AddWithValue("@guid", guidArtikel);
+										deleteCommand.ExecuteNonQuery();
+									}
 									using (var specsCommand = dbCon.CreateCommand())
 									{
 										specsCommand.CommandType = System.Data.CommandType.Text;
@@ -612,6 +618,12 @@ namespace mFAP.Services
 								if (materialViewModel.OldSpecification != materialViewModel.Specification)
 								{
 									string strChange = "|specs|";
+									using (var deleteCommand = dbCon.CreateCommand())
+									{
+										deleteCommand.CommandText = "DELETE FROM syncArtikelChanged WHERE guid = @guid";
+										deleteCommand.Parameters.AddWithValue("@guid", guidArtikel);
+										deleteCommand.ExecuteNonQuery();
+									}
 									using (var specsCommand = dbCon.CreateCommand())
 									{
 										specsCommand.CommandType = System.Data.CommandType.Text;
