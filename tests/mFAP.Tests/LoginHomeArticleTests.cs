@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Security.Cryptography;
@@ -90,59 +91,6 @@ namespace mFAP.Tests
 
         static void Click(Element page, string text) => Find<Button>(page, b => b.Text == text).SendClicked();
 
-        [Fact]
-        public async Task LoginChecksUserAndPassword_LogoutLeavesTheShellOfferingLogin()
-        {
-            using (AppHarness app = await AppHarness.Start())
-            {
-                const string salt = "0123456789ABCDE", userId = "D3000000-0000-4000-8000-000000000002";
-                string hash = "Cx440" + Convert.ToBase64String(SHA512.HashData(Encoding.UTF8.GetBytes(salt + userId.ToLower() + "secret"))) + salt;
-                Exec("INSERT INTO CxSecUser (strUserID, strNameHint, strPassword) VALUES (@id, 'anna', @hash)", ("@id", userId), ("@hash", hash));
-                Assert.Contains(Res("Login"), await app.OnMain(Flyout));
-
-                // The shell's Login item opens the login page.
-                await app.OnMain(() => TapFlyout(Res("Login")));
-                await Until(app, () => Modal() is LoginPage);
-                Page login = await app.OnMain(Modal);
-
-                async Task Try(string user, string password, string message)
-                {
-                    int shown = app.Shown.Count;
-                    await app.OnMain(() =>
-                    {
-                        login.FindByName<Entry>("usernameEntry").Text = user;
-                        login.FindByName<Entry>("passwordEntry").Text = password;
-                        Click(login, Res("Login"));
-                    });
-                    await Until(app, () => app.Shown.Count > shown);
-                    Assert.Equal(message, ((AlertArguments)app.Shown.Last()).Message);
-                    Assert.Same(login, await app.OnMain(Modal));
-                    Assert.False(App.IsUserLoggedIn);
-                }
-                await Try("otto", "secret", Res("UsernameDoesNotExistMessage"));
-                await Try("anna", "Secret", Res("WrongPasswordMessage"));
-                await Try("anna", "", Res("WrongPasswordMessage"));
-
-                await app.OnMain(() =>
-                {
-                    login.FindByName<Entry>("passwordEntry").Text = "secret";
-                    Click(login, Res("Login"));
-                });
-                await Until(app, () => Modal() == null);
-                Assert.Equal(userId, CxSec.GetActiveUser());
-                List<string> menu = await app.OnMain(Flyout);
-                Assert.Contains(Res("Logout"), menu);
-                Assert.DoesNotContain(Res("Login"), menu);
-
-                // Logout through the shell's menu item.
-                await app.OnMain(() => TapFlyout(Res("Logout")));
-                Assert.False(await app.OnMain(() => App.IsUserLoggedIn));
-                menu = await app.OnMain(Flyout);
-                Assert.Contains(Res("Login"), menu);
-                Assert.DoesNotContain(Res("Logout"), menu);
-            }
-        }
-
         // A tap on the row of a list whose binding context matches, as its cell's tap recogniser gets it.
         static void Tap(ListView list, Func<object, bool> match, int taps = 1)
         {
@@ -181,6 +129,94 @@ namespace mFAP.Tests
                 App.FillMyDemoModeData();
             });
             return app;
+        }
+
+        static async Task<Page> OpenEditor(AppHarness app, Page data)
+        {
+            await app.OnMain(() => Press(data, "EditToolBarItem"));
+            await Until(app, () => Modal() is Views.Material.EditArticlePage);
+            return await app.OnMain(Modal);
+        }
+
+        [Fact]
+        public async Task LoginChecksUserAndPassword_LogoutLeavesTheShellOfferingLogin()
+        {
+            using (AppHarness app = await AppHarness.Start())
+            {
+                const string salt = "0123456789ABCDE", userId = "D3000000-0000-4000-8000-000000000002";
+                string hash = "Cx440" + Convert.ToBase64String(SHA512.HashData(Encoding.UTF8.GetBytes(salt + userId.ToLower() + "secret"))) + salt;
+                Exec("INSERT INTO CxSecUser (strUserID, strNameHint, strPassword) VALUES (@id, 'anna', @hash)", ("@id", userId), ("@hash", hash));
+                Assert.Contains(Res("Login"), await app.OnMain(Flyout));
+
+                // The shell's Login item opens the login page.
+                await app.OnMain(() => TapFlyout(Res("Login")));
+                await Until(app, () => Modal() is LoginPage);
+                Page login = await app.OnMain(Modal);
+
+                async Task Try(string user, string password, string message)
+                {
+                    int shown = app.Shown.Count;
+                    await app.OnMain(() =>
+                    {
+                        login.FindByName<Entry>("usernameEntry").Text = user;
+                        login.FindByName<Entry>("passwordEntry").Text = password;
+                        Click(login, Res("Login"));
+                    });
+                    await Until(app, () => app.Shown.Count > shown);
+                    Assert.Equal(message, ((AlertArguments)app.Shown.Last()).Message);
+                    Assert.Same(login, await app.OnMain(Modal));
+                    Assert.False(await app.OnMain(() => App.IsUserLoggedIn));
+                }
+                await Try("otto", "secret", Res("UsernameDoesNotExistMessage"));
+                await Try("anna", "Secret", Res("WrongPasswordMessage"));
+                await Try("anna", "", Res("WrongPasswordMessage"));
+
+                await app.OnMain(() =>
+                {
+                    login.FindByName<Entry>("passwordEntry").Text = "secret";
+                    Click(login, Res("Login"));
+                });
+                await Until(app, () => Modal() == null);
+                Assert.Equal(userId, await app.OnMain(CxSec.GetActiveUser));
+                List<string> menu = await app.OnMain(Flyout);
+                Assert.Contains(Res("Logout"), menu);
+                Assert.DoesNotContain(Res("Login"), menu);
+
+                // Logout through the shell's menu item.
+                await app.OnMain(() => TapFlyout(Res("Logout")));
+                Assert.False(await app.OnMain(() => App.IsUserLoggedIn));
+                menu = await app.OnMain(Flyout);
+                Assert.Contains(Res("Login"), menu);
+                Assert.DoesNotContain(Res("Logout"), menu);
+            }
+        }
+
+        [Fact]
+        public async Task Demo1234OnAnEmptyUserTableTurnsOnDemoModeWithTheDemoDataOfBothParts()
+        {
+            using (AppHarness app = await AppHarness.Start())
+            {
+                Page home = await app.OnMain(() => Shell.Current.CurrentPage);
+                Assert.IsType<HomePage>(home);
+                await app.OnMain(() => Click(home, Res("Login")));
+                await Until(app, () => Modal() is LoginPage);
+                await app.OnMain(() =>
+                {
+                    Page login = Modal();
+                    login.FindByName<Entry>("usernameEntry").Text = "Demo";
+                    login.FindByName<Entry>("passwordEntry").Text = "1234";
+                    Click(login, Res("Login"));
+                });
+                await Until(app, () => Modal() == null && App.IsUserLoggedIn);
+
+                Assert.True(CxDatabase.IsDemoModeActive());
+                Assert.Equal(Admin, await app.OnMain(CxSec.GetActiveUser));
+                Assert.Equal(new[] { Admin + "|Administrator" }, Rows("SELECT strUserID, strNameHint FROM CxSecUser"));
+                Assert.Equal("11", Rows("SELECT count(*) FROM syncArtikel").Single());
+                Assert.Same(home, await app.OnMain(() => Shell.Current.CurrentPage));
+                Assert.True(await app.OnMain(() => home.FindByName<Frame>("loadDemoModeDataFrame").IsVisible));
+                Assert.Contains(Res("Logout"), await app.OnMain(Flyout));
+            }
         }
 
         [Fact]
@@ -284,8 +320,8 @@ namespace mFAP.Tests
                     "20.00 pcs", Res("PersMat2ManyPerson"), "3/17" }, await app.OnMain(() => Shown(data)));
 
                 // The camera reads the box's number.
-                string camera = System.IO.Path.Combine(app.DataFolder, "camera.txt");
-                System.IO.File.WriteAllText(camera, "CODE_128\tBOX-01\n");
+                string camera = Path.Combine(app.DataFolder, "camera.txt");
+                File.WriteAllText(camera, "CODE_128\tBOX-01\n");
                 Environment.SetEnvironmentVariable("MFAP_CAMERA", camera);
                 try
                 {
@@ -362,13 +398,6 @@ namespace mFAP.Tests
                 await Until(app, () => Modal() == null);
                 Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
             }
-        }
-
-        static async Task<Page> OpenEditor(AppHarness app, Page data)
-        {
-            await app.OnMain(() => Press(data, "EditToolBarItem"));
-            await Until(app, () => Modal() is Views.Material.EditArticlePage);
-            return await app.OnMain(Modal);
         }
 
         [Fact]
@@ -471,32 +500,5 @@ namespace mFAP.Tests
             }
         }
 
-        [Fact]
-        public async Task Demo1234OnAnEmptyUserTableTurnsOnDemoModeWithTheDemoDataOfBothParts()
-        {
-            using (AppHarness app = await AppHarness.Start())
-            {
-                Page home = await app.OnMain(() => Shell.Current.CurrentPage);
-                Assert.IsType<HomePage>(home);
-                await app.OnMain(() => Click(home, Res("Login")));
-                await Until(app, () => Modal() is LoginPage);
-                await app.OnMain(() =>
-                {
-                    Page login = Modal();
-                    login.FindByName<Entry>("usernameEntry").Text = "Demo";
-                    login.FindByName<Entry>("passwordEntry").Text = "1234";
-                    Click(login, Res("Login"));
-                });
-                await Until(app, () => Modal() == null && App.IsUserLoggedIn);
-
-                Assert.True(CxDatabase.IsDemoModeActive());
-                Assert.Equal(Admin, CxSec.GetActiveUser());
-                Assert.Equal(new[] { Admin + "|Administrator" }, Rows("SELECT strUserID, strNameHint FROM CxSecUser"));
-                Assert.Equal("11", Rows("SELECT count(*) FROM syncArtikel").Single());
-                Assert.Same(home, await app.OnMain(() => Shell.Current.CurrentPage));
-                Assert.True(await app.OnMain(() => home.FindByName<Frame>("loadDemoModeDataFrame").IsVisible));
-                Assert.Contains(Res("Logout"), await app.OnMain(Flyout));
-            }
-        }
     }
 }
