@@ -172,15 +172,13 @@ namespace mFAP.Services
                             condition = and + string.Format("strPersonNr = '{0}' ", value);
                         }
 
-                        // Checked after the "P" test; the two cannot both apply, as an empty
-                        // setting contains no 'P'.
-                        if (string.IsNullOrEmpty(personSearchSetting)) // default, prazdny option a bude hladat podla mena a cisla
+                        // Without 'P' in the setting (an empty setting too), each word is matched
+                        // anywhere in the name and number.
+                        if (string.IsNullOrEmpty(condition)) // default, prazdny option a bude hladat podla mena a cisla
                         {
                             condition = and + string.Format(@"(p.strPerson || ' ' || p.strPersonNr) LIKE '%{0}%' ", value);
                         }
 
-                        // With a non-empty setting lacking 'P', condition stays empty, leaving a
-                        // bare "WHERE " before ORDER BY.
                         statement += condition;
                     }
                 }

@@ -97,10 +97,10 @@ namespace mFAP.ViewModels.Common
                         float quantityMandant = Convert.ToSingle(sum);
                         double quantityFromView = materialViewModel.Quantity;
 
-                        // When issuing to a person, quantities already selected on this page count
-                        // against the stock too; for example stock 10, already selected 4 and 3,
-                        // new 4 gives 11 and is refused.
-                        if (ResultViewModel.SearchForType == SearchForType.Person)
+                        // When issuing an article, the quantities of it already selected on this
+                        // page count against the stock too; for example stock 10, already selected
+                        // 4 and 3, new 4 gives 11 and is refused.
+                        if (ResultViewModel.SearchForType == SearchForType.Artikel)
                         {
                             foreach (var m in MaterialViewModels)
                             {

@@ -113,8 +113,8 @@ namespace mFAP.Views.Common
             try
             {
                 var selectedResultViewModel = (ResultViewModel)ResultViewModelListView.SelectedItem;
-                // With fromParent, only a Person entry completes the task. On a client entry the
-                // page still pops while the caller keeps waiting.
+                // With fromParent, only a Person entry is returned; a client entry closes the page
+                // as cancel does.
                 if (fromParent)
                 {
                     if (selectedResultViewModel.SearchForType == SearchForType.Person)
@@ -126,6 +126,10 @@ namespace mFAP.Views.Common
                         // SetResult throws if the task is already complete. The catch then reports
                         // the error and the pop is skipped.
                         taskCompletionSource.SetResult(selectedResultViewModel.Guid);
+                    }
+                    else
+                    {
+                        taskCompletionSource.SetResult(Guid.Empty);
                     }
                 }
                 else

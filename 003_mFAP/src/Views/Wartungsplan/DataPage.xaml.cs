@@ -75,12 +75,16 @@ namespace mFAP.Views.Wartungsplan
                 guid = await Common.SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, SearchForType.Wartung, "", true);
             }
 
-            // Wartung von GUID und Maintenanceplan von der Liste ermitteln.
-            viewModel.WartungViewModel.Guid = guid;
-            // Stored on App so the plan is shown again on the next visit; OnAppearing reads it
-            // back.
-            App.WartungsplanSelectedWartungsplanGuid = guid;
-            await viewModel.LoadAsync();
+            // Guid.Empty means nothing was chosen, so the shown plan stays.
+            if (guid != Guid.Empty)
+            {
+                // Wartung von GUID und Maintenanceplan von der Liste ermitteln.
+                viewModel.WartungViewModel.Guid = guid;
+                // Stored on App so the plan is shown again on the next visit; OnAppearing reads it
+                // back.
+                App.WartungsplanSelectedWartungsplanGuid = guid;
+                await viewModel.LoadAsync();
+            }
 
             // Restliche Werte sichern.
             App.WartungsplanSearchValue = viewModel.SearchValue;
