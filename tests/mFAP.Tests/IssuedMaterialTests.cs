@@ -22,7 +22,7 @@ namespace mFAP.Tests
         static readonly Guid Miller = new Guid("D2000000-0000-4000-8000-000000000001");
         static readonly Guid Southbrook = new Guid("D1000000-0000-4000-8000-000000000002");
         static readonly Guid Jacket = new Guid("D5000000-0000-4000-8000-000000000009");
-        const string NoDate = "1900-01-01 00:00:00.000";
+        const string NoDate = "1899-12-30 00:00:00.000";
         const string NotEnoughStock = "There is not enough stock to issue this article.";
 
         static IEnumerable<string> Messages(AppHarness app) => app.Shown.OfType<AlertArguments>().Select(a => a.Message);

@@ -534,7 +534,7 @@ namespace mFAP.Services
 								dBCommand.CommandText = $@"INSERT INTO syncPersonArtikelChanged 
 															(guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
 															VALUES	
-															(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1900-01-01 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+															(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1899-12-30 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
 
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
@@ -553,7 +553,7 @@ namespace mFAP.Services
 								dBCommand.CommandText = $@"INSERT INTO syncMandantArtikelChanged 
 															(guid, guidMandant, guidArtikel, dblAnzahl,dblToPerson, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
 															VALUES	
-(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1900-01-01 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1899-12-30 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
 								dBCommand.Parameters.AddWithValue("@guidArtikel", guidArtikel);
