@@ -119,6 +119,15 @@ namespace mFAP.Tests
             dataPage.FindByName<ImageButton>("SearchButton").SendClicked();
         });
 
+        // The material data page, showing the one article that a search for the text finds.
+        static async Task<Page> ShowArticle(AppHarness app, string text)
+        {
+            Page data = await app.GoTo("//material/dataTab/dataPage");
+            await Search(app, data, text);
+            await Until(app, () => Shown(data).Count > 2);
+            return data;
+        }
+
         // Logged in as the demo administrator on the demo data, as demo/1234 on the login page leaves it.
         static async Task<AppHarness> StartInDemoMode()
         {
@@ -286,9 +295,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartInDemoMode())
             {
-                Page data = await app.GoTo("//material/dataTab/dataPage");
-                await Search(app, data, "PA-01");
-                await Until(app, () => Shown(data).Count > 2);
+                Page data = await ShowArticle(app, "PA-01");
                 Assert.Null(await app.OnMain(Modal));
                 Assert.Equal(new[] { "Breathing apparatus PA-01", "Equipment box 1",
                     "Breathing protection", "PA-01", "Compressed air breathing apparatus 300 bar", "Equipment box 1", "Equipment box 1", "Size M",
@@ -405,9 +412,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartInDemoMode())
             {
-                Page data = await app.GoTo("//material/dataTab/dataPage");
-                await Search(app, data, "PA-01");
-                await Until(app, () => Shown(data).Count > 2);
+                Page data = await ShowArticle(app, "PA-01");
                 Page editor = await OpenEditor(app, data);
 
                 // The location, weight, size, number, serial number and identification entries, in the page's order.
@@ -460,9 +465,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartInDemoMode())
             {
-                Page data = await app.GoTo("//material/dataTab/dataPage");
-                await Search(app, data, "jacket");
-                await Until(app, () => Shown(data).Count > 2);
+                Page data = await ShowArticle(app, "jacket");
                 Assert.Equal("Fire jacket (pool)", await app.OnMain(() => Shown(data)[0]));
                 Page editor = await OpenEditor(app, data);
                 await app.OnMain(() =>
