@@ -481,14 +481,15 @@ namespace mFAP.Tests
         }
 
         [Fact]
-        public async Task IssuingAnArticleWithANewSpecificationToTwoPersonsKeepsOnePendingArticleRow()
+        public async Task IssuingOrEditingIssuesOfAnArticleWithNewSpecificationsKeepsOnePendingArticleRow()
         {
             using (AppHarness app = await StartInDemoMode())
             {
+                var lamp = new ResultViewModel { SearchForType = Classes.SearchForType.Artikel, Guid = new Guid("D5000000-0000-4000-8000-000000000005") };
                 await app.OnMain(async () =>
                 {
                     // As the article's page issues the hand lamp, with its specification changed on each line.
-                    var issue = new NewPersMaterialPageViewModel { ResultViewModel = new ResultViewModel { SearchForType = Classes.SearchForType.Artikel, Guid = new Guid("D5000000-0000-4000-8000-000000000005") } };
+                    var issue = new NewPersMaterialPageViewModel { ResultViewModel = lamp };
                     App.PersonSelectedSearchForType = Classes.SearchForType.Person;
                     await issue.ArticleViewModelsAdd(new Guid("D2000000-0000-4000-8000-000000000001"));
                     await issue.ArticleViewModelsAdd(new Guid("D2000000-0000-4000-8000-000000000002"));
@@ -496,10 +497,27 @@ namespace mFAP.Tests
                     issue.MaterialViewModels[1].Specification = "Reflective stripes";
                     issue.SaveAsync();
                 });
-                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001|", "d2000000-0000-4000-8000-000000000002|" },
-                    Rows("SELECT lower(guidPerson), strSpecs FROM syncPersonArtikelChanged ORDER BY guidPerson"));
-                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Reflective stripes|HL-200||specs|" },
-                    Rows("SELECT lower(guid), strSpecs, strArtikelNr, strChange FROM syncArtikelChanged"));
+                const string issued = "SELECT lower(guidPerson), strSpecs, strBemerkung FROM syncPersonArtikelChanged ORDER BY guidPerson";
+                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||", "d2000000-0000-4000-8000-000000000002||" }, Rows(issued));
+                const string pending = "SELECT lower(guid), strSpecs, strArtikelNr, strChange FROM syncArtikelChanged";
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Reflective stripes|HL-200||specs|" }, Rows(pending));
+
+                // Editing both issued lines, as the article's page hands them to the edit page.
+                await app.OnMain(async () =>
+                {
+                    var holders = new ViewModels.PersonMaterial.PersonMaterialPageViewModel { ArticleViewModel = new ArticleViewModel { Guid = lamp.Guid } };
+                    await holders.LoadPersMaterial();
+                    var edit = new EditPersMaterialPageViewModel { ResultViewModel = lamp, Remark = "checked" };
+                    Assert.Equal(2, holders.MaterialViewModels.Count);
+                    foreach (MaterialViewModel line in holders.MaterialViewModels)
+                    {
+                        line.Specification = "Size L";
+                        edit.MaterialViewModels.Add(line);
+                    }
+                    edit.SaveAsync();
+                });
+                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||checked", "d2000000-0000-4000-8000-000000000002||checked" }, Rows(issued));
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Size L|HL-200||specs|" }, Rows(pending));
             }
         }
 
