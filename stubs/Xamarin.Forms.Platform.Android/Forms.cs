@@ -74,8 +74,9 @@ namespace Xamarin.Forms.Platform.Android
             {
                 shell.PropertyChanged += (sender, e) =>
                 {
+                    // The renderer's fragment transaction runs after the navigation, not within it.
                     if (e.PropertyName == nameof(Shell.CurrentState))
-                        Realize(shell);
+                        new Handler(Looper.MainLooper).Post(() => Realize(shell));
                 };
                 Realize(shell);
             }

@@ -114,6 +114,7 @@ namespace mFAP.Tests
         public Task<Page> GoTo(string route) => OnMain(async () =>
         {
             await Shell.Current.GoToAsync(route);
+            await Task.Yield(); // the page is made after the navigation, as the renderer makes it
             return Shell.Current.CurrentPage;
         });
 

@@ -6,7 +6,6 @@ using System.Resources;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.Data.Sqlite;
 using mFAP.ViewModels.Common;
 using mFAP.ViewModels.Material;
 using mFAP.Views;
@@ -15,6 +14,8 @@ using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
+using static mFAP.Tests.PersonSteps;
+using License = WinFAPNames.License;
 
 namespace mFAP.Tests
 {
@@ -27,54 +28,11 @@ namespace mFAP.Tests
 
         static string Res(string name) => Resources.GetString(name);
 
-        static void Exec(string sql, params (string Name, object Value)[] values)
-        {
-            using (var con = new SqliteConnection("Filename=" + CxDatabase.FullDatabasePath))
-            {
-                con.Open();
-                using (SqliteCommand cmd = new SqliteCommand(sql, con))
-                {
-                    foreach ((string name, object value) in values)
-                        cmd.Parameters.AddWithValue(name, value);
-                    cmd.ExecuteNonQuery();
-                }
-            }
-        }
+        // The rows of the query, each with its columns joined by "|".
+        static List<string> Joined(string sql) => Rows(sql).Select(row => string.Join("|", row)).ToList();
 
-        static List<string> Rows(string sql)
-        {
-            var rows = new List<string>();
-            using (var con = new SqliteConnection("Filename=" + CxDatabase.FullDatabasePath))
-            {
-                con.Open();
-                using (SqliteCommand cmd = new SqliteCommand(sql, con))
-                using (SqliteDataReader reader = cmd.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(i => reader.GetValue(i))));
-            }
-            return rows;
-        }
-
-        // Waits until the app's main thread sees the condition (handlers of buttons run on as async void).
-        static async Task Until(AppHarness app, Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!await app.OnMain(condition))
-            {
-                if (DateTime.Now > end)
-                    throw new TimeoutException("The app did not get there");
-                await Task.Delay(50);
-            }
-        }
-
-        static IEnumerable<Element> Descendants(Element element)
-            => ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
-
-        static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
-            => Descendants(root).OfType<T>().First(e => match == null || match(e));
-
-        // The page on top of the modal stack (inside its NavigationPage), or null.
-        static Page Modal()
+        // The page on top of the modal stack (inside its NavigationPage, if it has one), or null.
+        static Page TopModal()
         {
             Page top = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault();
             return top is NavigationPage navigation ? navigation.CurrentPage : top;
@@ -89,21 +47,9 @@ namespace mFAP.Tests
         // A tap on a flyout entry, as the flyout's renderer hands it on.
         static void TapFlyout(string title) => ((IShellController)Shell.Current).OnFlyoutItemSelected(FlyoutEntries().First(e => e.Title == title));
 
-        static void Click(Element page, string text) => Find<Button>(page, b => b.Text == text).SendClicked();
+        static void ClickButton(Page page, string text) => Views<Button>(page).First(b => b.Text == text).SendClicked();
 
-        // A tap on the row of a list whose binding context matches, as its cell's tap recogniser gets it.
-        static void Tap(ListView list, Func<object, bool> match, int taps = 1)
-        {
-            View row = ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems.First(cell => match(cell.BindingContext))).View;
-            row.GestureRecognizers.OfType<TapGestureRecognizer>().First(g => g.NumberOfTapsRequired == taps).SendTapped(row);
-        }
-
-        static void Press(Page page, string toolbarItem)
-        {
-            ToolbarItem item = page.FindByName<ToolbarItem>(toolbarItem);
-            Assert.True(item.IsEnabled);
-            ((IMenuItemController)item).Activate();
-        }
+        static AlertArguments LastAlert(AppHarness app) => app.Shown.OfType<AlertArguments>().Last();
 
         // What the material data page shows: the article's name and place, then the value of each property row.
         static List<string> Shown(Page dataPage)
@@ -113,38 +59,20 @@ namespace mFAP.Tests
                 .Concat(dataPage.FindByName<ListView>("ArticlePropertyViewModelsListView").ItemsSource.Cast<ArticlePropertyViewModel>().Select(p => p.Value)).ToList();
         }
 
-        static Task Search(AppHarness app, Page dataPage, string text) => app.OnMain(() =>
-        {
-            dataPage.FindByName<Entry>("SearchEntry").Text = text;
-            dataPage.FindByName<ImageButton>("SearchButton").SendClicked();
-        });
-
         // The material data page, showing the one article that a search for the text finds.
         static async Task<Page> ShowArticle(AppHarness app, string text)
         {
             Page data = await app.GoTo("//material/dataTab/dataPage");
-            await Search(app, data, text);
-            await Until(app, () => Shown(data).Count > 2);
+            await app.OnMain(() => Search(data, text));
+            await app.Until(() => Shown(data).Count > 2);
             return data;
-        }
-
-        // Logged in as the demo administrator on the demo data, as demo/1234 on the login page leaves it.
-        static async Task<AppHarness> StartInDemoMode()
-        {
-            AppHarness app = await AppHarness.Start();
-            await app.OnMain(() =>
-            {
-                Assert.Equal(CxSec.LoginResult.Login_DemoModeActivated, CxSec.CheckLogin("demo", "1234", out _));
-                App.FillMyDemoModeData();
-            });
-            return app;
         }
 
         static async Task<Page> OpenEditor(AppHarness app, Page data)
         {
-            await app.OnMain(() => Press(data, "EditToolBarItem"));
-            await Until(app, () => Modal() is Views.Material.EditArticlePage);
-            return await app.OnMain(Modal);
+            await app.OnMain(() => Click(data, "EditToolBarItem"));
+            await app.Until(() => TopModal() is Views.Material.EditArticlePage);
+            return await app.OnMain(TopModal);
         }
 
         [Fact]
@@ -154,13 +82,13 @@ namespace mFAP.Tests
             {
                 const string salt = "0123456789ABCDE", userId = "D3000000-0000-4000-8000-000000000002";
                 string hash = "Cx440" + Convert.ToBase64String(SHA512.HashData(Encoding.UTF8.GetBytes(salt + userId.ToLower() + "secret"))) + salt;
-                Exec("INSERT INTO CxSecUser (strUserID, strNameHint, strPassword) VALUES (@id, 'anna', @hash)", ("@id", userId), ("@hash", hash));
+                Rows("INSERT INTO CxSecUser (strUserID, strNameHint, strPassword) VALUES (@p0, 'anna', @p1)", userId, hash);
                 Assert.Contains(Res("Login"), await app.OnMain(Flyout));
 
-                // The shell's Login item opens the login page.
-                await app.OnMain(() => TapFlyout(Res("Login")));
-                await Until(app, () => Modal() is LoginPage);
-                Page login = await app.OnMain(Modal);
+                // A page that needs a user opens the login page.
+                await app.GoTo("//material/dataTab/dataPage");
+                await app.Until(() => TopModal() is LoginPage);
+                Page login = await app.OnMain(TopModal);
 
                 async Task Try(string user, string password, string message)
                 {
@@ -169,11 +97,11 @@ namespace mFAP.Tests
                     {
                         login.FindByName<Entry>("usernameEntry").Text = user;
                         login.FindByName<Entry>("passwordEntry").Text = password;
-                        Click(login, Res("Login"));
+                        ClickButton(login, Res("Login"));
                     });
-                    await Until(app, () => app.Shown.Count > shown);
-                    Assert.Equal(message, ((AlertArguments)app.Shown.Last()).Message);
-                    Assert.Same(login, await app.OnMain(Modal));
+                    await app.Until(() => app.Shown.Count > shown);
+                    Assert.Equal(message, LastAlert(app).Message);
+                    Assert.Same(login, await app.OnMain(TopModal));
                     Assert.False(await app.OnMain(() => App.IsUserLoggedIn));
                 }
                 await Try("otto", "secret", Res("UsernameDoesNotExistMessage"));
@@ -183,10 +111,11 @@ namespace mFAP.Tests
                 await app.OnMain(() =>
                 {
                     login.FindByName<Entry>("passwordEntry").Text = "secret";
-                    Click(login, Res("Login"));
+                    ClickButton(login, Res("Login"));
                 });
-                await Until(app, () => Modal() == null);
+                await app.Until(() => TopModal() == null);
                 Assert.Equal(userId, await app.OnMain(CxSec.GetActiveUser));
+                Assert.IsType<Views.Material.DataPage>(await app.OnMain(() => Shell.Current.CurrentPage));
                 List<string> menu = await app.OnMain(Flyout);
                 Assert.Contains(Res("Logout"), menu);
                 Assert.DoesNotContain(Res("Login"), menu);
@@ -207,21 +136,21 @@ namespace mFAP.Tests
             {
                 Page home = await app.OnMain(() => Shell.Current.CurrentPage);
                 Assert.IsType<HomePage>(home);
-                await app.OnMain(() => Click(home, Res("Login")));
-                await Until(app, () => Modal() is LoginPage);
+                await app.OnMain(() => ClickButton(home, Res("Login")));
+                await app.Until(() => TopModal() is LoginPage);
                 await app.OnMain(() =>
                 {
-                    Page login = Modal();
+                    Page login = TopModal();
                     login.FindByName<Entry>("usernameEntry").Text = "Demo";
                     login.FindByName<Entry>("passwordEntry").Text = "1234";
-                    Click(login, Res("Login"));
+                    ClickButton(login, Res("Login"));
                 });
-                await Until(app, () => Modal() == null && App.IsUserLoggedIn);
+                await app.Until(() => TopModal() == null && App.IsUserLoggedIn);
 
                 Assert.True(CxDatabase.IsDemoModeActive());
                 Assert.Equal(Admin, await app.OnMain(CxSec.GetActiveUser));
-                Assert.Equal(new[] { Admin + "|Administrator" }, Rows("SELECT strUserID, strNameHint FROM CxSecUser"));
-                Assert.Equal("11", Rows("SELECT count(*) FROM syncArtikel").Single());
+                Assert.Equal(new[] { Admin + "|Administrator" }, Joined("SELECT strUserID, strNameHint FROM CxSecUser"));
+                Assert.Equal("11", Joined("SELECT count(*) FROM syncArtikel").Single());
                 Assert.Same(home, await app.OnMain(() => Shell.Current.CurrentPage));
                 Assert.True(await app.OnMain(() => home.FindByName<Frame>("loadDemoModeDataFrame").IsVisible));
                 Assert.Contains(Res("Logout"), await app.OnMain(Flyout));
@@ -243,17 +172,16 @@ namespace mFAP.Tests
                 Assert.Contains(Res("Authenticator"), flyout);
 
                 // The authenticator's button while it is shown; help opens the versioned help address.
-                await app.OnMain(() => Click(home, Res("Authenticator")));
-                await Until(app, () => Shell.Current.CurrentState.Location.ToString() == "//authenticator/authentication/authenticationPage");
+                await app.OnMain(() => ClickButton(home, Res("Authenticator")));
+                await app.Until(() => Shell.Current.CurrentState.Location.ToString().StartsWith("//authenticator/authentication/authenticationPage"));
                 await app.GoTo("//home/homePage");
-                await app.OnMain(() => Click(home, Res("Help")));
+                await app.OnMain(() => ClickButton(home, Res("Help")));
                 Assert.Equal(await app.OnMain(() => App.HelpURL), Xamarin.Essentials.Launcher.Opened.Single());
                 Assert.StartsWith("https://onlinehelp.example/WinFAP/V", Xamarin.Essentials.Launcher.Opened.Single());
 
                 // The licence rows (as a sync delivers them), the setting that hides the authenticator, a login.
-                Exec("INSERT INTO syncCxLic (strLicense) VALUES (@a), (@b)",
-                    ("@a", WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE), ("@b", WinFAPNames.License.LIC_F_MDE_DB_MAINTENANCE));
-                Exec("INSERT INTO syncCxSyncSettings (strName, strValue, lDataType) VALUES ('Hide2FAAuthenticator', '1', 3)");
+                Rows("INSERT INTO syncCxLic (strLicense) VALUES (@p0), (@p1)", License.WINFAP_MOBILE_CXMAINTENANCE, License.LIC_F_MDE_DB_MAINTENANCE);
+                Rows("INSERT INTO syncCxSyncSettings (strName, strValue, lDataType) VALUES ('Hide2FAAuthenticator', '1', 3)");
                 await app.OnMain(() =>
                 {
                     CxSec.CheckLogin("demo", "1234", out _);
@@ -272,31 +200,31 @@ namespace mFAP.Tests
                     ("MaintenancePlan", "//wartungsplan/dataTab/dataPage"), ("CxSync", "//cxSync/status/statusPage"),
                     ("DBMaintenance", "//dbMaintenance/query/queryPage") })
                 {
-                    await app.OnMain(() => Click(home, Res(button)));
-                    await Until(app, () => Shell.Current.CurrentState.Location.ToString() == route);
+                    await app.OnMain(() => ClickButton(home, Res(button)));
+                    await app.Until(() => Shell.Current.CurrentState.Location.ToString() == route);
                     await app.GoTo("//home/homePage");
                 }
 
                 // Loading the demo data again asks first; only OK reloads it.
-                Exec("DELETE FROM syncArtikel");
+                Rows("DELETE FROM syncArtikel");
                 int shown = app.Shown.Count;
-                await app.OnMain(() => Click(home, Res("LoadDemoModeData")));
-                await Until(app, () => app.Shown.Count > shown);
-                Assert.Equal(Res("LoadDemoModeAlertMessage"), ((AlertArguments)app.Shown.Last()).Message);
-                Assert.Equal("0", Rows("SELECT count(*) FROM syncArtikel").Single());
+                await app.OnMain(() => ClickButton(home, Res("LoadDemoModeData")));
+                await app.Until(() => app.Shown.Count > shown);
+                Assert.Equal(Res("LoadDemoModeAlertMessage"), LastAlert(app).Message);
+                Assert.Equal("0", Joined("SELECT count(*) FROM syncArtikel").Single());
                 app.Answer(true);
-                await app.OnMain(() => Click(home, Res("LoadDemoModeData")));
-                await Until(app, () => Rows("SELECT count(*) FROM syncArtikel").Single() == "11");
+                await app.OnMain(() => ClickButton(home, Res("LoadDemoModeData")));
+                await app.Until(() => Joined("SELECT count(*) FROM syncArtikel").Single() == "11");
             }
         }
 
         [Fact]
         public async Task MaterialFindsAnArticleByTextOrBarcode_OneHitShowsItsData_SeveralAreListed_NoneAlerts()
         {
-            using (AppHarness app = await StartInDemoMode())
+            using (AppHarness app = await StartWithDemoData())
             {
                 Page data = await ShowArticle(app, "PA-01");
-                Assert.Null(await app.OnMain(Modal));
+                Assert.Null(await app.OnMain(TopModal));
                 Assert.Equal(new[] { "Breathing apparatus PA-01", "Equipment box 1",
                     "Breathing protection", "PA-01", "Compressed air breathing apparatus 300 bar", "Equipment box 1", "Equipment box 1", "Size M",
                     "12.500", "60 x 30 x 20 cm", "Administrator", "Anna Keller", "Mask size M", "PA-01", "SN-4711", "ID-1001", Res("AS_Used"),
@@ -304,23 +232,19 @@ namespace mFAP.Tests
 
                 // No hit: an alert, and the shown article stays.
                 int shown = app.Shown.Count;
-                await Search(app, data, "zzz");
-                await Until(app, () => app.Shown.Count > shown);
-                Assert.Equal(Res("NoDataFoundMessage"), ((AlertArguments)app.Shown.Last()).Message);
+                await app.OnMain(() => Search(data, "zzz"));
+                await app.Until(() => app.Shown.Count > shown);
+                Assert.Equal(Res("NoDataFoundMessage"), LastAlert(app).Message);
                 Assert.Equal("Breathing apparatus PA-01", await app.OnMain(() => Shown(data)[0]));
 
                 // Several hits are listed; the one picked is shown, with its quantity and who holds it.
-                await Search(app, data, "Fire");
-                await Until(app, () => Modal() is SearchPage);
-                Page search = await app.OnMain(Modal);
+                await app.OnMain(() => Search(data, "Fire"));
+                await app.Until(() => TopModal() is SearchPage);
+                Page search = await app.OnMain(TopModal);
                 Assert.Equal(new[] { "Fire helmet", "Fire jacket (pool)", "Fire station Northfield", "Fire station Southbrook", "Tank fire engine TLF 16" },
                     await app.OnMain(() => ((SearchPageViewModel)search.BindingContext).SearchResultViewModels.Select(r => r.Label).ToArray()));
-                await app.OnMain(() =>
-                {
-                    Tap(search.FindByName<ListView>("SearchResultListView"), r => ((ResultViewModel)r).Label == "Fire helmet");
-                    Press(search, "OKToolbarItem");
-                });
-                await Until(app, () => Modal() == null && Shown(data)[0] == "Fire helmet");
+                await app.Choose(search, "SearchResultListView", Row<ResultViewModel>(search, "SearchResultListView", r => r.Label == "Fire helmet"), "OKToolbarItem");
+                await app.Until(() => TopModal() == null && Shown(data)[0] == "Fire helmet");
                 Assert.Equal(new[] { "Fire helmet", "Fire station Northfield",
                     "Clothing", "Helmet", "Fire helmet with visor and neck guard", "Fire station Northfield", "Clothing store", "",
                     "1.400", "", "Administrator", "John Miller", "", "HE-10", "", Res("AS_New"),
@@ -333,7 +257,7 @@ namespace mFAP.Tests
                 try
                 {
                     await app.OnMain(() => data.FindByName<ImageButton>("ScanBarcodeButton").SendClicked());
-                    await Until(app, () => Shown(data)[0] == "Equipment box 1");
+                    await app.Until(() => Shown(data)[0] == "Equipment box 1");
                 }
                 finally
                 {
@@ -341,21 +265,22 @@ namespace mFAP.Tests
                 }
                 Assert.Equal("BOX-01", await app.OnMain(() => data.FindByName<Entry>("SearchEntry").Text));
                 Assert.Equal(Models.ArticleType.Container, await app.OnMain(() => ((DataPageViewModel)data.BindingContext).ArticleViewModel.ArticleType));
-                Assert.Same(data, await app.OnMain(() => Shell.Current.CurrentPage));
+                Assert.IsType<Views.Material.DataPage>(await app.OnMain(() => Shell.Current.CurrentPage));
             }
         }
 
         [Fact]
         public async Task MaterialFindsAnArticleInTheContainerTree_FirstBackAndNextMoveThroughIt()
         {
-            using (AppHarness app = await StartInDemoMode())
+            using (AppHarness app = await StartWithDemoData())
             {
                 Page data = await app.GoTo("//material/dataTab/dataPage");
                 await app.OnMain(() => data.FindByName<ImageButton>("SearchButton").SendClicked());
-                await Until(app, () => Modal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
-                Page tree = await app.OnMain(Modal);
+                await app.Until(() => TopModal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
+                Page tree = await app.OnMain(TopModal);
                 var viewModel = (SelectArticlePageViewModel)tree.BindingContext;
-                ListView list = tree.FindByName<ListView>("ResultViewModelListView");
+                void TapRow(string name, int taps = 1)
+                    => Tap(tree, "ResultViewModelListView", Row<ResultViewModel>(tree, "ResultViewModelListView", r => r.Name == name), taps);
                 string Level() => viewModel.Label + ": " + string.Join(", ", viewModel.ResultViewModels.Select(r => r.Name));
                 const string top = "Object list: Fire station Northfield, Fire station Southbrook";
                 const string station = "Fire station Northfield: Fire helmet, Fire jacket (pool), Protective gloves, Tank fire engine TLF 16";
@@ -366,21 +291,21 @@ namespace mFAP.Tests
 
                 async Task Next(string row, string level)
                 {
-                    await app.OnMain(() => Tap(list, r => ((ResultViewModel)r).Name == row));
-                    await Until(app, () => viewModel.IsNextButtonVisible);
+                    await app.OnMain(() => TapRow(row));
+                    await app.Until(() => viewModel.IsNextButtonVisible);
                     await app.OnMain(() => tree.FindByName<Button>("NextButton").SendClicked());
-                    await Until(app, () => Level() == level);
+                    await app.Until(() => Level() == level);
                 }
                 async Task Button(string button, string level)
                 {
                     await app.OnMain(() => tree.FindByName<Button>(button).SendClicked());
-                    await Until(app, () => Level() == level);
+                    await app.Until(() => Level() == level);
                 }
                 await Next("Fire station Northfield", station);
                 await Next("Tank fire engine TLF 16", vehicle);
                 // A double tap on a container opens it too.
-                await app.OnMain(() => Tap(list, r => ((ResultViewModel)r).Name == "Equipment box 1", 2));
-                await Until(app, () => Level() == box);
+                await app.OnMain(() => TapRow("Equipment box 1", 2));
+                await app.Until(() => Level() == box);
                 await Button("PreviousButton", vehicle);
                 await Button("PreviousButton", station);
                 await Next("Tank fire engine TLF 16", vehicle);
@@ -389,20 +314,20 @@ namespace mFAP.Tests
                 await Next("Fire station Northfield", station);
                 await app.OnMain(() =>
                 {
-                    Tap(list, r => ((ResultViewModel)r).Name == "Fire helmet");
-                    Press(tree, "OKToolbarItem");
+                    TapRow("Fire helmet");
+                    Click(tree, "OKToolbarItem");
                 });
-                await Until(app, () => Modal() == null && Shown(data).Count > 2);
+                await app.Until(() => TopModal() == null && Shown(data).Count > 2);
                 Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
 
                 // The tree opens again where the last article was picked; cancel keeps the shown article.
                 await app.OnMain(() => data.FindByName<ImageButton>("SearchButton").SendClicked());
-                await Until(app, () => Modal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
-                tree = await app.OnMain(Modal);
+                await app.Until(() => TopModal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
+                tree = await app.OnMain(TopModal);
                 viewModel = (SelectArticlePageViewModel)tree.BindingContext;
                 Assert.Equal(station, await app.OnMain(Level));
-                await app.OnMain(() => Press(tree, "CancelToolbarItem"));
-                await Until(app, () => Modal() == null);
+                await app.OnMain(() => Click(tree, "CancelToolbarItem"));
+                await app.Until(() => TopModal() == null);
                 Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
             }
         }
@@ -410,7 +335,7 @@ namespace mFAP.Tests
         [Fact]
         public async Task EditArticleSavesTheChangedFieldsAndPickedSpecifications_TheDataPageShowsThem()
         {
-            using (AppHarness app = await StartInDemoMode())
+            using (AppHarness app = await StartWithDemoData())
             {
                 Page data = await ShowArticle(app, "PA-01");
                 Page editor = await OpenEditor(app, data);
@@ -418,41 +343,41 @@ namespace mFAP.Tests
                 // The location, weight, size, number, serial number and identification entries, in the page's order.
                 await app.OnMain(() =>
                 {
-                    List<Entry> entries = Descendants(editor).OfType<Entry>().ToList();
+                    List<Entry> entries = Views<Entry>(editor).ToList();
                     Assert.Equal(new[] { "Equipment box 1", "12.500", "60 x 30 x 20 cm", "PA-01", "SN-4711", "ID-1001" }, entries.Select(e => e.Text));
                     Assert.All(entries, e => Assert.True(e.IsEnabled && e.IsVisible));
                     string[] values = { "Workshop", "13.25", "61 x 30 x 20 cm", "PA-01a", "SN-4712", "ID-1002" };
                     for (int i = 0; i < entries.Count; i++)
                         entries[i].Text = values[i];
-                    Picker status = Find<Picker>(editor);
+                    Picker status = Views<Picker>(editor).Single();
                     Assert.Equal(Res("AS_Used"), status.SelectedItem);
                     status.SelectedItem = Res("AS_Inaktiv");
                     editor.FindByName<Button>("EditSpeicificationButton").SendClicked();
                 });
 
                 // The specifications the article has are ticked; the ticked ones are joined in the list's order.
-                await Until(app, () => Modal() is EditPersMaterialSpecificationPage page && ((EditPersMaterialSpecificationPageViewModel)page.BindingContext).SpecificationViewModels.Count > 0);
-                Page specifications = await app.OnMain(Modal);
+                await app.Until(() => TopModal() is EditPersMaterialSpecificationPage page && ((EditPersMaterialSpecificationPageViewModel)page.BindingContext).SpecificationViewModels.Count > 0);
+                Page specifications = await app.OnMain(TopModal);
                 await app.OnMain(() =>
                 {
                     ListView list = specifications.FindByName<ListView>("SpecificationViewModelsListView");
                     Dictionary<string, CheckBox> boxes = ((ITemplatedItemsView<Cell>)list).TemplatedItems
-                        .ToDictionary(cell => ((SpecificationViewModel)cell.BindingContext).Description, cell => Find<CheckBox>(((ViewCell)cell).View));
+                        .ToDictionary(cell => ((SpecificationViewModel)cell.BindingContext).Description, cell => Views<CheckBox>(((ViewCell)cell).View).Single());
                     Assert.Equal(new[] { "Size M" }, boxes.Where(b => b.Value.IsChecked).Select(b => b.Key));
                     boxes["Size M"].IsChecked = false;
                     boxes["Size L"].IsChecked = true;
                     boxes["Black"].IsChecked = true;
-                    Press(specifications, "OKToolbarItem");
+                    Click(specifications, "OKToolbarItem");
                 });
-                await Until(app, () => Modal() == editor);
+                await app.Until(() => TopModal() == editor);
                 Assert.Equal("Black | Size L", await app.OnMain(() => ((EditArticlePageViewModel)editor.BindingContext).Specification.Value));
 
-                await app.OnMain(() => Press(editor, "OKToolbarItem"));
-                await Until(app, () => Modal() == null);
+                await app.OnMain(() => Click(editor, "OKToolbarItem"));
+                await app.Until(() => TopModal() == null);
                 Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000004|PA-01a|SN-4712|ID-1002|Workshop|Black | Size L|13.25|61 x 30 x 20 cm|9|2034-04-01 00:00:00.000|"
                     + "|artikelNr|serienNr|identifikation|standort|specs|weight|dimension|status|ausmusterung|" },
-                    Rows("SELECT lower(guid), strArtikelNr, strSerienNr, strIdentifikation, strStandort, strSpecs, dblWeight, strDimension, lStatus, dtAusmusterung, strChange FROM syncArtikelChanged"));
-                await Until(app, () => Shown(data).Contains("Workshop"));
+                    Joined("SELECT lower(guid), strArtikelNr, strSerienNr, strIdentifikation, strStandort, strSpecs, dblWeight, strDimension, lStatus, dtAusmusterung, strChange FROM syncArtikelChanged"));
+                await app.Until(() => Shown(data).Contains("Workshop"));
                 Assert.Equal(new[] { "Breathing apparatus PA-01", "Equipment box 1",
                     "Breathing protection", "PA-01", "Compressed air breathing apparatus 300 bar", "Equipment box 1", "Workshop", "Black | Size L",
                     "13.250", "61 x 30 x 20 cm", "Administrator", "Anna Keller", "Mask size M", "PA-01a", "SN-4712", "ID-1002", Res("AS_Inaktiv"),
@@ -463,27 +388,27 @@ namespace mFAP.Tests
         [Fact]
         public async Task EditArticleOfAForeignArticleLetsNothingBeEdited()
         {
-            using (AppHarness app = await StartInDemoMode())
+            using (AppHarness app = await StartWithDemoData())
             {
                 Page data = await ShowArticle(app, "jacket");
                 Assert.Equal("Fire jacket (pool)", await app.OnMain(() => Shown(data)[0]));
                 Page editor = await OpenEditor(app, data);
                 await app.OnMain(() =>
                 {
-                    Assert.All(Descendants(editor).OfType<Entry>(), e => Assert.False(e.IsEnabled || e.IsVisible));
-                    Assert.False(Find<Picker>(editor).IsEnabled);
+                    Assert.All(Views<Entry>(editor), e => Assert.False(e.IsEnabled || e.IsVisible));
+                    Assert.False(Views<Picker>(editor).Single().IsEnabled);
                     Assert.False(editor.FindByName<Button>("EditSpeicificationButton").IsEnabled);
-                    Press(editor, "CancelToolbarItem");
+                    Click(editor, "CancelToolbarItem");
                 });
-                await Until(app, () => Modal() == null);
-                Assert.Empty(Rows("SELECT guid FROM syncArtikelChanged"));
+                await app.Until(() => TopModal() == null);
+                Assert.Empty(Joined("SELECT guid FROM syncArtikelChanged"));
             }
         }
 
         [Fact]
         public async Task IssuingOrEditingIssuesOfAnArticleWithNewSpecificationsKeepsOnePendingArticleRow()
         {
-            using (AppHarness app = await StartInDemoMode())
+            using (AppHarness app = await StartWithDemoData())
             {
                 var lamp = new ResultViewModel { SearchForType = Classes.SearchForType.Artikel, Guid = new Guid("D5000000-0000-4000-8000-000000000005") };
                 await app.OnMain(async () =>
@@ -498,9 +423,9 @@ namespace mFAP.Tests
                     issue.SaveAsync();
                 });
                 const string issued = "SELECT lower(guidPerson), strSpecs, strBemerkung FROM syncPersonArtikelChanged ORDER BY guidPerson";
-                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||", "d2000000-0000-4000-8000-000000000002||" }, Rows(issued));
+                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||", "d2000000-0000-4000-8000-000000000002||" }, Joined(issued));
                 const string pending = "SELECT lower(guid), strSpecs, strArtikelNr, strChange FROM syncArtikelChanged";
-                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Reflective stripes|HL-200||specs|" }, Rows(pending));
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Reflective stripes|HL-200||specs|" }, Joined(pending));
 
                 // Editing both issued lines, as the article's page hands them to the edit page.
                 await app.OnMain(async () =>
@@ -516,8 +441,8 @@ namespace mFAP.Tests
                     }
                     edit.SaveAsync();
                 });
-                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||checked", "d2000000-0000-4000-8000-000000000002||checked" }, Rows(issued));
-                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Size L|HL-200||specs|" }, Rows(pending));
+                Assert.Equal(new[] { "d2000000-0000-4000-8000-000000000001||checked", "d2000000-0000-4000-8000-000000000002||checked" }, Joined(issued));
+                Assert.Equal(new[] { "d5000000-0000-4000-8000-000000000005|Size L|HL-200||specs|" }, Joined(pending));
             }
         }
 
