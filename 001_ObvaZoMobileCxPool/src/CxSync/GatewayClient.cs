@@ -7,6 +7,7 @@ using System.Net.NetworkInformation;
 using System.Net.Security;
 using System.Xml;
 using System.Xml.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 
 using Xamarin.Forms;
 using System.Text;
@@ -377,10 +378,8 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 if (!string.IsNullOrEmpty(tempZipPath))
                     Directory.Delete(tempZipPath, true);
 
-                // The exception is matched by type name, so no reference to the zip library's
-                // exception type is needed. Renaming that type would send password errors down the
-                // generic "zip" path.
-                if ("BadPasswordException" == exc.GetType().Name)
+                // The zip library tells a wrong password by the message of its ZipException.
+                if (exc is ZipException && exc.Message.StartsWith("Invalid password"))
                 {
                     CxCommon.ShowError("Falsches Passwort!\n\n" + errorInfo);
 
@@ -781,7 +780,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 File.Delete(tempZipFile);
                 Directory.Delete(tempZipPath, true);
 
-                if ("BadPasswordException" == exc.GetType().Name)
+                if (exc is ZipException && exc.Message.StartsWith("Invalid password"))
                 {
                     CxCommon.ShowError("Falsches Passwort!\n\n" + errorInfo);
 

@@ -315,15 +315,22 @@ namespace ObvaZo.Mobile.CxPool.CxSync
         public int GetFileCount(string tableName, long fileIndex, long lID)
         {
             // Counts the remaining imports by walking the same sequence as GetNextImportFile until
-            // the id is 0. This can refill the listing from the gateway on the way.
+            // the id is 0 or, as the import stops there, a full file comes again after a first full
+            // file (a broken chain). This can refill the listing from the gateway on the way.
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
             int count = 0;
+            bool needFullFile = false;
 
             do
             {
                 // Each iteration continues from the previous state, because fileIndex, type and id
                 // are passed by ref.
                 GetNextImportFileID(tableName, ref fileIndex, ref eSyncType, ref lID);
+                bool fullFile = (Globals.ESyncType.FullFile_Mandatory == eSyncType) || (Globals.ESyncType.FullFile_Optional == eSyncType);
+                if (0 == count)
+                    needFullFile = fullFile;
+                else if (needFullFile && fullFile)
+                    break;
                 if (lID != 0)
                     count++;
             }
