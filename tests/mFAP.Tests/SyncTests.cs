@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using CxSyncGateway;
 using mFAP.Models;
 using mFAP.Services;
-using Microsoft.Data.Sqlite;
 using ObvaZo.Mobile.CxPool;
 using ObvaZo.Mobile.CxPool.CxSync;
 using ObvaZo.Mobile.CxPool.ViewModels.CxSync;
@@ -82,19 +81,9 @@ namespace mFAP.Tests
             return File.ReadAllText(Assert.Single(files));
         }
 
-        static List<string> Rows(string sql)
-        {
-            var rows = new List<string>();
-            using (var con = new SqliteConnection("Filename=" + CxDatabase.FullDatabasePath))
-            {
-                con.Open();
-                using (SqliteCommand cmd = new SqliteCommand(sql, con))
-                using (SqliteDataReader reader = cmd.ExecuteReader())
-                    while (reader.Read())
-                        rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(reader.GetValue)));
-            }
-            return rows;
-        }
+        // A value of the app's database, as its own lookups read it (null for no row).
+        static string Value(string select, string from, string where = "")
+            => CxDatabase.DBLookup(select, from, where, out object value) ? value.ToString() : null;
 
         static async Task Until(Func<Task<bool>> condition)
         {
@@ -126,8 +115,8 @@ namespace mFAP.Tests
                 Text("strPassword", CxCrypt.HashSha512(salt + user.ToLower() + "pw") + salt))));
             CxSync.GetCxSync().SyncNow();
 
-            await Until(() => Rows("SELECT strArtikel FROM syncArtikel").Contains("Hose 20 m") && Rows("SELECT 1 FROM CxSecUser").Count == 1
-                && Rows("SELECT 1 FROM syncCxLic").Count == 1);
+            await Until(() => Value("strArtikel", "syncArtikel", $"guid = '{Hose}'") == "Hose 20 m" && Value("COUNT(*)", "CxSecUser") == "1"
+                && Value("COUNT(*)", "syncCxLic") == "1");
             Assert.True(CxLic.IsLicValid(License.WINFAP_MOBILE_CXMATERIAL));
             Assert.False(CxLic.IsLicValid(License.WINFAP_MOBILE_CXMAINTENANCE));
 
@@ -149,14 +138,14 @@ namespace mFAP.Tests
             await Put("syncArtikel", 1, Full, Table("syncArtikel", Row("I", Key(Hose), Text("strArtikel", "Hose")), Row("I", Key(Ladder), Text("strArtikel", "Ladder"))));
             await Put("syncArtikel", 2, Delta, Table("syncArtikel", Row("U", Key(Hose), Text("strArtikel", "Hose 20 m")), Row("D", Key(Ladder))));
             CxSync.GetCxSync().SyncNow();
-            await Until(() => Rows("SELECT llFileIndex FROM CxSyncImport WHERE strTableName = 'syncArtikel'")[0] == "2");
-            Assert.Equal(new[] { Hose + "|Hose 20 m" }, Rows("SELECT guid, strArtikel FROM syncArtikel"));
+            await Until(() => Value("llFileIndex", "CxSyncImport", "strTableName = 'syncArtikel'") == "2");
+            Assert.Equal(Hose + "|Hose 20 m", Value("group_concat(guid || '|' || strArtikel)", "syncArtikel"));
 
             // Index 3 is missing: the device takes the table up to index 2 again and asks the desktop to send it anew.
             await Put("syncArtikel", 4, Delta, Table("syncArtikel", Row("I", Key(Ladder), Text("strArtikel", "Ladder"))));
             CxSync.GetCxSync().SyncNow();
-            await Until(() => Rows("SELECT llFileIndex FROM syncCxAck_s WHERE strTableName = 'syncArtikel'").Contains("-1"));
-            Assert.Equal(new[] { Hose + "|Hose 20 m" }, Rows("SELECT guid, strArtikel FROM syncArtikel"));
+            await Until(() => Value("MIN(llFileIndex)", "syncCxAck_s", "strTableName = 'syncArtikel'") == "-1");
+            Assert.Equal(Hose + "|Hose 20 m", Value("group_concat(guid || '|' || strArtikel)", "syncArtikel"));
             CxSync.GetCxSync().SyncNow();
             await Until(async () => (await Fetch("syncCxAck_t"))?.Contains("<Field Name=\"llFileIndex\" ADOType=\"20\">-1</Field>") == true);
         }
@@ -169,9 +158,9 @@ namespace mFAP.Tests
             await Until(() => app.Log.Contains("Falsches Passwort!"));
             await SyncEnded();
 
-            Assert.Empty(Rows("SELECT * FROM syncArtikel"));
+            Assert.Equal("0", Value("COUNT(*)", "syncArtikel"));
             // Not taken for a broken file: no new start of the table is asked for.
-            Assert.Empty(Rows("SELECT * FROM syncCxAck_s WHERE strTableName = 'syncArtikel'"));
+            Assert.Equal("0", Value("COUNT(*)", "syncCxAck_s", "strTableName = 'syncArtikel'"));
         }
 
         [Fact]
@@ -207,8 +196,8 @@ namespace mFAP.Tests
             var page = (StatusPage)await app.GoTo("//cxSync/status/statusPage");
             await app.OnMain(() => ((IMenuItemController)page.ToolbarItems[0]).Activate());
 
-            await Until(() => Rows("SELECT strArtikel FROM syncArtikel").Count == 1);
-            DateTime lastImport = DateTime.Parse(Rows("SELECT MAX(dtTimestamp) FROM CxSyncImport")[0]);
+            await Until(() => Value("llFileIndex", "CxSyncImport", "strTableName = 'syncArtikel'") == "1");
+            DateTime lastImport = DateTime.Parse(Value("MAX(dtTimestamp)", "CxSyncImport"));
             await Until(() => app.OnMain(() => page.FindByName<Label>("lastImportValue").Text == lastImport.ToShortDateString() + " " + lastImport.ToShortTimeString()
                 && page.FindByName<Label>("statusLabel").Text == "Connected, ready"));
             Assert.Equal(typeof(CxSync).Assembly.GetName().Version.ToString(), await app.OnMain(() => page.FindByName<Label>("versionValue").Text));
