@@ -43,6 +43,7 @@ namespace mFAP.Services
 							Detail       = await GetParentBezeichnung(guid),
 							Mandant      = new Models.Mandant() { Guid = reader.GetGuid("guidMandant") },
 							Countable    = reader.GetBool("fCountable"),
+							ArticleType  = (ArticleType)reader.GetInt("lArtikeltypID"),
 							Foreign      = reader.GetBool("fForeignArtikel"),
 							PersMaterial = reader.GetBool("fPersMaterial")
 						};
@@ -253,6 +254,7 @@ namespace mFAP.Services
 							Name = reader.GetString("strArtikel"),
 							Detail = await GetParentBezeichnung(guid),
 							Countable = reader.GetBool("fCountable"),
+							ArticleType = (ArticleType)reader.GetInt("lArtikeltypID"),
 							Type = GetArtikeltypBezeichnung(reader.GetGuid("guidArtikeltyp")),
 							ShortDescription = reader.GetString("strKurzBezeichnung"),
 							Description = reader.GetString("strBezeichnung"),
