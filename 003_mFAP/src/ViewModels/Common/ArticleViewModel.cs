@@ -38,6 +38,7 @@ namespace mFAP.ViewModels.Common
                     MandantName = article.Mandant.Name;
                 }
                 Countable = article.Countable;
+                Foreign = article.Foreign;
                 Specification = article.Specification;
                 Remark = article.Remark;
                 Quantity = article.Quantity;
