@@ -6,10 +6,14 @@ using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 using mFAP.Models;
 using mFAP.ViewModels;
+using mFAP.ViewModels.Common;
 using mFAP.ViewModels.Material;
+using mFAP.ViewModels.Wartungsplan;
+using mFAP.Views.Common;
 using mFAP.Views.Material;
 using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace mFAP.Tests
@@ -34,6 +38,11 @@ namespace mFAP.Tests
             return app;
         }
 
+        // Maintenance lies behind its licence, which only a sync (or a test's own setup) delivers.
+        static void LicenceMaintenance()
+            => Rows("INSERT INTO syncCxLic (strLicense) VALUES (@p0)", WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE);
+
+        // The rows of a query (or none, of an INSERT), its values given as @p0, @p1...
         static List<object[]> Rows(string sql, params object[] values)
         {
             var rows = new List<object[]>();
@@ -64,12 +73,12 @@ namespace mFAP.Tests
         static Task<Page> TopModal(AppHarness app)
             => app.OnMain(() => (Shell.Current.Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage);
 
-        // A tap (or double tap) on the row of the list that shows this item, as its cell's gesture gets it.
-        static void Tap(ListView list, object item, int taps = 1)
+        // A tap on the row of the list that shows this item, as its cell's gesture gets it.
+        static void Tap(ListView list, object item)
         {
             int index = ((IList)list.ItemsSource).IndexOf(item);
             var grid = (Grid)((ViewCell)list.TemplatedItems[index]).View;
-            grid.GestureRecognizers.OfType<TapGestureRecognizer>().Single(t => t.NumberOfTapsRequired == taps).SendTapped(grid);
+            grid.GestureRecognizers.OfType<TapGestureRecognizer>().Single(t => t.NumberOfTapsRequired == 1).SendTapped(grid);
         }
 
         static void Click(Page page, string toolbarItem)
@@ -141,8 +150,8 @@ namespace mFAP.Tests
             using (AppHarness app = await StartWithDemoData())
             {
                 string local = Guid.NewGuid().ToString().ToUpper();
-                await app.OnMain(() => CxDatabase.ExecSQL(
-                    $"INSERT INTO syncArtikeljournalChanged (guid, guidArtikel, guidErfassungContact, strBezeichnung, dtAktion, dtTimestamp) VALUES ('{local}', '{BreathingApparatus}', '{Admin}', 'Local entry', '2025-05-01 00:00:00.000', '2025-05-01 00:00:00.000')"));
+                Rows("INSERT INTO syncArtikeljournalChanged (guid, guidArtikel, guidErfassungContact, strBezeichnung, dtAktion, dtTimestamp) VALUES (@p0, @p1, @p2, 'Local entry', '2025-05-01 00:00:00.000', '2025-05-01 00:00:00.000')",
+                    local, BreathingApparatus, Admin);
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
                 var page = (JournalPage)await app.GoTo("//material/journalTab/journalPage");
                 var list = await app.OnMain(() => page.FindByName<ListView>("JournalViewModelsListView"));
@@ -167,18 +176,20 @@ namespace mFAP.Tests
             }
         }
 
-        // A user with the read right alone opens an entry read-only: no field can be changed and OK is off.
+        // A user with the read right alone opens a journal entry and a maintenance job read-only: no field can be changed,
+        // OK is off, and a tap on a checklist item opens nothing.
         [Fact]
-        public async Task AReaderOpensAJournalEntryReadOnly()
+        public async Task AReaderOpensJournalEntriesAndMaintenanceJobsReadOnly()
         {
             using (AppHarness app = await StartWithDemoData())
             {
                 await app.OnMain(() =>
                 {
                     const string reader = "D3000000-0000-4000-8000-000000000001", salt = "abcdefghijklmno";
-                    CxDatabase.ExecSQL($"INSERT INTO CxSecUser (lCxSecUserID, strUserID, strNameHint, strPassword) VALUES (2, '{reader}', 'jmiller', '{CxCrypt.HashSha512(salt + reader.ToLower() + "pw") + salt}')");
-                    CxDatabase.ExecSQL("INSERT INTO syncCxSec (lSecUserID, strFunctionKey, lRightSet, lRight) VALUES (2, '1_F2E214BB-3BDF-4194-B9E8-025BE0B55A09_', 1, 1)");
-                    CxDatabase.ExecSQL("INSERT INTO syncCxSec (lSecUserID, strFunctionKey, lRightSet, lRight) VALUES (2, '4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_D1000000-0000-4000-8000-000000000001', 1, 1)");
+                    Rows("INSERT INTO CxSecUser (lCxSecUserID, strUserID, strNameHint, strPassword) VALUES (2, @p0, 'jmiller', @p1)", reader, CxCrypt.HashSha512(salt + reader.ToLower() + "pw") + salt);
+                    foreach (string key in new[] { "1_F2E214BB-3BDF-4194-B9E8-025BE0B55A09_", "1_475979CC-320B-4627-8464-C831710D87D9_", "4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_D1000000-0000-4000-8000-000000000001" })
+                        Rows("INSERT INTO syncCxSec (lSecUserID, strFunctionKey, lRightSet, lRight) VALUES (2, @p0, 1, 1)", key);
+                    LicenceMaintenance();
                     Assert.Equal(CxSec.LoginResult.Login_Done, CxSec.CheckLogin("jmiller", "pw", out _));
                 });
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
@@ -196,6 +207,18 @@ namespace mFAP.Tests
                 Assert.Equal("Cylinder pressure test passed", view.JournalViewModel.Remark);
                 Assert.True(view.IsReadOnly && view.OperatingHoursIsReadOnly && view.QuantityIsReadOnly);
                 Assert.False(await app.OnMain(() => edit.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled));
+                await app.OnMain(() => Click(edit, "CancelToolbarItem"));
+                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+
+                var maintenance = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
+                var job = await OpenJob(app, maintenance, j => j.Description == "Annual inspection 2024");
+                var record = (EditMaintenancePageViewModel)job.BindingContext;
+                Assert.True(record.IsReadOnly);
+                Assert.Equal(new[] { "check_checked", "check_checked_red", "check_value" }, record.ChecklistViewModels.Select(c => c.ImageSource));
+                await app.OnMain(() => Tap(job.FindByName<ListView>("ChecklistsViewModelListView"), record.ChecklistViewModels[1]));
+                Assert.False(await app.OnMain(() => job.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled || job.FindByName<Button>("EditChecklistButton").IsEnabled));
+                await app.OnMain(() => { });   // an alert the tap raised is shown by now
+                Assert.DoesNotContain(app.Shown.OfType<AlertArguments>(), a => a.Message.StartsWith("EXCEPTION"));
             }
         }
 
@@ -219,6 +242,167 @@ namespace mFAP.Tests
                     var add = await app.OnMain(() => (EditJournalPageViewModel)new EditJournalPage(Guid.Empty, DisplayMode.Add).BindingContext);
                     Assert.Equal((article, readOnly), (article, (add.OperatingHoursIsReadOnly, add.QuantityIsReadOnly)));
                 }
+            }
+        }
+
+        [Fact]
+        public async Task MaintenancePageListsAddsFromAPlanRecordsAndDeletesTheJobsOfAnArticle()
+        {
+            using (AppHarness app = await StartWithDemoData())
+            {
+                App.MaterialSelectedArticleGuid = BreathingApparatus;
+                var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
+                var list = await app.OnMain(() => page.FindByName<ListView>("MaintenanceViewModelsListView"));
+                var jobs = ((MaintenancePageViewModel)page.BindingContext).MaintenanceViewModels;
+                Assert.Equal(new[] { ("Annual inspection 2026", MaintenanceStatus.Generated, "check_pending_gray"), ("Annual inspection 2025", MaintenanceStatus.Working, "check_working"),
+                    ("Annual inspection 2024", MaintenanceStatus.Finished, "check_checked") }, jobs.Select(j => (j.Description, j.MaintenanceStatus, j.ImageSource)));
+
+                // Without the licence nothing can be added; with it, a tap enables Add.
+                Assert.False(await app.OnMain(() => page.FindByName<ToolbarItem>("AddToolBarItem").IsEnabled));
+                await app.OnMain(() =>
+                {
+                    LicenceMaintenance();
+                    Tap(list, jobs[0]);
+                    Assert.True(page.FindByName<ToolbarItem>("AddToolBarItem").IsEnabled);
+                    Click(page, "AddToolBarItem");
+                });
+
+                // The plans linked to the article.
+                var select = (SelectWartungPage)await TopModal(app);
+                var plans = ((SelectWartungPageViewModel)select.BindingContext).WartungViewModels;
+                Assert.Equal(new[] { "Breathing apparatus annual inspection" }, plans.Select(p => p.Maintenanceplan));
+                await app.OnMain(() =>
+                {
+                    Tap(select.FindByName<ListView>("ResultViewModelListView"), plans[0]);
+                    Click(select, "OKToolbarItem");
+                });
+                await Until(app, () => (Shell.Current.Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage is EditMaintenancePage);
+                var edit = (EditMaintenancePage)await TopModal(app);
+                var record = (EditMaintenancePageViewModel)edit.BindingContext;
+                Assert.Equal(("Administrator", "Anna Keller", MaintenanceStatus.Planned), (record.MaintenanceViewModel.RegisteredBy, record.MaintenanceViewModel.Responsible, record.MaintenanceViewModel.MaintenanceStatus));
+                Assert.Equal(new[] { "Visual inspection of the mask", "Check the valves", "Cylinder pressure (bar)" }, record.ChecklistViewModels.Select(c => c.Description));
+                await app.OnMain(() =>
+                {
+                    record.MaintenanceViewModel.Description = "Annual inspection 2026 (early)";
+                    record.MaintenanceViewModel.Date = new DateTime(2025, 11, 3);
+                    record.MaintenanceViewModel.CostString = "95.5";
+                    record.MaintenanceViewModel.WorkingTimeString = "1.25";
+                    record.MaintenanceViewModel.Remark = "All in order";
+                    record.FinishAllChecklistIsChecked = true;
+                });
+                Assert.Equal(MaintenanceStatus.Finished, record.MaintenanceViewModel.MaintenanceStatus);
+                Assert.Equal(new[] { MaintenanceCheckStatus.Ok_Finished, MaintenanceCheckStatus.Ok_Finished, MaintenanceCheckStatus.None }, record.ChecklistViewModels.Select(c => c.MaintenanceCheckStatus));
+                await app.OnMain(() => Click(edit, "OKToolbarItem"));
+                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+
+                object[] saved = Assert.Single(Rows("SELECT guid, guidArtikel, guidWartungsplan, guidErfassungContact, guidVerantwContact, strBezeichnung, strBemerkung, curKosten, dblArbeitszeit, dtAktion, lStatus FROM syncWartungsjournalChanged"));
+                Assert.Equal(new object[] { BreathingApparatus.ToString().ToUpper(), "D8000000-0000-4000-8000-000000000001", Admin, "D3000000-0000-4000-8000-000000000002",
+                    "Annual inspection 2026 (early)", "All in order", 95.5, 1.25, "2025-11-03 00:00:00.000", 1L }, saved.Skip(1));
+                Assert.Equal(new[] { "DA000000-0000-4000-8000-000000000001|1|", "DA000000-0000-4000-8000-000000000002|1|", "DA000000-0000-4000-8000-000000000003|0|" },
+                    Rows("SELECT guidCheckliste, lStatus, strText FROM syncChecklisteResponseChanged WHERE guidWartungsjournal = @p0 ORDER BY lOrder", saved[0]).Select(r => string.Join("|", r)));
+                Assert.Equal(("Annual inspection 2026 (early)", MaintenanceStatus.Finished), (jobs[1].Description, jobs[1].MaintenanceStatus));
+
+                // Delete the planned job of the TLF 16: the synced row goes, a 'doDelete' marker is left for the export.
+                App.MaterialSelectedArticleGuid = new Guid("D5000000-0000-4000-8000-000000000002");
+                await app.GoTo("//home/homePage");
+                Assert.Same(page, await app.GoTo("//material/maintenanceTab/maintenancePage"));
+                Assert.Equal(new[] { ("Daily vehicle check", MaintenanceStatus.Planned) }, jobs.Select(j => (j.Description, j.MaintenanceStatus)));
+                app.Answer(true);
+                await app.OnMain(() =>
+                {
+                    Tap(list, jobs[0]);
+                    Click(page, "DeleteToolBarItem");
+                });
+                await Until(app, () => jobs.Count == 0);
+                Assert.Empty(Rows("SELECT guid FROM syncWartungsjournal WHERE guid = 'DC000000-0000-4000-8000-000000000004'"));
+                Assert.Equal(new object[] { Guid.Empty.ToString().ToUpper(), "doDelete" },
+                    Assert.Single(Rows("SELECT guidArtikel, strBezeichnung FROM syncWartungsjournalChanged WHERE guid = 'DC000000-0000-4000-8000-000000000004'")));
+            }
+        }
+
+        // Opens a checklist item of the maintenance page in its editor, lets the test fill it in, and presses OK.
+        static async Task FillIn(AppHarness app, EditMaintenancePage edit, ChecklistViewModel item, Action<EditChecklistPage> fill)
+        {
+            await app.OnMain(() =>
+            {
+                Tap(edit.FindByName<ListView>("ChecklistsViewModelListView"), item);
+                edit.FindByName<Button>("EditChecklistButton").SendClicked();
+            });
+            var check = (EditChecklistPage)await TopModal(app);
+            await app.OnMain(() => fill(check));
+            await app.OnMain(() => Click(check, "OKToolbarItem"));
+            await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 1);
+        }
+
+        // Opens the selected job of the maintenance page for editing, on its checklist tab.
+        static async Task<EditMaintenancePage> OpenJob(AppHarness app, MaintenancePage page, Func<MaintenanceViewModel, bool> which)
+        {
+            var jobs = ((MaintenancePageViewModel)page.BindingContext).MaintenanceViewModels;
+            await app.OnMain(() =>
+            {
+                Tap(page.FindByName<ListView>("MaintenanceViewModelsListView"), jobs.Single(which));
+                Click(page, "EditToolBarItem");
+            });
+            var edit = (EditMaintenancePage)await TopModal(app);
+            await app.OnMain(() => edit.FindByName<Button>("ChecklistTabButton").SendClicked());
+            return edit;
+        }
+
+        [Fact]
+        public async Task ChecklistItemsAreFilledInSavedWithTheMaintenanceAndShownAgain_TheirStatusDecidesTheMaintenanceStatus()
+        {
+            using (AppHarness app = await StartWithDemoData())
+            {
+                await app.OnMain(LicenceMaintenance);
+                App.MaterialSelectedArticleGuid = BreathingApparatus;
+                var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
+                var edit = await OpenJob(app, page, j => j.Description == "Annual inspection 2026");
+                var record = (EditMaintenancePageViewModel)edit.BindingContext;
+                var items = record.ChecklistViewModels;
+                Assert.Equal(MaintenanceStatus.Generated, record.MaintenanceViewModel.MaintenanceStatus);
+                Assert.Equal(new[] { "check_none", "check_none", "check_value" }, items.Select(c => c.ImageSource));
+
+                await FillIn(app, edit, items[0], check => check.FindByName<CheckBox>("OkCheckBox").IsChecked = true);
+                await FillIn(app, edit, items[1], check =>
+                {
+                    check.FindByName<CheckBox>("NotOkCheckBox").IsChecked = true;
+                    app.Answer("Valve replaced");
+                    check.FindByName<Button>("RepairRemarkButton").SendClicked();
+                    ((EditChecklistPageViewModel)check.BindingContext).MaintenanceViewModel.Remark = "Waiting for a spare valve";
+                });
+                Assert.Equal(new[] { "Valve replaced", "Valve cleaned" }, app.Shown.OfType<ActionSheetArguments>().Single().Buttons);
+                await FillIn(app, edit, items[2], check => ((EditChecklistPageViewModel)check.BindingContext).Value = "290");
+                Assert.Equal(new[] { ("check_checked", ""), ("check_pending_red", "Valve replaced"), ("check_value", "290") }, items.Select(c => (c.ImageSource, c.Text)));
+
+                // A check not OK and still pending leaves the maintenance in work.
+                Assert.False(record.FinishAllChecklistIsChecked);
+                await app.OnMain(() => Click(edit, "OKToolbarItem"));
+                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                const string job = "SELECT lStatus, strBemerkung FROM syncWartungsjournalChanged WHERE guid = 'DC000000-0000-4000-8000-000000000003'";
+                const string responses = "SELECT guidCheckliste, lStatus, strText FROM syncChecklisteResponseChanged WHERE guidWartungsjournal = 'DC000000-0000-4000-8000-000000000003' ORDER BY lOrder";
+                Assert.Equal(new object[] { 3L, "Waiting for a spare valve" }, Assert.Single(Rows(job)));
+                Assert.Equal(new[] { "DA000000-0000-4000-8000-000000000001|1|", "DA000000-0000-4000-8000-000000000002|2|Valve replaced", "DA000000-0000-4000-8000-000000000003|0|290" },
+                    Rows(responses).Select(r => string.Join("|", r)));
+
+                // Reopened, the job shows its checklist as saved; once the failed check is finished, so is the maintenance.
+                edit = await OpenJob(app, page, j => j.Description == "Annual inspection 2026");
+                record = (EditMaintenancePageViewModel)edit.BindingContext;
+                items = record.ChecklistViewModels;
+                Assert.Equal(MaintenanceStatus.Working, record.MaintenanceViewModel.MaintenanceStatus);
+                Assert.Equal(new[] { ("check_checked", ""), ("check_pending_red", "Valve replaced"), ("check_value", "290") }, items.Select(c => (c.ImageSource, c.Text)));
+                await FillIn(app, edit, items[2], check => Assert.Equal("290", ((EditChecklistPageViewModel)check.BindingContext).Value));
+                await FillIn(app, edit, items[1], check =>
+                {
+                    Assert.True(check.FindByName<CheckBox>("NotOkCheckBox").IsChecked);
+                    check.FindByName<CheckBox>("FinishedCheckBox").IsChecked = true;
+                });
+                Assert.True(record.FinishAllChecklistIsChecked);
+                Assert.Equal(MaintenanceStatus.Finished, record.MaintenanceViewModel.MaintenanceStatus);
+                await app.OnMain(() => Click(edit, "OKToolbarItem"));
+                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(1L, Assert.Single(Rows(job))[0]);
+                Assert.Equal(new[] { "DA000000-0000-4000-8000-000000000001|1|", "DA000000-0000-4000-8000-000000000002|3|Valve replaced", "DA000000-0000-4000-8000-000000000003|0|290" },
+                    Rows(responses).Select(r => string.Join("|", r)));
             }
         }
     }

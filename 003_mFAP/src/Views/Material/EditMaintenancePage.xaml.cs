@@ -244,7 +244,7 @@ namespace mFAP.Views.Material
                 }
                 else
                 {
-                    ((ViewModels.Wartungsplan.ChecklistViewModel)ChecklistsViewModelListView.SelectedItem).BackgroundColor = App.BackgroundColor;
+                    ((ViewModels.Wartungsplan.ChecklistViewModel)((Grid)sender).BindingContext).BackgroundColor = App.BackgroundColor;
                 }
             }
             catch (Exception ex)
