@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.Data.Sqlite;
 using mFAP.Models;
 using mFAP.ViewModels;
 using mFAP.ViewModels.Common;
@@ -15,6 +13,7 @@ using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
+using static mFAP.Tests.PersonSteps;
 
 namespace mFAP.Tests
 {
@@ -24,66 +23,6 @@ namespace mFAP.Tests
         const string Admin = "0BE0B807-E0BC-475C-8498-9DDDA39CE98A";
         static readonly Guid BreathingApparatus = new Guid("D5000000-0000-4000-8000-000000000004");
 
-        // The app with 001's and 003's demo data, the administrator logged in.
-        static async Task<AppHarness> StartWithDemoData()
-        {
-            AppHarness app = await AppHarness.Start();
-            await app.OnMain(() =>
-            {
-                CxDatabase.SetDemoMode(true);
-                CxDatabase.FillDemoModeData(true);
-                App.FillMyDemoModeData();
-                Assert.Equal(CxSec.LoginResult.Login_Done, CxSec.CheckLogin("Administrator", "admin", out _));
-            });
-            return app;
-        }
-
-        // Maintenance lies behind its licence, which only a sync (or a test's own setup) delivers.
-        static void LicenceMaintenance()
-            => Rows("INSERT INTO syncCxLic (strLicense) VALUES (@p0)", WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE);
-
-        // The rows of a query (or none, of an INSERT), its values given as @p0, @p1...
-        static List<object[]> Rows(string sql, params object[] values)
-        {
-            var rows = new List<object[]>();
-            using (SqliteConnection con = CxDatabase.GetOpenDBConnection)
-            using (SqliteCommand cmd = new SqliteCommand(sql, con))
-            {
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                using (SqliteDataReader reader = cmd.ExecuteReader())
-                    while (reader.Read())
-                    {
-                        var row = new object[reader.FieldCount];
-                        reader.GetValues(row);
-                        rows.Add(row);
-                    }
-            }
-            return rows;
-        }
-
-        // Waits until the main thread sees the condition (alerts and modal pages are handled there in turn).
-        static async Task Until(AppHarness app, Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !await app.OnMain(condition); i++)
-                await Task.Delay(50);
-            Assert.True(await app.OnMain(condition));
-        }
-
-        static Task<Page> TopModal(AppHarness app)
-            => app.OnMain(() => (Shell.Current.Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage);
-
-        // A tap on the row of the list that shows this item, as its cell's gesture gets it.
-        static void Tap(ListView list, object item)
-        {
-            int index = ((IList)list.ItemsSource).IndexOf(item);
-            var grid = (Grid)((ViewCell)list.TemplatedItems[index]).View;
-            grid.GestureRecognizers.OfType<TapGestureRecognizer>().Single(t => t.NumberOfTapsRequired == 1).SendTapped(grid);
-        }
-
-        static void Click(Page page, string toolbarItem)
-            => ((IMenuItemController)page.FindByName<ToolbarItem>(toolbarItem)).Activate();
-
         [Fact]
         public async Task JournalPageListsAddsAndEditsTheEntriesOfAnArticle()
         {
@@ -91,13 +30,12 @@ namespace mFAP.Tests
             {
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
                 var page = (JournalPage)await app.GoTo("//material/journalTab/journalPage");
-                var list = await app.OnMain(() => page.FindByName<ListView>("JournalViewModelsListView"));
                 var entries = ((JournalPageViewModel)page.BindingContext).JournalViewModels;
                 Assert.Equal(new[] { "Cleaning and disinfection", "Pressure test" }, entries.Select(e => e.Description));
 
                 // Add: an own, non-countable article takes operating hours, no quantity.
                 await app.OnMain(() => Click(page, "AddToolBarItem"));
-                var edit = (EditJournalPage)await TopModal(app);
+                var edit = (EditJournalPage)await app.Modal();
                 var add = (EditJournalPageViewModel)edit.BindingContext;
                 Assert.Equal("Breathing apparatus PA-01", add.ArticleViewModel.Name);
                 Assert.False(add.OperatingHoursIsReadOnly);
@@ -112,19 +50,15 @@ namespace mFAP.Tests
                     add.JournalViewModel.Remark = "Carbon filter";
                     Click(edit, "OKToolbarItem");
                 });
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 const string changed = "SELECT guid, guidErfassungContact, strBezeichnung, curKosten, dblArbeitszeit, dblBetriebsstunden, dblMenge, dtAktion, strBemerkung FROM syncArtikeljournalChanged WHERE guidArtikel = @p0 ORDER BY dtAktion";
                 object[] added = Assert.Single(Rows(changed, BreathingApparatus));
                 Assert.Equal(new object[] { Admin, "Filter changed", 12.5, 0.75, 3.0, 0.0, "2025-04-01 00:00:00.000", "Carbon filter" }, added.Skip(1));
                 Assert.Equal(new[] { "Filter changed", "Cleaning and disinfection", "Pressure test" }, entries.Select(e => e.Description));
 
                 // Edit a synced entry: it opens with its values and is saved as a local change under its own guid.
-                await app.OnMain(() =>
-                {
-                    Tap(list, entries.Single(e => e.Description == "Pressure test"));
-                    Click(page, "EditToolBarItem");
-                });
-                edit = (EditJournalPage)await TopModal(app);
+                await app.Choose(page, "JournalViewModelsListView", entries.Single(e => e.Description == "Pressure test"), "EditToolBarItem");
+                edit = (EditJournalPage)await app.Modal();
                 var change = (EditJournalPageViewModel)edit.BindingContext;
                 Assert.False(change.IsReadOnly);
                 Assert.Equal(45.5.ToString("F2"), change.JournalViewModel.CostString);
@@ -134,7 +68,7 @@ namespace mFAP.Tests
                     change.JournalViewModel.Remark = "Passed at 300 bar";
                     Click(edit, "OKToolbarItem");
                 });
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 Assert.Equal(new object[] { "DE000000-0000-4000-8000-000000000001", Admin, "Pressure test", 45.5, 0.5, 0.0, 0.0, "2024-02-12 00:00:00.000", "Passed at 300 bar" },
                     Rows(changed, BreathingApparatus)[0]);
                 Assert.Equal(new[] { "Filter changed", "Cleaning and disinfection", "Pressure test" }, entries.Select(e => e.Description));
@@ -150,23 +84,18 @@ namespace mFAP.Tests
             using (AppHarness app = await StartWithDemoData())
             {
                 string local = Guid.NewGuid().ToString().ToUpper();
-                Rows("INSERT INTO syncArtikeljournalChanged (guid, guidArtikel, guidErfassungContact, strBezeichnung, dtAktion, dtTimestamp) VALUES (@p0, @p1, @p2, 'Local entry', '2025-05-01 00:00:00.000', '2025-05-01 00:00:00.000')",
-                    local, BreathingApparatus, Admin);
+                await app.OnMain(() => Rows("INSERT INTO syncArtikeljournalChanged (guid, guidArtikel, guidErfassungContact, strBezeichnung, dtAktion, dtTimestamp) VALUES (@p0, @p1, @p2, 'Local entry', '2025-05-01 00:00:00.000', '2025-05-01 00:00:00.000')",
+                    local, BreathingApparatus, Admin));
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
                 var page = (JournalPage)await app.GoTo("//material/journalTab/journalPage");
-                var list = await app.OnMain(() => page.FindByName<ListView>("JournalViewModelsListView"));
                 var entries = ((JournalPageViewModel)page.BindingContext).JournalViewModels;
                 Assert.Equal(new[] { "Local entry", "Cleaning and disinfection", "Pressure test" }, entries.Select(e => e.Description));
 
                 foreach (string description in new[] { "Cleaning and disinfection", "Local entry" })
                 {
                     app.Answer(true);
-                    await app.OnMain(() =>
-                    {
-                        Tap(list, entries.Single(e => e.Description == description));
-                        Click(page, "DeleteToolBarItem");
-                    });
-                    await Until(app, () => entries.All(e => e.Description != description));
+                    await app.Choose(page, "JournalViewModelsListView", entries.Single(e => e.Description == description), "DeleteToolBarItem");
+                    await app.Until(() => entries.All(e => e.Description != description));
                 }
                 Assert.Equal(new[] { "Pressure test" }, entries.Select(e => e.Description));
                 Assert.Equal(new[] { "DE000000-0000-4000-8000-000000000001" }, Rows("SELECT guid FROM syncArtikeljournal WHERE guidArtikel = @p0", BreathingApparatus).Select(r => r[0]));
@@ -181,7 +110,7 @@ namespace mFAP.Tests
         [Fact]
         public async Task AReaderOpensJournalEntriesAndMaintenanceJobsReadOnly()
         {
-            using (AppHarness app = await StartWithDemoData())
+            using (AppHarness app = await StartWithDemoData(WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE))
             {
                 await app.OnMain(() =>
                 {
@@ -189,7 +118,6 @@ namespace mFAP.Tests
                     Rows("INSERT INTO CxSecUser (lCxSecUserID, strUserID, strNameHint, strPassword) VALUES (2, @p0, 'jmiller', @p1)", reader, CxCrypt.HashSha512(salt + reader.ToLower() + "pw") + salt);
                     foreach (string key in new[] { "1_F2E214BB-3BDF-4194-B9E8-025BE0B55A09_", "1_475979CC-320B-4627-8464-C831710D87D9_", "4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_D1000000-0000-4000-8000-000000000001" })
                         Rows("INSERT INTO syncCxSec (lSecUserID, strFunctionKey, lRightSet, lRight) VALUES (2, @p0, 1, 1)", key);
-                    LicenceMaintenance();
                     Assert.Equal(CxSec.LoginResult.Login_Done, CxSec.CheckLogin("jmiller", "pw", out _));
                 });
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
@@ -197,25 +125,25 @@ namespace mFAP.Tests
                 var entries = ((JournalPageViewModel)page.BindingContext).JournalViewModels;
                 await app.OnMain(() =>
                 {
-                    Tap(page.FindByName<ListView>("JournalViewModelsListView"), entries.Single(e => e.Description == "Pressure test"));
+                    Tap(page, "JournalViewModelsListView", entries.Single(e => e.Description == "Pressure test"));
                     Assert.False(page.FindByName<ToolbarItem>("AddToolBarItem").IsEnabled);
                     Assert.False(page.FindByName<ToolbarItem>("DeleteToolBarItem").IsEnabled);
                     Click(page, "EditToolBarItem");
                 });
-                var edit = (EditJournalPage)await TopModal(app);
+                var edit = (EditJournalPage)await app.Modal();
                 var view = (EditJournalPageViewModel)edit.BindingContext;
                 Assert.Equal("Cylinder pressure test passed", view.JournalViewModel.Remark);
                 Assert.True(view.IsReadOnly && view.OperatingHoursIsReadOnly && view.QuantityIsReadOnly);
                 Assert.False(await app.OnMain(() => edit.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled));
                 await app.OnMain(() => Click(edit, "CancelToolbarItem"));
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
 
                 var maintenance = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
                 var job = await OpenJob(app, maintenance, j => j.Description == "Annual inspection 2024");
                 var record = (EditMaintenancePageViewModel)job.BindingContext;
                 Assert.True(record.IsReadOnly);
                 Assert.Equal(new[] { "check_checked", "check_checked_red", "check_value" }, record.ChecklistViewModels.Select(c => c.ImageSource));
-                await app.OnMain(() => Tap(job.FindByName<ListView>("ChecklistsViewModelListView"), record.ChecklistViewModels[1]));
+                await app.OnMain(() => Tap(job, "ChecklistsViewModelListView", record.ChecklistViewModels[1]));
                 Assert.False(await app.OnMain(() => job.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled || job.FindByName<Button>("EditChecklistButton").IsEnabled));
                 await app.OnMain(() => { });   // an alert the tap raised is shown by now
                 Assert.DoesNotContain(app.Shown.OfType<AlertArguments>(), a => a.Message.StartsWith("EXCEPTION"));
@@ -252,7 +180,6 @@ namespace mFAP.Tests
             {
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
                 var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
-                var list = await app.OnMain(() => page.FindByName<ListView>("MaintenanceViewModelsListView"));
                 var jobs = ((MaintenancePageViewModel)page.BindingContext).MaintenanceViewModels;
                 Assert.Equal(new[] { ("Annual inspection 2026", MaintenanceStatus.Generated, "check_pending_gray"), ("Annual inspection 2025", MaintenanceStatus.Working, "check_working"),
                     ("Annual inspection 2024", MaintenanceStatus.Finished, "check_checked") }, jobs.Select(j => (j.Description, j.MaintenanceStatus, j.ImageSource)));
@@ -261,23 +188,19 @@ namespace mFAP.Tests
                 Assert.False(await app.OnMain(() => page.FindByName<ToolbarItem>("AddToolBarItem").IsEnabled));
                 await app.OnMain(() =>
                 {
-                    LicenceMaintenance();
-                    Tap(list, jobs[0]);
+                    Rows("INSERT INTO syncCxLic (strLicense) VALUES (@p0)", WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE);
+                    Tap(page, "MaintenanceViewModelsListView", jobs[0]);
                     Assert.True(page.FindByName<ToolbarItem>("AddToolBarItem").IsEnabled);
                     Click(page, "AddToolBarItem");
                 });
 
                 // The plans linked to the article.
-                var select = (SelectWartungPage)await TopModal(app);
+                var select = (SelectWartungPage)await app.Modal();
                 var plans = ((SelectWartungPageViewModel)select.BindingContext).WartungViewModels;
                 Assert.Equal(new[] { "Breathing apparatus annual inspection" }, plans.Select(p => p.Maintenanceplan));
-                await app.OnMain(() =>
-                {
-                    Tap(select.FindByName<ListView>("ResultViewModelListView"), plans[0]);
-                    Click(select, "OKToolbarItem");
-                });
-                await Until(app, () => (Shell.Current.Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage is EditMaintenancePage);
-                var edit = (EditMaintenancePage)await TopModal(app);
+                await app.Choose(select, "ResultViewModelListView", plans[0], "OKToolbarItem");
+                await app.Until(() => (Shell.Current.Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage is EditMaintenancePage);
+                var edit = (EditMaintenancePage)await app.Modal();
                 var record = (EditMaintenancePageViewModel)edit.BindingContext;
                 Assert.Equal(("Administrator", "Anna Keller", MaintenanceStatus.Planned), (record.MaintenanceViewModel.RegisteredBy, record.MaintenanceViewModel.Responsible, record.MaintenanceViewModel.MaintenanceStatus));
                 Assert.Equal(new[] { "Visual inspection of the mask", "Check the valves", "Cylinder pressure (bar)" }, record.ChecklistViewModels.Select(c => c.Description));
@@ -293,7 +216,7 @@ namespace mFAP.Tests
                 Assert.Equal(MaintenanceStatus.Finished, record.MaintenanceViewModel.MaintenanceStatus);
                 Assert.Equal(new[] { MaintenanceCheckStatus.Ok_Finished, MaintenanceCheckStatus.Ok_Finished, MaintenanceCheckStatus.None }, record.ChecklistViewModels.Select(c => c.MaintenanceCheckStatus));
                 await app.OnMain(() => Click(edit, "OKToolbarItem"));
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
 
                 object[] saved = Assert.Single(Rows("SELECT guid, guidArtikel, guidWartungsplan, guidErfassungContact, guidVerantwContact, strBezeichnung, strBemerkung, curKosten, dblArbeitszeit, dtAktion, lStatus FROM syncWartungsjournalChanged"));
                 Assert.Equal(new object[] { BreathingApparatus.ToString().ToUpper(), "D8000000-0000-4000-8000-000000000001", Admin, "D3000000-0000-4000-8000-000000000002",
@@ -308,12 +231,8 @@ namespace mFAP.Tests
                 Assert.Same(page, await app.GoTo("//material/maintenanceTab/maintenancePage"));
                 Assert.Equal(new[] { ("Daily vehicle check", MaintenanceStatus.Planned) }, jobs.Select(j => (j.Description, j.MaintenanceStatus)));
                 app.Answer(true);
-                await app.OnMain(() =>
-                {
-                    Tap(list, jobs[0]);
-                    Click(page, "DeleteToolBarItem");
-                });
-                await Until(app, () => jobs.Count == 0);
+                await app.Choose(page, "MaintenanceViewModelsListView", jobs[0], "DeleteToolBarItem");
+                await app.Until(() => jobs.Count == 0);
                 Assert.Empty(Rows("SELECT guid FROM syncWartungsjournal WHERE guid = 'DC000000-0000-4000-8000-000000000004'"));
                 Assert.Equal(new object[] { Guid.Empty.ToString().ToUpper(), "doDelete" },
                     Assert.Single(Rows("SELECT guidArtikel, strBezeichnung FROM syncWartungsjournalChanged WHERE guid = 'DC000000-0000-4000-8000-000000000004'")));
@@ -325,25 +244,21 @@ namespace mFAP.Tests
         {
             await app.OnMain(() =>
             {
-                Tap(edit.FindByName<ListView>("ChecklistsViewModelListView"), item);
+                Tap(edit, "ChecklistsViewModelListView", item);
                 edit.FindByName<Button>("EditChecklistButton").SendClicked();
             });
-            var check = (EditChecklistPage)await TopModal(app);
+            var check = (EditChecklistPage)await app.Modal(2);
             await app.OnMain(() => fill(check));
             await app.OnMain(() => Click(check, "OKToolbarItem"));
-            await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 1);
+            await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 1);
         }
 
         // Opens the selected job of the maintenance page for editing, on its checklist tab.
         static async Task<EditMaintenancePage> OpenJob(AppHarness app, MaintenancePage page, Func<MaintenanceViewModel, bool> which)
         {
             var jobs = ((MaintenancePageViewModel)page.BindingContext).MaintenanceViewModels;
-            await app.OnMain(() =>
-            {
-                Tap(page.FindByName<ListView>("MaintenanceViewModelsListView"), jobs.Single(which));
-                Click(page, "EditToolBarItem");
-            });
-            var edit = (EditMaintenancePage)await TopModal(app);
+            await app.Choose(page, "MaintenanceViewModelsListView", jobs.Single(which), "EditToolBarItem");
+            var edit = (EditMaintenancePage)await app.Modal();
             await app.OnMain(() => edit.FindByName<Button>("ChecklistTabButton").SendClicked());
             return edit;
         }
@@ -351,9 +266,8 @@ namespace mFAP.Tests
         [Fact]
         public async Task ChecklistItemsAreFilledInSavedWithTheMaintenanceAndShownAgain_TheirStatusDecidesTheMaintenanceStatus()
         {
-            using (AppHarness app = await StartWithDemoData())
+            using (AppHarness app = await StartWithDemoData(WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE))
             {
-                await app.OnMain(LicenceMaintenance);
                 App.MaterialSelectedArticleGuid = BreathingApparatus;
                 var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
                 var edit = await OpenJob(app, page, j => j.Description == "Annual inspection 2026");
@@ -377,7 +291,7 @@ namespace mFAP.Tests
                 // A check not OK and still pending leaves the maintenance in work.
                 Assert.False(record.FinishAllChecklistIsChecked);
                 await app.OnMain(() => Click(edit, "OKToolbarItem"));
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 const string job = "SELECT lStatus, strBemerkung FROM syncWartungsjournalChanged WHERE guid = 'DC000000-0000-4000-8000-000000000003'";
                 const string responses = "SELECT guidCheckliste, lStatus, strText FROM syncChecklisteResponseChanged WHERE guidWartungsjournal = 'DC000000-0000-4000-8000-000000000003' ORDER BY lOrder";
                 Assert.Equal(new object[] { 3L, "Waiting for a spare valve" }, Assert.Single(Rows(job)));
@@ -399,7 +313,7 @@ namespace mFAP.Tests
                 Assert.True(record.FinishAllChecklistIsChecked);
                 Assert.Equal(MaintenanceStatus.Finished, record.MaintenanceViewModel.MaintenanceStatus);
                 await app.OnMain(() => Click(edit, "OKToolbarItem"));
-                await Until(app, () => Shell.Current.Navigation.ModalStack.Count == 0);
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 Assert.Equal(1L, Assert.Single(Rows(job))[0]);
                 Assert.Equal(new[] { "DA000000-0000-4000-8000-000000000001|1|", "DA000000-0000-4000-8000-000000000002|3|Valve replaced", "DA000000-0000-4000-8000-000000000003|0|290" },
                     Rows(responses).Select(r => string.Join("|", r)));
