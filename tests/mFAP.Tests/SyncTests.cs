@@ -194,7 +194,7 @@ namespace mFAP.Tests
         {
             await Put("syncArtikel", 1, Full, Table("syncArtikel", Row("I", Key(Hose), Text("strArtikel", "Hose"))));
             var page = (StatusPage)await app.GoTo("//cxSync/status/statusPage");
-            await app.OnMain(() => ((IMenuItemController)page.ToolbarItems[0]).Activate());
+            await app.OnMain(() => PersonSteps.Click(page, "RefreshToolBarItem"));
 
             await Until(() => Value("llFileIndex", "CxSyncImport", "strTableName = 'syncArtikel'") == "1");
             DateTime lastImport = DateTime.Parse(Value("MAX(dtTimestamp)", "CxSyncImport"));
@@ -202,8 +202,8 @@ namespace mFAP.Tests
                 && page.FindByName<Label>("statusLabel").Text == "Connected, ready"));
             Assert.Equal(typeof(CxSync).Assembly.GetName().Version.ToString(), await app.OnMain(() => page.FindByName<Label>("versionValue").Text));
 
-            await app.OnMain(() => ((IMenuItemController)page.ToolbarItems[1]).Activate());
-            var details = (ImportDetailPage)await app.OnMain(() => ((NavigationPage)Shell.Current.Navigation.ModalStack.Last()).CurrentPage);
+            await app.OnMain(() => PersonSteps.Click(page, "ImportDetailToolBarItem"));
+            var details = (ImportDetailPage)await app.Modal();
             var slots = (IEnumerable<ImportDetailViewModel>)await app.OnMain(() => details.FindByName<ListView>("ImportDetailViewModelsListView").ItemsSource);
             Assert.Equal(5, slots.Count(slot => slot.File == "-/-"));
         }
