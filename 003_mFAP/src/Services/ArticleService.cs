@@ -254,6 +254,7 @@ namespace mFAP.Services
 							Name = reader.GetString("strArtikel"),
 							Detail = await GetParentBezeichnung(guid),
 							Countable = reader.GetBool("fCountable"),
+							ArticleType = (ArticleType)reader.GetInt("lArtikeltypID"),
 							Type = GetArtikeltypBezeichnung(reader.GetGuid("guidArtikeltyp")),
 							ShortDescription = reader.GetString("strKurzBezeichnung"),
 							Description = reader.GetString("strBezeichnung"),
