@@ -72,10 +72,11 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (page is Shell shell)
             {
+                // As the renderer's fragment transaction: the newly shown content is made on the next turn of the looper.
                 shell.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == nameof(Shell.CurrentState))
-                        Realize(shell);
+                        Device.BeginInvokeOnMainThread(() => Realize(shell));
                 };
                 Realize(shell);
             }

@@ -114,6 +114,7 @@ namespace mFAP.Tests
         public Task<Page> GoTo(string route) => OnMain(async () =>
         {
             await Shell.Current.GoToAsync(route);
+            await Task.Yield();   // the page is made on the looper's next turn, as by the renderer
             return Shell.Current.CurrentPage;
         });
 
@@ -161,6 +162,8 @@ namespace mFAP.Tests
             foreach (FieldInfo field in StaticFields().Where(f => f.IsInitOnly))
                 field.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null), null);
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            // A new process holds no pooled database connections (to a file deleted since, say).
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
         }
 
         // Keeps what the app writes to the console (its log), and still writes it there.
