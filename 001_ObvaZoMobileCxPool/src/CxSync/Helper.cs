@@ -299,6 +299,7 @@ public class MandatConfigData
 	private void Init()
 	{
 		mandat = string.Empty;
+		alias = string.Empty;
 		password = string.Empty;
 		myAlias = string.Empty;
 		myPartnerID= string.Empty; 
@@ -418,7 +419,7 @@ public class MandatConfigData
 
             // Update CxSyncMandat
             CxDatabase.ExecSQL(string.Format("UPDATE CxSyncMandat\r\n" +
-				"\t\t\t\t\t\t\t\t\tSET strMandat = '{0}', strPassword = '{1}', strMyAlias = '{2}', strMyPartnerID = '{3}', strToPartnerID = '{4}', strCxSyncGatewayURL = '{5}', lCxSyncGatewayPort = {6}, eSyncInterval = {7}\r\n" +
+				"\t\t\t\t\t\t\t\t\tSET strMandat = '{0}', strPassword = '{1}', strMyAlias = '{2}', strMyPartnerID = '{3}', strToPartnerID = '{4}', strCxSyncGatewayURL = '{5}', lCxSyncGatewayPort = {6}, eSyncInterval = {7}, strAlias = '{8}'\r\n" +
                                                 "\t\t\t\t\t\t\t\t\tWHERE lCxSyncMandatID = 1",
                                                 CxDatabase.PSQL(Mandat, 254),
                                                 CxDatabase.PSQL(encryptedPassword, 254),
@@ -427,7 +428,8 @@ public class MandatConfigData
                                                 CxDatabase.PSQL(ToPartnerID, 254),
                                                 CxDatabase.PSQL(url, 254),
                                                 port,
-                                                intervalIndex));
+                                                intervalIndex,
+                                                CxDatabase.PSQL(alias, 254)));
 
             // Force Full Export AND Import for all local Tables, if the Mandat OR <ToPartnerID> has been changed!
             if (false == string.Equals (lastMandat, mandat, StringComparison.OrdinalIgnoreCase) || false == string.Equals(lastPassword, password, StringComparison.Ordinal) || false == string.Equals(lastToPartnerID, toPartnerID, StringComparison.OrdinalIgnoreCase))

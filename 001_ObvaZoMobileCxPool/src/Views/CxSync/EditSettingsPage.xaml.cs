@@ -192,7 +192,7 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
                             viewModel.SettingsViewModel.Url = viewModel.SettingsViewModel.Url + settingsData.Port.ToString();
                         }
                         else {
-                            if (settingsData.Port == 80)
+                            if (settingsData.Port == 80 && !settingsData.URL.StartsWith("http"))
                             {
                                 viewModel.SettingsViewModel.Url = "http://" + settingsData.URL;
                             }
