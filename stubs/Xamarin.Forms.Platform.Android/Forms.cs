@@ -72,11 +72,11 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (page is Shell shell)
             {
+                // As the renderer's fragment transaction: the newly shown content is made on the next turn of the looper.
                 shell.PropertyChanged += (sender, e) =>
                 {
-                    // The renderer's fragment transaction runs after the navigation, not within it.
                     if (e.PropertyName == nameof(Shell.CurrentState))
-                        new Handler(Looper.MainLooper).Post(() => Realize(shell));
+                        Device.BeginInvokeOnMainThread(() => Realize(shell));
                 };
                 Realize(shell);
             }
