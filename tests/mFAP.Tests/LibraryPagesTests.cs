@@ -55,7 +55,7 @@ namespace mFAP.Tests
             }
         }
 
-        static async Task Ended(AppHarness app)
+        internal static async Task Ended(AppHarness app)
         {
             DateTime end = DateTime.Now.AddSeconds(30);
             try

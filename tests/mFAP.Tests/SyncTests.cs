@@ -189,6 +189,26 @@ namespace mFAP.Tests
             await app.WaitForLog("START act=android.intent.action.INSTALL_PACKAGE dat=content://com.example.mfap.fileprovider" + Path.Combine(app.DataFolder, "files", package + ".apk"));
         }
 
+        // Closing the app stops the sync: the tables waiting in the import slots end without importing, and the app ends.
+        [Fact]
+        public async Task ClosingTheAppWhileImportsArePendingEndsItAndImportsNoMore()
+        {
+            await Put("syncContact", 1, Full, Table("syncContact", Row("I", Key(Hose), Text("strContact", "John Miller"))));
+            await Put("syncArtikel", 1, Full, Table("syncArtikel", Row("I", Key(Hose), Text("strArtikel", "Hose"))));
+            var page = (AdvancedOptionsPage)await app.GoTo("//cxSync/advanceOptions/advanceOptionsPage");
+            CxSync.GetCxSync().SyncNow();
+
+            // The sync hands each import table to one of the import slots (syncContact to the first five, syncArtikel
+            // waits for a free one): the user closes the app as soon as they are queued.
+            BackgroundJob job = CxSync.GetCxSync().GetBackgroundJob();
+            await Until(() => job.GetImportJobProcessingPending());
+            app.Answer(true);
+            await app.OnMain(() => page.FindByName<Button>("closeApplicationButton").SendClicked());
+            await LibraryPagesTests.Ended(app);
+            Assert.Equal("0", Value("COUNT(*)", "syncContact"));
+            Assert.Equal("0", Value("COUNT(*)", "syncArtikel"));
+        }
+
         [Fact]
         public async Task TheStatusPageRunsSyncNowAndShowsTheLastImportAndTheImportDetails()
         {

@@ -488,7 +488,7 @@ public class BackgroundJob
                     Thread.Sleep(500);
                 }
 
-                importJobProcessingTimer.Dispose();
+                importJobProcessingTimer?.Dispose();
                 importJobProcessingTimer = null;
 
                 Trace.WriteLine(string.Format("ImportJobProcessingTimer force terminated"));
@@ -667,7 +667,7 @@ public class BackgroundJob
         {
             int tableID = 0;
             string tableName = string.Empty;
-            while (CheckNewImportJobProcessing(out tableID, out tableName) && !synchronizeStop)
+            while (CheckNewImportJobProcessing(out tableID, out tableName))
             {
                 ImportTableChanges(tableID, tableName, asyncMode: true);
                 Thread.Sleep(500);
