@@ -133,6 +133,10 @@ namespace mFAP.Tests
         {
             ActivityThread.Quit();
             main.Join(Timeout);
+            // The sync service's timer is disposed without waiting for its callbacks: its last run of the sync
+            // job may still be going, and no later start may share the database with it.
+            FieldInfo running = typeof(ObvaZo.Mobile.CxPool.CxSync.BackgroundJob).GetField("backgroundJobRunning", BindingFlags.Static | BindingFlags.NonPublic);
+            SpinWait.SpinUntil(() => !(bool)running.GetValue(null), Timeout);
             log.Dispose();
         }
 
