@@ -52,7 +52,8 @@ namespace Xamarin.Essentials
     {
         // The app is the assembly whose activity called Platform.Init; before that the entry assembly.
         internal static Assembly App = Assembly.GetEntryAssembly();
-        public static string Name => App.GetName().Name;
+        // The app's label, as its manifest's <application> gives it.
+        public static string Name => (string)Android.App.ActivityThread.Manifest?.Element("application")?.Attribute(Android.App.ActivityThread.AndroidNs + "label");
         public static string PackageName => Platform.AppContext.PackageName;
         public static Version Version => App.GetName().Version;
         public static string VersionString => Version.ToString(3);

@@ -2,7 +2,8 @@
 // headless one. Forms.Init sets up the platform services (the main thread's looper as dispatcher, timers,
 // named sizes, RuntimePlatform "Android") and the system resources; LoadApplication shows the app's pages
 // as the renderers would (they are enabled for the platform and get Appearing/Disappearing), but nothing is
-// drawn. Alerts and action sheets are written to the log and answered through PopupManager's handlers.
+// drawn. Alerts and action sheets of a shown page are written to the log and answered through PopupManager's
+// handlers.
 using System;
 using System.IO;
 using System.Linq;
@@ -109,17 +110,27 @@ namespace Xamarin.Forms.Platform.Android
         // The user's choice in an action sheet: one of its buttons, or null. By default it is cancelled.
         public static Func<ActionSheetArguments, string> AnswerActionSheet { get; set; } = sheet => sheet.Cancel;
 
+        // As Android's backend, only a page still in the shown app (reached from the Application through its
+        // parents) shows its popup; one of a page no longer shown never appears and its task stays pending.
+        static void Shown(Page page, Action popup)
+        {
+            Element element = page;
+            while (element != null && !(element is Application))
+                element = element.Parent;
+            if (element != null)
+                new Handler(Looper.MainLooper).Post(popup);
+        }
+
         internal static void Subscribe(object owner)
         {
-            var main = new Handler(Looper.MainLooper);
-            MessagingCenter.Subscribe<Page, AlertArguments>(owner, Page.AlertSignalName, (page, alert) => main.Post(() =>
+            MessagingCenter.Subscribe<Page, AlertArguments>(owner, Page.AlertSignalName, (page, alert) => Shown(page, () =>
             {
                 Log.Info("Alert", "{0}: {1} [{2}] [{3}]", alert.Title, alert.Message, alert.Accept, alert.Cancel);
                 bool answer = AnswerAlert(alert);
                 Log.Info("Alert", "answered {0}", answer ? alert.Accept : alert.Cancel);
                 alert.SetResult(answer);
             }));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(owner, Page.ActionSheetSignalName, (page, sheet) => main.Post(() =>
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(owner, Page.ActionSheetSignalName, (page, sheet) => Shown(page, () =>
             {
                 Log.Info("ActionSheet", "{0}: [{1}] [{2}] [{3}]", sheet.Title, string.Join("] [", sheet.Buttons), sheet.Destruction, sheet.Cancel);
                 string answer = AnswerActionSheet(sheet);

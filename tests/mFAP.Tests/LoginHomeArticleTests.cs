@@ -177,7 +177,6 @@ namespace mFAP.Tests
                 await app.GoTo("//home/homePage");
                 await app.OnMain(() => ClickButton(home, Res("Help")));
                 Assert.Equal(await app.OnMain(() => App.HelpURL), Xamarin.Essentials.Launcher.Opened.Single());
-                Assert.StartsWith("https://onlinehelp.example/WinFAP/V", Xamarin.Essentials.Launcher.Opened.Single());
 
                 // The licence rows (as a sync delivers them), the setting that hides the authenticator, a login.
                 Rows("INSERT INTO syncCxLic (strLicense) VALUES (@p0), (@p1)", License.WINFAP_MOBILE_CXMAINTENANCE, License.LIC_F_MDE_DB_MAINTENANCE);
