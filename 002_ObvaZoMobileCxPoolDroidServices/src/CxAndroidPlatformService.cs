@@ -84,14 +84,14 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                     }
 
                     String[] pers = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
-                    // Expects Platform.AppContext to be an Activity; otherwise the cast yields
-                    // null. The result comes back to the activity with request code 123, and the
+                    // The result comes back to the activity with request code 123, and the
                     // flag is only set when permissions are already granted.
-                    AndroidX.Core.App.ActivityCompat.RequestPermissions(Platform.AppContext as Activity, pers, 123);
+                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, pers, 123);
                 }
             }
             catch (Exception ex)
             { 
+                CxCommon.HandleError(ex);
             }
         }
 
@@ -210,8 +210,8 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
         {
             try
             {
-                // Volume 100 is the maximum for ToneGenerator. The generator is never released, so
-                // each call holds a native audio resource.
+                // Volume 100 is the maximum for ToneGenerator. The generator is released once the
+                // tone has played.
                 ToneGenerator tg = new ToneGenerator(Android.Media.Stream.Music, 100);
                 if (beepType.Equals(BeepType.OK))
                 {
@@ -223,6 +223,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 {
                     tg.StartTone(Tone.SupError, 600);
                 }
+                System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => tg.Release());
             }
             catch (Exception ex)
             {

@@ -44,6 +44,8 @@ namespace mFAP.Tests
                 Assert.Contains("syncArtikelChanged|1100|0|0", Rows("SELECT strTableName, strVersion, lOrder, llFileIndex FROM CxSyncExport"));
                 Assert.IsType<AppShell>(await app.OnMain(() => Application.Current.MainPage));
 
+                // The sync's start asks the user for the storage permissions the manifest declares.
+                await app.WaitForLog("requestPermissions android.permission.READ_EXTERNAL_STORAGE, android.permission.WRITE_EXTERNAL_STORAGE (123)");
                 // The service's timer runs the sync job; with no gateway set up there is no connection.
                 await app.WaitForLog("Foreground service CxSyncService");
                 await app.WaitForLog("BackgroundJobProcessing now running 1");
