@@ -123,11 +123,11 @@ namespace mFAP.Tests
             await app.OnMain(() =>
             {
                 Assert.Equal(CxSec.LoginResult.Login_Done, CxSec.CheckLogin("tester", "pw", out _));
-                JournalService.InsertOrUpdate(new Journal { Article = new Article { Guid = new Guid(Hose) }, Date = DateTime.Now, Description = "Pressure test passed" });
+                JournalService.InsertOrUpdate(new Journal { Article = new Article { Guid = new Guid(Hose) }, Date = DateTime.Now, Description = "Pressure test passed \U0001F692" });
             });
             CxSync.GetCxSync().SyncNow();
 
-            await Until(async () => (await Fetch("syncArtikeljournalChanged"))?.Contains("Pressure test passed") == true);
+            await Until(async () => (await Fetch("syncArtikeljournalChanged"))?.Contains("Pressure test passed \U0001F692") == true);
             // The files asked for an ack: the device sends its acks as syncCxAck_t.
             Assert.Contains("syncArtikel", await Fetch("syncCxAck_t"));
         }
@@ -170,8 +170,9 @@ namespace mFAP.Tests
             CxSync.GetCxSync().SyncNow();
             await Until(async () => await Fetch("syncCxDataLogger") != null);
 
-            await Put("syncEvent_MakeScreenshot", 1, Event, "<CxSyncEvent><Event Eventname=\"MakeScreenshot\" Version=\"1\">now</Event></CxSyncEvent>");
+            // Sent in the order of their gateway ids, not of their names: one sync does both.
             await Put("syncEvent_ReInitializePartner", 1, Event, "<CxSyncEvent><Event Eventname=\"ReInitializePartner\" Version=\"1\">now</Event></CxSyncEvent>");
+            await Put("syncEvent_MakeScreenshot", 1, Event, "<CxSyncEvent><Event Eventname=\"MakeScreenshot\" Version=\"1\">now</Event></CxSyncEvent>");
             await Put("syncApkFile_" + package, 1, Package,
                 $"<CxSyncInstallPackage><File Filename=\"{package}\" Extension=\".apk\">{Convert.ToBase64String(new byte[] { 0x50, 0x4B, 3, 4 })}</File></CxSyncInstallPackage>");
             CxSync.GetCxSync().SyncNow();

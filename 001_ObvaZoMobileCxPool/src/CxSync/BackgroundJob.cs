@@ -1714,7 +1714,7 @@ public class BackgroundJob
                         #region write package file
                         xmlFilename = Path.Combine(Helper.GetApkDestinationDir(), xmlFilename + xmlExtension);
 
-                        FileStream fileStream = new FileStream(xmlFilename, FileMode.Create, FileAccess.Write);
+                        using FileStream fileStream = new FileStream(xmlFilename, FileMode.Create, FileAccess.Write);
 
                         int textPosition = 0;
                         const int chunkSize = 400000;
@@ -2369,6 +2369,12 @@ public class BackgroundJob
                 (item >= '\u0020' && item <= '\uD7FF') || (item >= '\uE000' && item <= '\uFFFD'))
             {
                 retVal += item;
+            }
+            else if (char.IsHighSurrogate(item) && i + 1 < src.Length && char.IsLowSurrogate(src[i + 1]))
+            {
+                // a surrogate pair is one character of [#x10000-#x10FFFF]
+                retVal += item;
+                retVal += src[++i];
             }
             else
             {

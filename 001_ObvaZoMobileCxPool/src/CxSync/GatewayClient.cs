@@ -373,9 +373,10 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 result = false;
                 fileName = string.Empty;
 
-                // tempZipPath is always set by this point, so this check always passes. The
-                // extracted directory is removed only on error.
-                if (!string.IsNullOrEmpty(tempZipPath))
+                // tempZipPath is a directory only once the download was decoded; before, the
+                // reserved temp file is left to finally. The extracted directory is removed only
+                // on error.
+                if (Directory.Exists(tempZipPath))
                     Directory.Delete(tempZipPath, true);
 
                 // The zip library tells a wrong password by the message of its ZipException.
@@ -394,9 +395,12 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             }
             finally
             {
-                // Only the downloaded zip is deleted here. The extraction directory is left behind
-                // on success because the returned file lives inside it.
+                // The downloaded zip is deleted here, and the reserved temp file when nothing was
+                // extracted. The extraction directory is left behind on success because the
+                // returned file lives inside it.
                 File.Delete(tempZipFile);
+                if (!result)
+                    File.Delete(tempZipPath);
             }
 
             return result;

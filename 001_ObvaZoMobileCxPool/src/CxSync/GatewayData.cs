@@ -460,10 +460,11 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             {
                 Version our = AppInfo.Version;
 
+                // A version of two or three parts has Build or Revision -1: taken as 0.
                 ulong ourVersions = ((ulong)our.Major << 48) |
                                     ((ulong)our.Minor << 32) |
-                                    ((ulong)our.Build << 16) |
-                                    ((ulong)our.Revision);
+                                    ((ulong)Math.Max(our.Build, 0) << 16) |
+                                    ((ulong)Math.Max(our.Revision, 0));
 
                 ulong targetVersions = ((ulong)targetMajorVers << 48) |
                                       ((ulong)targetMinorVers << 32) |
@@ -497,12 +498,12 @@ namespace ObvaZo.Mobile.CxPool.CxSync
         /*************************************************************************/
         public void GetNextEventFile(ref long lID, out string eventName, out string fileName)
         {
-            // Finds the first event entry in sorted order whose id is above lID and downloads it.
+            // Finds the event entry with the lowest id above lID and downloads it.
             // lID may still advance past event entries whose stripped name is empty.
             fileName = string.Empty;
             eventName = string.Empty;
 
-            foreach (TableItem item in tableItems)
+            foreach (TableItem item in tableItems.OrderBy(i => i.lID))
             {
                 if ((item.eSyncType == Globals.ESyncType.Event) && (lID < item.lID))
                 {

@@ -118,7 +118,7 @@ public static class Helper
 		{
 			// On failure manufacturer becomes the name without its first segment, for example
 			// "foo_bar_baz" gives "bar_baz".
-			manufacturer = apkName.Replace(words[0], string.Empty);
+			manufacturer = apkName.Substring(words[0].Length);
 			manufacturer = manufacturer.TrimStart('_');
 		}
 		return false;
@@ -721,7 +721,7 @@ public class TableHelper
 			{
 				// The local partner ID replaces the stored value, and its length is given as the
 				// data length.
-				sb.Append(string.Format("'{0}' AS [{1}], {2} AS [datalength_{0}],", myPartnerID, pair.Key, myPartnerID.Length));
+				sb.Append(string.Format("'{0}' AS [{1}], {2} AS [datalength_{1}],", myPartnerID, pair.Key, myPartnerID.Length));
 			}
 			else
 			{
@@ -761,7 +761,7 @@ public class TableHelper
 		{
 			if (0 == pair.Key.ToLower().CompareTo("strCxSyncPartner".ToLower()))
 			{
-				sb.Append(string.Format("'{0}' AS [{1}], {2} AS [datalength_{0}], ", myPartnerID, pair.Key, myPartnerID.Length));
+				sb.Append(string.Format("'{0}' AS [{1}], {2} AS [datalength_{1}], ", myPartnerID, pair.Key, myPartnerID.Length));
 			}
 			else
 			{
