@@ -181,6 +181,33 @@ namespace mFAP.Tests
             }
         }
 
+        // Cancel and back pressed together, before the pop is done: the first closes the specification editor
+        // or the line editor, the second does nothing.
+        [Fact]
+        public async Task CancelThenBackClosesTheSpecificationAndLineEditorsOnce()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                await app.OnMain(() => Search(page, "miller"));
+                var (issue, lines) = await Issue(app, page);
+                await app.OnMain(() => Search(issue, "gloves"));
+                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                await app.OnMain(() =>
+                {
+                    TapItem(issue, "MaterialList", lines.MaterialViewModels[0]);
+                    Click(issue, "EditToolBarItem");
+                });
+                var detail = await app.Modal(2);
+                await app.OnMain(() => detail.FindByName<Button>("EditSpeicificationButton").SendClicked());
+                var specification = await app.Modal(3);
+                await app.OnMain(() => { Click(specification, "CancelToolbarItem"); specification.SendBackButtonPressed(); });
+                Assert.Same(detail, await app.Modal(2));
+                await app.OnMain(() => { Click(detail, "CancelToolbarItem"); detail.SendBackButtonPressed(); });
+                Assert.Same(issue, await app.Modal(1));
+            }
+        }
+
         // Without the Enterprise licence material goes to persons only; with it also to a mandant, into
         // syncMandantArtikelChanged.
         [Fact]

@@ -263,6 +263,34 @@ namespace mFAP.Tests
             return edit;
         }
 
+        // Cancel and back pressed together, before the pop is done: the first closes the plan picker or the
+        // checklist editor, the second does nothing.
+        [Fact]
+        public async Task CancelThenBackClosesThePlanPickerAndTheChecklistEditorOnce()
+        {
+            using (AppHarness app = await StartWithDemoData(WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE))
+            {
+                App.MaterialSelectedArticleGuid = BreathingApparatus;
+                var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
+                var jobs = ((MaintenancePageViewModel)page.BindingContext).MaintenanceViewModels;
+                await app.Choose(page, "MaintenanceViewModelsListView", jobs[0], "AddToolBarItem");
+                var select = (SelectWartungPage)await app.Modal();
+                await app.OnMain(() => { Click(select, "CancelToolbarItem"); select.SendBackButtonPressed(); });
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+
+                var edit = await OpenJob(app, page, j => j.Description == "Annual inspection 2026");
+                var items = ((EditMaintenancePageViewModel)edit.BindingContext).ChecklistViewModels;
+                await app.OnMain(() =>
+                {
+                    Tap(edit, "ChecklistsViewModelListView", items[0]);
+                    edit.FindByName<Button>("EditChecklistButton").SendClicked();
+                });
+                var check = (EditChecklistPage)await app.Modal(2);
+                await app.OnMain(() => { Click(check, "CancelToolbarItem"); check.SendBackButtonPressed(); });
+                Assert.Same(edit, await app.Modal(1));
+            }
+        }
+
         [Fact]
         public async Task ChecklistItemsAreFilledInSavedWithTheMaintenanceAndShownAgain_TheirStatusDecidesTheMaintenanceStatus()
         {

@@ -236,13 +236,19 @@ namespace mFAP.Tests
                 Assert.Equal(Res("NoDataFoundMessage"), LastAlert(app).Message);
                 Assert.Equal("Breathing apparatus PA-01", await app.OnMain(() => Shown(data)[0]));
 
-                // Several hits are listed; the one picked is shown, with its quantity and who holds it.
+                // Several hits are listed; the one picked is shown, with its quantity and who holds it (a back
+                // pressed before the pop is done changes nothing).
                 await app.OnMain(() => Search(data, "Fire"));
                 await app.Until(() => TopModal() is SearchPage);
                 Page search = await app.OnMain(TopModal);
                 Assert.Equal(new[] { "Fire helmet", "Fire jacket (pool)", "Fire station Northfield", "Fire station Southbrook", "Tank fire engine TLF 16" },
                     await app.OnMain(() => ((SearchPageViewModel)search.BindingContext).SearchResultViewModels.Select(r => r.Label).ToArray()));
-                await app.Choose(search, "SearchResultListView", Row<ResultViewModel>(search, "SearchResultListView", r => r.Label == "Fire helmet"), "OKToolbarItem");
+                await app.OnMain(() =>
+                {
+                    Tap(search, "SearchResultListView", Row<ResultViewModel>(search, "SearchResultListView", r => r.Label == "Fire helmet"));
+                    Click(search, "OKToolbarItem");
+                    search.SendBackButtonPressed();
+                });
                 await app.Until(() => TopModal() == null && Shown(data)[0] == "Fire helmet");
                 Assert.Equal(new[] { "Fire helmet", "Fire station Northfield",
                     "Clothing", "Helmet", "Fire helmet with visor and neck guard", "Fire station Northfield", "Clothing store", "",
@@ -319,13 +325,14 @@ namespace mFAP.Tests
                 await app.Until(() => TopModal() == null && Shown(data).Count > 2);
                 Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
 
-                // The tree opens again where the last article was picked; cancel keeps the shown article.
+                // The tree opens again where the last article was picked; cancel (and a back pressed before the
+                // pop is done) keeps the shown article.
                 await app.OnMain(() => data.FindByName<ImageButton>("SearchButton").SendClicked());
                 await app.Until(() => TopModal() is SelectArticlePage page && ((SelectArticlePageViewModel)page.BindingContext).ResultViewModels.Count > 0);
                 tree = await app.OnMain(TopModal);
                 viewModel = (SelectArticlePageViewModel)tree.BindingContext;
                 Assert.Equal(station, await app.OnMain(Level));
-                await app.OnMain(() => Click(tree, "CancelToolbarItem"));
+                await app.OnMain(() => { Click(tree, "CancelToolbarItem"); tree.SendBackButtonPressed(); });
                 await app.Until(() => TopModal() == null);
                 Assert.Equal("Fire helmet", await app.OnMain(() => Shown(data)[0]));
             }

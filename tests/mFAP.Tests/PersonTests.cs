@@ -177,6 +177,32 @@ namespace mFAP.Tests
             }
         }
 
+        // Back pressed while the list closes after OK: the picked person stands and nothing else is popped.
+        [Fact]
+        public async Task BackWhileThePersonListClosesAfterOkKeepsThePick()
+        {
+            using (AppHarness app = await PersonSteps.StartWithDemoData())
+            {
+                var page = await app.GoTo("//person/dataTab/dataPage");
+                Task<Guid> picked = null;
+                await app.OnMain(() => { picked = SelectPersonPage.PushModalSelectPersonPageAsync(page, SearchForType.Person, true); });
+                var select = (SelectPersonPage)await app.Modal();
+                var list = ((SelectPersonPageViewModel)select.BindingContext).ResultViewModels;
+                await app.Until(() => list.Count == 2);
+                await app.OnMain(() => PersonSteps.Tap(select, "ResultViewModelListView", list[0], 2));
+                await app.Until(() => list.Count == 3 && list.All(r => r.SearchForType == SearchForType.Person));
+                ResultViewModel brown = list.Single(r => r.Name == "Brown, Peter");
+                await app.OnMain(() =>
+                {
+                    PersonSteps.Tap(select, "ResultViewModelListView", brown);
+                    PersonSteps.Click(select, "OKToolbarItem");
+                    select.SendBackButtonPressed();
+                });
+                await app.Until(() => picked.IsCompleted && Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(brown.Guid, picked.Result);
+            }
+        }
+
         // The setting PrimaryPersonSearchField: with 'P' a word must be the person number, otherwise a word
         // is looked for in name and number.
         [Theory]

@@ -65,10 +65,10 @@ namespace mFAP.Views.Common
 		}
 		public async void Close()
 		{
-			// A null result means cancel. SetResult throws if the task was already completed, so
-			// Close must run only once per page.
-			taskCompletionSource.SetResult(null);
-			await Navigation.PopModalAsync();
+			// A null result means cancel. A second close, or one after OK, finds the task already
+			// completed and does nothing.
+			if (taskCompletionSource.TrySetResult(null))
+				await Navigation.PopModalAsync();
 		}
 		protected override bool OnBackButtonPressed()
 		{

@@ -71,11 +71,10 @@ namespace mFAP.Views.Common
         //This closes this modal window and returns to the previous page without a result.
         public async void Close()
         {
-            // Completes the awaiting caller with null so it sees "no result"; SetResult throws if
-            // the task was already completed, e.g. by a second close or after OK.
-            taskCompletionSource.SetResult(null);
-
-            await Navigation.PopModalAsync();
+            // Completes the awaiting caller with null so it sees "no result"; if the task was
+            // already completed, e.g. by a second close or after OK, nothing more is done.
+            if (taskCompletionSource.TrySetResult(null))
+                await Navigation.PopModalAsync();
         }
 
 

@@ -161,8 +161,8 @@ namespace mFAP.Views.Common
 		}
 
 		/// <summary>
-		/// Shared cancel path. It completes the task with Guid.Empty before popping. SetResult
-		/// throws if the task was already completed, for example by a second Close.
+		/// Shared cancel path. It completes the task with Guid.Empty before popping. If the task
+		/// was already completed, for example by a second Close, it does not pop again.
 		/// </summary>
 		public async void Close()
 		{
@@ -185,9 +185,8 @@ namespace mFAP.Views.Common
 				}
 			}
 
-			taskCompletionSource.SetResult(Guid.Empty);
-
-			await Navigation.PopModalAsync();
+			if (taskCompletionSource.TrySetResult(Guid.Empty))
+				await Navigation.PopModalAsync();
 		}
 
 		protected override bool OnBackButtonPressed()

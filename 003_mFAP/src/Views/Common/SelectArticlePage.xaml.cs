@@ -68,12 +68,13 @@ namespace mFAP.Views.Common
 		}
 		/// <summary>
 		/// The result has to be set before popping, or the awaiting caller never resumes. The
-		/// completion source accepts only one result.
+		/// completion source accepts only one result, so a second close, or one after OK, does
+		/// nothing.
 		/// </summary>
 		public async void Close()
 		{
-			taskCompletionSource.SetResult(Guid.Empty);
-			await Navigation.PopModalAsync();
+			if (taskCompletionSource.TrySetResult(Guid.Empty))
+				await Navigation.PopModalAsync();
 		}
 		protected override bool OnBackButtonPressed()
 		{

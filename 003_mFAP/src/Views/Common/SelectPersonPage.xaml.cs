@@ -149,10 +149,10 @@ namespace mFAP.Views.Common
 
         public async void Close()
         {
-            // Closing also pops the page. SetResult throws if OK already completed the task, so
-            // Close must run at most once per page.
-            taskCompletionSource.SetResult(Guid.Empty);
-            await Navigation.PopModalAsync();
+            // Closing also pops the page. A second close, or one after OK, finds the task already
+            // completed and does nothing.
+            if (taskCompletionSource.TrySetResult(Guid.Empty))
+                await Navigation.PopModalAsync();
         }
 
         protected override bool OnBackButtonPressed()

@@ -70,9 +70,9 @@ namespace mFAP.Views.Common
         public async void Close()
         {
             // Callers treat Guid.Empty as cancel. The result is set before the pop, so the
-            // awaiting caller resumes even if the pop fails.
-            taskCompletionSource.SetResult(Guid.Empty);
-            await Navigation.PopModalAsync();
+            // awaiting caller resumes even if the pop fails; only the close that sets it pops.
+            if (taskCompletionSource.TrySetResult(Guid.Empty))
+                await Navigation.PopModalAsync();
         }
 
         protected override bool OnBackButtonPressed()

@@ -99,9 +99,10 @@ namespace mFAP.Views.Material
 
         public async void Close()
         {
-            // A cancelled edit resolves the caller's await with null.
-            taskCompletionSource.SetResult(null);
-            await Navigation.PopModalAsync();
+            // A cancelled edit resolves the caller's await with null. A second close, or one
+            // after OK, finds the result set and does nothing.
+            if (taskCompletionSource.TrySetResult(null))
+                await Navigation.PopModalAsync();
         }
 
         /// <summary>
