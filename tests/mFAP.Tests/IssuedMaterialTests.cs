@@ -234,6 +234,24 @@ namespace mFAP.Tests
             }
         }
 
+        // An article not flagged for personal material lists who holds it, but offers no Add, Edit or Delete, also
+        // after a row is tapped.
+        [Fact]
+        public async Task AnArticleNotForPersonalMaterialOffersNothingToIssueEditOrDelete()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                await app.OnMain(() => Rows("UPDATE syncArtikel SET fPersMaterial = 0 WHERE upper(guid) = upper(@p0)", Jacket.ToString()));
+                App.MaterialSelectedArticleGuid = Jacket;
+                var page = (PersonMaterialPage)await app.GoTo("//material/personMaterialTab/personMaterialPage");
+                var holders = ((PersonMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                await app.Until(() => holders.Count == 3);
+                await app.OnMain(() => Tap(page, "PersMaterialViewModelsListView", holders[0]));
+                Assert.Equal(new[] { false, false, false }, await app.OnMain(() =>
+                    new[] { "AddToolBarItem", "EditToolBarItem", "DeleteToolBarItem" }.Select(i => page.FindByName<ToolbarItem>(i).IsEnabled).ToArray()));
+            }
+        }
+
         // Without the material licence the lists are shown but nothing can be issued, edited or deleted.
         [Fact]
         public async Task WithoutTheMaterialLicenceNothingIsIssued()

@@ -86,15 +86,16 @@ namespace mFAP.Views.Material
             viewModel.SecRightMaterial = CxPool.CxSec.GetRight(new Guid("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F"));
 
             // Every call starts from everything disabled and read-only, then turns on only what
-            // the licence, rights and current selection allow. This lets it be rerun after each
-            // tap, search, edit or delete without stale state.
+            // the licence, rights and current selection allow, and nothing for an article not
+            // flagged for personal material. This lets it be rerun after each tap, search, edit or
+            // delete without stale state.
             AddToolBarItem.IsEnabled = false;
             EditToolBarItem.IsEnabled = false;
             DeleteToolBarItem.IsEnabled = false;
             EditToolBarItem.IconImageSource = "pencil";
             displayMode = DisplayMode.Readonly;
             viewModel.IsPersMaterialAvailable = (MaterialService.IsPersMaterialAvailable(viewModel.ArticleViewModel.Guid));
-            if (CxPool.CxLic.IsLicValid("WinFAP.Mobile.CxMaterial") && viewModel.ArticleViewModel.Guid != Guid.Empty)
+            if (CxPool.CxLic.IsLicValid("WinFAP.Mobile.CxMaterial") && viewModel.ArticleViewModel.Guid != Guid.Empty && viewModel.ArticleViewModel.PersMaterial)
             {
                 // Add needs personal material to be available for the article, Write on the
                 // selected item, Create on material, and an article other than
