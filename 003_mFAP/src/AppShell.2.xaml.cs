@@ -56,7 +56,7 @@ namespace mFAP
                 var selectedTrigger = new DataTrigger(typeof(Label))
                 {
                     Binding = new Binding("BackgroundColor", source: grid),
-                    Value = new DynamicResource("DisabledColor")
+                    Value = Application.Current != null && Application.Current.Resources.TryGetValue("DisabledColor", out object disabledColor) ? disabledColor : null
                 };
                 selectedTrigger.Setters.Add(new Setter
                 {
