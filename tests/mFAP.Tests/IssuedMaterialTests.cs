@@ -234,6 +234,41 @@ namespace mFAP.Tests
             }
         }
 
+        // The line editor changes the line in place: a quantity the stock refuses, or one typed and cancelled, is
+        // not issued.
+        [Fact]
+        public async Task ARefusedOrCancelledLineEditKeepsTheLineAsItWas()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                await app.OnMain(() => Search(page, "miller"));
+                var (issue, lines) = await Issue(app, page);
+                await app.OnMain(() => Search(issue, "jacket"));
+                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                MaterialViewModel jacket = lines.MaterialViewModels[0];
+                await EditLine(app, issue, jacket, "20");
+                await app.Until(() => Messages(app).Contains("There is not enough stock for this quantity."));
+                Assert.Equal(1, jacket.Quantity);
+
+                await app.OnMain(() =>
+                {
+                    TapItem(issue, "MaterialList", jacket);
+                    Click(issue, "EditToolBarItem");
+                });
+                var detail = await app.Modal(2);
+                await app.OnMain(() =>
+                {
+                    Views<Entry>(detail).First().Text = "20";
+                    Click(detail, "CancelToolbarItem");
+                });
+                await app.Modal(1);
+                await app.OnMain(() => Click(issue, "OKToolbarItem"));
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(new object[] { 1.0 }, Rows("SELECT dblAnzahl FROM syncPersonArtikelChanged WHERE guidArtikel = @p0", Jacket).Select(r => r[0]));
+            }
+        }
+
         // An article not flagged for personal material lists who holds it, but offers no Add, Edit or Delete, also
         // after a row is tapped.
         [Fact]

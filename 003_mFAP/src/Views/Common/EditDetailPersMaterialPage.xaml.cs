@@ -12,6 +12,10 @@ namespace mFAP.Views.Common
 	{
 		private EditDetailPersMaterialPageViewModel viewModel;
 		private TaskCompletionSource<MaterialViewModel> taskCompletionSource;
+		// What the item held when the page opened; the page edits it in place, so cancel puts it back.
+		private double quantity;
+		private string revenueString;
+		private string specification;
 		/// <summary>
 		/// Shows the page modally inside its own NavigationPage so it has a toolbar, then waits
 		/// until OK, cancel or back completes the task. Returns the edited item, or null when the
@@ -30,6 +34,9 @@ namespace mFAP.Views.Common
 			InitializeComponent();
 			BindingContext = viewModel = new EditDetailPersMaterialPageViewModel();
 			viewModel.MaterialViewModel = materialViewModel;
+			quantity = materialViewModel.Quantity;
+			revenueString = materialViewModel.RevenueString;
+			specification = materialViewModel.Specification;
 		}
 		protected override async void OnAppearing()
 		{
@@ -65,10 +72,15 @@ namespace mFAP.Views.Common
 		}
 		public async void Close()
 		{
-			// A null result means cancel. A second close, or one after OK, finds the task already
-			// completed and does nothing.
+			// A null result means cancel, and the item gets back what it held. A second close, or
+			// one after OK, finds the task already completed and does nothing.
 			if (taskCompletionSource.TrySetResult(null))
+			{
+				viewModel.MaterialViewModel.Quantity = quantity;
+				viewModel.MaterialViewModel.RevenueString = revenueString;
+				viewModel.MaterialViewModel.Specification = specification;
 				await Navigation.PopModalAsync();
+			}
 		}
 		protected override bool OnBackButtonPressed()
 		{

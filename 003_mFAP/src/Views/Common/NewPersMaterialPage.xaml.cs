@@ -256,6 +256,8 @@ namespace mFAP.Views.Common
             try
             {
                 MaterialViewModel oldVm = (MaterialViewModel)MaterialList.SelectedItem;
+                // The editor changes the row in place, so a refused quantity is put back.
+                double oldQuantity = oldVm.Quantity;
 
                 // Open Popup for Editing
                 MaterialViewModel vm = await EditDetailPersMaterialPage.PushModalEditDetailPersMaterialPageAsync(this, oldVm);
@@ -337,6 +339,7 @@ namespace mFAP.Views.Common
                     }
                     else
                     {
+                        vm.Quantity = oldQuantity;
                         CxCommon.ShowInformation(AppResources.NotEnough4PersMaterialEditMessage);
                     }
                 }
