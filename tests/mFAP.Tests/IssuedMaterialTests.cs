@@ -181,6 +181,33 @@ namespace mFAP.Tests
             }
         }
 
+        // Cancel and back pressed together, before the pop is done: the first closes the specification editor
+        // or the line editor, the second does nothing.
+        [Fact]
+        public async Task CancelThenBackClosesTheSpecificationAndLineEditorsOnce()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                await app.OnMain(() => Search(page, "miller"));
+                var (issue, lines) = await Issue(app, page);
+                await app.OnMain(() => Search(issue, "gloves"));
+                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                await app.OnMain(() =>
+                {
+                    TapItem(issue, "MaterialList", lines.MaterialViewModels[0]);
+                    Click(issue, "EditToolBarItem");
+                });
+                var detail = await app.Modal(2);
+                await app.OnMain(() => detail.FindByName<Button>("EditSpeicificationButton").SendClicked());
+                var specification = await app.Modal(3);
+                await app.OnMain(() => { Click(specification, "CancelToolbarItem"); specification.SendBackButtonPressed(); });
+                Assert.Same(detail, await app.Modal(2));
+                await app.OnMain(() => { Click(detail, "CancelToolbarItem"); detail.SendBackButtonPressed(); });
+                Assert.Same(issue, await app.Modal(1));
+            }
+        }
+
         // Without the Enterprise licence material goes to persons only; with it also to a mandant, into
         // syncMandantArtikelChanged.
         [Fact]
@@ -204,6 +231,59 @@ namespace mFAP.Tests
                 Assert.Equal(Southbrook, Guid.Parse((string)row[0]));
                 Assert.Equal(new object[] { 1.0, 0.0, NoDate }, row.Skip(1));
                 Assert.Empty(Rows("SELECT * FROM syncPersonArtikelChanged"));
+            }
+        }
+
+        // The line editor changes the line in place: a quantity the stock refuses, or one typed and cancelled, is
+        // not issued.
+        [Fact]
+        public async Task ARefusedOrCancelledLineEditKeepsTheLineAsItWas()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                await app.OnMain(() => Search(page, "miller"));
+                var (issue, lines) = await Issue(app, page);
+                await app.OnMain(() => Search(issue, "jacket"));
+                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                MaterialViewModel jacket = lines.MaterialViewModels[0];
+                await EditLine(app, issue, jacket, "20");
+                await app.Until(() => Messages(app).Contains("There is not enough stock for this quantity."));
+                Assert.Equal(1, jacket.Quantity);
+
+                await app.OnMain(() =>
+                {
+                    TapItem(issue, "MaterialList", jacket);
+                    Click(issue, "EditToolBarItem");
+                });
+                var detail = await app.Modal(2);
+                await app.OnMain(() =>
+                {
+                    Views<Entry>(detail).First().Text = "20";
+                    Click(detail, "CancelToolbarItem");
+                });
+                await app.Modal(1);
+                await app.OnMain(() => Click(issue, "OKToolbarItem"));
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(new object[] { 1.0 }, Rows("SELECT dblAnzahl FROM syncPersonArtikelChanged WHERE guidArtikel = @p0", Jacket).Select(r => r[0]));
+            }
+        }
+
+        // An article not flagged for personal material lists who holds it, but offers no Add, Edit or Delete, also
+        // after a row is tapped.
+        [Fact]
+        public async Task AnArticleNotForPersonalMaterialOffersNothingToIssueEditOrDelete()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                await app.OnMain(() => Rows("UPDATE syncArtikel SET fPersMaterial = 0 WHERE upper(guid) = upper(@p0)", Jacket.ToString()));
+                App.MaterialSelectedArticleGuid = Jacket;
+                var page = (PersonMaterialPage)await app.GoTo("//material/personMaterialTab/personMaterialPage");
+                var holders = ((PersonMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                await app.Until(() => holders.Count == 3);
+                await app.OnMain(() => Tap(page, "PersMaterialViewModelsListView", holders[0]));
+                Assert.Equal(new[] { false, false, false }, await app.OnMain(() =>
+                    new[] { "AddToolBarItem", "EditToolBarItem", "DeleteToolBarItem" }.Select(i => page.FindByName<ToolbarItem>(i).IsEnabled).ToArray()));
             }
         }
 
