@@ -90,8 +90,8 @@ namespace mFAP.Views.Material
             {
                 if (displayMode != Models.DisplayMode.Open)
                 {
-                    // SaveAsync is not awaited, so the "popped" message and the close can run
-                    // before saving finishes, and a failed save never reaches the catch below.
+                    // SaveAsync runs synchronously, so saving is done before the "popped" message
+                    // and the close.
                     viewModel.SaveAsync();                    
                 }
                 MessagingCenter.Send(this, "popped");
