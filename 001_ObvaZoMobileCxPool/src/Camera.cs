@@ -28,7 +28,7 @@ namespace ObvaZo.Mobile.CxPool
 
         /// <summary>
         /// Pushes the scanner page, waits until ResultHandler accepts a code, then pops the page
-        /// and returns that code. The task is completed nowhere else.
+        /// and returns that code. If the user goes back from the scanner page, it returns null.
         /// </summary>
         public static async Task<string> ReadBarcode(Page parentPage,string title=null, List<BarcodeFormat> barcodeFormats = null, CallbackHandler callbackHandler= null ) { 
 
@@ -53,7 +53,9 @@ namespace ObvaZo.Mobile.CxPool
 
             string result = await tcs.Task;
 
-            await parentPage.Navigation.PopAsync();
+            // Null: the user has already left the scanner page
+            if (result != null)
+                await parentPage.Navigation.PopAsync();
 
             return result; 
         }
@@ -84,6 +86,15 @@ namespace ObvaZo.Mobile.CxPool
             _scanPage.Title = AppResources.ReadBarcode;
             _scanPage.IsScanning=true;
             _scanPage.OnScanResult += ResultHandler;
+            // Going back removes the page from the navigation without a code
+            _scanPage.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Page.Parent) && _scanPage.Parent == null)
+                {
+                    _scanPage.OnScanResult -= ResultHandler;
+                    _tcs.TrySetResult(null);
+                }
+            };
 
 
             // Add Torch toolbar items

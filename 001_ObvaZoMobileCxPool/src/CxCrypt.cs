@@ -99,12 +99,16 @@ namespace ObvaZo.Mobile.CxPool
             try
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                Rijndael alg = Rijndael.Create();
-                alg.Key = Key;
-                alg.IV = IV;
-                CryptoStream cs = new CryptoStream( ms, alg.CreateDecryptor(), CryptoStreamMode.Write );
-                cs.Write( cipherData, 0, cipherData.Length );
-                cs.Close();
+                using ( Rijndael alg = Rijndael.Create() )
+                {
+                    alg.Key = Key;
+                    alg.IV = IV;
+                    using ( CryptoStream cs = new CryptoStream( ms, alg.CreateDecryptor(), CryptoStreamMode.Write ) )
+                    {
+                        cs.Write( cipherData, 0, cipherData.Length );
+                        cs.Close();
+                    }
+                }
                 return ms.ToArray();
             }
             catch ( Exception ex )

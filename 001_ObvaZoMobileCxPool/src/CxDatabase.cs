@@ -7,6 +7,7 @@ using System.IO;
 using ObvaZo.Mobile.CxPool.Resx;
 using System.Reflection;
 using System.Text;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 
@@ -61,15 +62,15 @@ namespace ObvaZo.Mobile.CxPool
 			{
 			// Returns SQL text, not a value: a DateTime of 5 March 2024 14:07:09.123 becomes
 			// STRFTIME('%Y-%m-%d %H:%M:%f', '2024-03-05 14:07:09.123').
-			return "STRFTIME('%Y-%m-%d %H:%M:%f', '" + dtValue.ToString(SQLSTD_FULL_DATETIME_FORMAT) + "')";
+			return "STRFTIME('%Y-%m-%d %H:%M:%f', '" + dtValue.ToString(SQLSTD_FULL_DATETIME_FORMAT, CultureInfo.InvariantCulture) + "')";
 			}
 
 		//-----------------------------------------------------------------------------
 		public static string SqliteDatetimeFromSQLFormat121(string strSQLFormat121)
 			{
-			// Throws FormatException unless the input matches "yyyy-MM-dd HH:mm:ss.fff" exactly;
-			// the null provider means the current culture is used.
-			return SqliteDatetime(DateTime.ParseExact(strSQLFormat121, SQLSTD_FULL_DATETIME_FORMAT, null));
+			// Throws FormatException unless the input matches "yyyy-MM-dd HH:mm:ss.fff" exactly,
+			// read with the invariant culture.
+			return SqliteDatetime(DateTime.ParseExact(strSQLFormat121, SQLSTD_FULL_DATETIME_FORMAT, CultureInfo.InvariantCulture));
 			}
 
 		//-----------------------------------------------------------------------------
@@ -163,6 +164,9 @@ namespace ObvaZo.Mobile.CxPool
 		private static bool SQLLike(string toSearch, string toFind)
 			{
 			// https://stackoverflow.com/questions/17455481/use-regex-to-create-an-sql-like
+			// NULL as text or pattern matches nothing, as in SQL.
+			if (toSearch == null || toFind == null)
+				return false;
 			Regex rx = new Regex(@"\.|\$|\^|\{|\[|\(|\||\)|\*|\+|\?|\\");
 
 			//first we build a regular expression out of the searched expression
@@ -198,10 +202,9 @@ namespace ObvaZo.Mobile.CxPool
 
 					return con;
 					}
-				catch (Exception) { }
+				catch (Exception) { throw; }
 
-				// Any failure to open gives null instead of an exception; callers in using blocks
-				// then fail on first use of the connection.
+				// Not reached: a failure to open is passed on to the caller with its cause.
 				return null;
 				}
 			}
@@ -738,13 +741,12 @@ namespace ObvaZo.Mobile.CxPool
             // https://www.sqlite.org/datatype3.html
    
 			strSqliteType = strSqliteType.Trim().ToUpper();
-			// A size suffix like "VARCHAR(50)" is cut off before matching; "DECIMAL(10,2)" fails
-			// in Convert.ToInt32 and throws.
+			// A size suffix like "VARCHAR(50)" or "DECIMAL(10,2)" is cut off before matching.
 			int nStartLen = strSqliteType.IndexOf("(");
 			int nEndLen = strSqliteType.IndexOf(")");
 			if (0 <= nStartLen && 0 < nEndLen && nStartLen < nEndLen)
 				{
-				int nLen = Convert.ToInt32(strSqliteType.Substring(nStartLen+1, nEndLen - nStartLen-1));
+				int nLen = Convert.ToInt32(strSqliteType.Substring(nStartLen+1, nEndLen - nStartLen-1).Split(',')[0]);
 				strSqliteType = strSqliteType.Substring(0, nStartLen);
 				}
 

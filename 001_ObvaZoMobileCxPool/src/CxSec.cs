@@ -183,9 +183,9 @@ namespace ObvaZo.Mobile.CxPool
 			// Check for demo mode
 			if (CxDatabase.IsDemoModeActive())
 			{
-				if ("demo" == strUsername.ToLower() && "1234" == strPassword)
+				if ("demo" == strUsername?.ToLower() && "1234" == strPassword)
 					return CheckLogin("Administrator", "admin", out strValidUserID);
-			} else if ("demo" == strUsername.ToLower() && "1234" == strPassword)
+			} else if ("demo" == strUsername?.ToLower() && "1234" == strPassword)
 			{
 				object oDummyValue;
 				CxDatabase.DBLookup("1", "CxSecUser", "", out oDummyValue);

@@ -32,6 +32,13 @@ namespace mFAP.Tests
         }
 
         [Fact]
+        public void ColumnTypeIsMappedWithoutItsSize()
+        {
+            Assert.Equal(DataTypeEnum.adVarWChar, CxDatabase.MakeAdoTypeFromSqliteType("NVARCHAR(254)"));
+            Assert.Equal(DataTypeEnum.adEmpty, CxDatabase.MakeAdoTypeFromSqliteType("DECIMAL(10,2)"));
+        }
+
+        [Fact]
         public void OneTimePasswordIsTheTotpOfTheBase32Key()
         {
             const string key = "JBSWY3DPEHPK3PXP";

@@ -305,6 +305,40 @@ namespace mFAP.Tests
             }
         }
 
+        [Fact]
+        public async Task GoingBackFromTheScannerGivesNoCode_ACodeThatIsNoKeyUriIsNotValidOnTheKeyPage()
+        {
+            using (AppHarness app = await AppHarness.Start())
+            {
+                var add = (KeyPage)await app.GoTo("//authenticator/authentication/authenticationPage");
+                Camera(app, "");   // the camera sees no code
+                async Task Back()
+                {
+                    await app.Until(() => add.Navigation.NavigationStack.Count == 2);
+                    await app.OnMain(() => ((NavigationPage)Shell.Current.Navigation.ModalStack.Last()).SendBackButtonPressed());
+                    await app.Until(() => add.Navigation.NavigationStack.Count == 1);
+                }
+
+                Task<string> scan = null;
+                await app.OnMain(() => { scan = ObvaZo.Mobile.CxPool.Camera.ReadBarcode(add); });
+                await Back();
+                Assert.Null(await scan.WaitAsync(TimeSpan.FromSeconds(10)));
+                await app.OnMain(() => add.FindByName<ImageButton>("ScanBarcodeButton").SendClicked());
+                await Back();
+
+                foreach (string code in new[] { "Fire Brigade anna", "otpauth://totp/anna?secret=JBSWY3DPEHPK3PXP&digits=six" })
+                {
+                    Camera(app, code);
+                    await app.OnMain(() => add.FindByName<ImageButton>("ScanBarcodeButton").SendClicked());
+                    await app.Until(() => add.Navigation.NavigationStack.Count == 1 && Alerts(app).Count > 0);
+                    Assert.Equal("The key is not valid.", Alerts(app).Last().Message);
+                    app.Shown.Clear();
+                }
+                Assert.Same(add, await app.Modal());
+                Assert.Empty(Rows("SELECT * FROM Authenticator"));
+            }
+        }
+
         // The DB maintenance page behind its licence, reached from the home page as a user does.
         static async Task<QueryPage> OpenQueryPage(AppHarness app)
         {
@@ -336,6 +370,8 @@ namespace mFAP.Tests
                 Assert.Equal(new[] { "Query:", "2 row(s)", null, "strAppName", "strDBVersion", "1", "CxPool", "4.2.0", "2", "mFAP", "11.0.0" },
                     await app.OnMain(() => Texts(page)));
 
+                // LIKE over a column that is NULL in a row (no user of that name) leaves that row out.
+                Assert.Equal("1 row(s)", await Run(app, page, "SELECT strAppName FROM CxSystem LEFT JOIN CxSecUser ON strUserID = strAppName WHERE strAppName LIKE 'mf%' OR strNameHint LIKE 'a%'"));
                 Assert.Equal("1 row(s) affected", await Run(app, page, "UPDATE CxSyncMandat SET strMandat = 'FIREBRIGADE'"));
                 Assert.Equal(new[] { "FIREBRIGADE" }, Lines("SELECT strMandat FROM CxSyncMandat"));
             }
@@ -380,6 +416,15 @@ namespace mFAP.Tests
                 Assert.True(await page.WaitUntilDone().WaitAsync(TimeSpan.FromSeconds(10)));
                 Assert.Equal("otto", page.UserID);
                 Assert.Equal("OTTO", Xamarin.Essentials.Preferences.Get(CxSec.REGKEY_CU_SEC + "LastLogonUser", ""));
+            }
+        }
+
+        [Fact]
+        public async Task LoginWithUntouchedFieldsFindsNoUser()
+        {
+            using (AppHarness app = await AppHarness.Start())
+            {
+                Assert.Equal(CxSec.LoginResult.Login_UserMissing, await app.OnMain(() => CxSec.CheckLogin(null, null, out _)));
             }
         }
 

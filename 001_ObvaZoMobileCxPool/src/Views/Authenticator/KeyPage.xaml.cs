@@ -89,17 +89,30 @@ namespace ObvaZo.Mobile.CxPool.Views.Authenticator
 		private async void ScanBarcodeButton_Clicked(object sender, EventArgs e)
 		{
 			List<BarcodeFormat> formats = new List<BarcodeFormat>() { BarcodeFormat.QR_CODE, BarcodeFormat.DATA_MATRIX };
-			// The scanned text must be an absolute URI, or the Uri constructor throws here.
-			Uri uri = new Uri(await Camera.ReadBarcode(this, "", formats));
+			string code = await Camera.ReadBarcode(this, "", formats);
+			// No code when the user went back from the scanner
+			if (code == null)
+				return;
 
-			// A missing issuer becomes an empty string, while a missing secret leaves the key box
-			// null.
-			this.IssuerEditor.Text = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("issuer")) ? HttpUtility.ParseQueryString(uri.Query).Get("issuer") : String.Empty;
-			this.KeyEditor.Text = HttpUtility.ParseQueryString(uri.Query).Get("secret");
-			// A non-numeric digits or period value makes int.Parse throw and the remaining fields
-			// stay unchanged.
-			this._digits = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("digits")) ? int.Parse(HttpUtility.ParseQueryString(uri.Query).Get("digits")) : this._digits;
-			this._period = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("period")) ? int.Parse(HttpUtility.ParseQueryString(uri.Query).Get("period")) : this._period;
+			try
+			{
+				// The scanned text must be an absolute URI, or the Uri constructor throws here.
+				Uri uri = new Uri(code);
+
+				// A missing issuer becomes an empty string, while a missing secret leaves the key box
+				// null.
+				this.IssuerEditor.Text = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("issuer")) ? HttpUtility.ParseQueryString(uri.Query).Get("issuer") : String.Empty;
+				this.KeyEditor.Text = HttpUtility.ParseQueryString(uri.Query).Get("secret");
+				// A non-numeric digits or period value makes int.Parse throw and the remaining fields
+				// stay unchanged.
+				this._digits = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("digits")) ? int.Parse(HttpUtility.ParseQueryString(uri.Query).Get("digits")) : this._digits;
+				this._period = !String.IsNullOrEmpty(HttpUtility.ParseQueryString(uri.Query).Get("period")) ? int.Parse(HttpUtility.ParseQueryString(uri.Query).Get("period")) : this._period;
+			}
+			catch (Exception)
+			{
+				// Not a key URI: the key is not valid
+				await DisplayAlert(Resx.AppResources.Key, Resx.AppResources.KeyInvalidErrorMessage1, Resx.AppResources.OK);
+			}
 		}
 	}
 }

@@ -56,7 +56,8 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
                 ZXing.BarcodeFormat.DATA_MATRIX
             };
 
-            settingsEditor.Text = await Camera.ReadBarcode(this, AppResources.ReadDataMatrixCode, formats, null);
+            // Going back from the scanner gives null and leaves the text as it is.
+            settingsEditor.Text = await Camera.ReadBarcode(this, AppResources.ReadDataMatrixCode, formats, null) ?? settingsEditor.Text;
         }
     }
 

@@ -102,7 +102,7 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
                 // The checks below run in order and each returns early, so their order decides
                 // which text wins. Negative nextSync values and counter -1 act as special states
                 // that are tested before any countdown is formatted.
-                if (-1 == nextSync && 0 < counter)
+                if (-1 == nextSync && 0 <= counter)
                 {
                     synchronizationStatusLabel.Text = AppResources.CxSyncStatusSynchronizationLabel1;
                     nextSynchronizationInValue.Text = AppResources.CxSyncStatusSynchronizationInactiveValue;

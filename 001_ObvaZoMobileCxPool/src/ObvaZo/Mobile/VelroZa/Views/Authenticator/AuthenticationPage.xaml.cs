@@ -149,10 +149,10 @@ namespace ObvaZo.Mobile.VelroZa.Views.Authenticator
             if (this.progressBar.IsVisible)
             {
                 int sec = DateTime.UtcNow.Second;
-                // Folds seconds 30-59 back onto 0-29, so with a 30-second period second 45 gives
+                // Folds the seconds onto the period, so with a 30-second period second 45 gives
                 // (45-30)/30 = 0.5. This holds only while period is at most 60 and divides a
                 // minute evenly.
-                double step = (sec >= period ? (sec - period) : sec) / Convert.ToDouble(period);
+                double step = (sec % period) / Convert.ToDouble(period);
 
                 Device.BeginInvokeOnMainThread(() => progressBar.ProgressTo(step, 500, Easing.Linear));
             }
