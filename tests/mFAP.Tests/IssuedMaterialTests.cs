@@ -8,6 +8,7 @@ using mFAP.ViewModels.PersonMaterial;
 using mFAP.Views.Common;
 using mFAP.Views.Material;
 using mFAP.Views.Person;
+using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -159,6 +160,41 @@ namespace mFAP.Tests
                 await app.Until(() => !list.Contains(stock));
                 Assert.Empty(Rows("SELECT * FROM syncMandantArtikel WHERE guid = @p0", stock.Guid));
                 Assert.Equal("doDelete", Assert.Single(Rows("SELECT strBemerkung FROM syncMandantArtikelChanged WHERE guid = @p0", stock.Guid))[0]);
+            }
+        }
+
+        // A selection of an item the user may edit and one of another mandant he may only read opens the editor
+        // read-only, in either order.
+        [Fact]
+        public async Task ASelectionWithAnItemWithoutEditRightOpensReadOnly()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                await app.OnMain(() =>
+                {
+                    Rows("INSERT INTO syncPersonArtikel (guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe) VALUES ('DF000000-0000-4000-8000-0000000000A1', @p0, 'D5000000-0000-4000-8000-00000000000B', 1, '2024-05-01 00:00:00.000')", Miller);
+                    LogInWith(("1_7556AB0C-D847-41F0-888C-27D5B35B6516_", CxSec.SEC_RIGHT_READ | CxSec.SEC_RIGHT_WRITE),
+                        ("4_B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC_D1000000-0000-4000-8000-000000000001", CxSec.SEC_RIGHT_READ),
+                        ("4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_D1000000-0000-4000-8000-000000000001", CxSec.SEC_RIGHT_READ | CxSec.SEC_RIGHT_WRITE),
+                        ("4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_" + Southbrook.ToString().ToUpper(), CxSec.SEC_RIGHT_READ));
+                });
+                App.PersonSelectedGuid = Miller;
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                var list = ((PersMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                foreach (string[] names in new[] { new[] { "Fire helmet", "Portable pump TS 8" }, new[] { "Portable pump TS 8", "Fire helmet" } })
+                {
+                    await app.Until(() => list.Count == 4);
+                    await app.OnMain(() =>
+                    {
+                        foreach (string name in names)
+                            Tap(page, "MaterialList", list.Single(m => m.Name == name));
+                        Click(page, "EditToolBarItem");
+                    });
+                    var edit = (EditPersMaterialPage)await app.Modal();
+                    Assert.False(await app.OnMain(() => edit.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled));
+                    await app.OnMain(() => Click(edit, "CancelToolbarItem"));
+                    await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                }
             }
         }
 

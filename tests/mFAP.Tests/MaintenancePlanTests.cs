@@ -4,9 +4,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using mFAP.ViewModels.Common;
 using mFAP.ViewModels.Wartungsplan;
+using mFAP.Views;
 using mFAP.Views.Common;
 using mFAP.Views.Wartungsplan;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 using static mFAP.Tests.PersonSteps;
 using License = WinFAPNames.License;
@@ -82,6 +84,23 @@ namespace mFAP.Tests
                 await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 Assert.Equal("Breathing apparatus annual inspection", await app.OnMain(() => shown.WartungViewModel.Maintenanceplan));
                 Assert.Equal(Inspection, App.WartungsplanSelectedWartungsplanGuid);
+            }
+        }
+
+        // A user without the right to the plan details is sent home; the stored plan is not loaded into the page.
+        [Fact]
+        public async Task WithoutTheDetailRightThePlanIsNotLoaded()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMAINTENANCE))
+            {
+                await ShowHomeAgain(app);
+                await app.OnMain(() => LogInWith());
+                App.WartungsplanSelectedWartungsplanGuid = Inspection;
+                await app.OnMain(() => Shell.Current.GoToAsync("//wartungsplan/detailTab/detailPage"));
+                await app.Until(() => Shell.Current.CurrentPage is HomePage);
+                var detail = await app.OnMain(() => (DetailPage)((IShellContentController)Shell.Current.Items.Single(i => i.Route == "wartungsplan").Items[1].Items[0]).Page);
+                Assert.Contains("You have no access right for this function.", app.Shown.OfType<AlertArguments>().Select(a => a.Message));
+                Assert.Equal(Guid.Empty, await app.OnMain(() => ((DetailPageViewModel)detail.BindingContext).WartungsViewModel.Guid));
             }
         }
 

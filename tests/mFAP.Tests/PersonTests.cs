@@ -33,6 +33,16 @@ namespace mFAP.Tests
             return app;
         }
 
+        // Logs in as jmiller, a user with just these rights (function key and right).
+        public static void LogInWith(params (string Key, uint Right)[] rights)
+        {
+            const string user = "D3000000-0000-4000-8000-000000000001", salt = "abcdefghijklmno";
+            Rows("INSERT INTO CxSecUser (lCxSecUserID, strUserID, strNameHint, strPassword) VALUES (2, @p0, 'jmiller', @p1)", user, CxCrypt.HashSha512(salt + user.ToLower() + "pw") + salt);
+            foreach (var (key, right) in rights)
+                Rows("INSERT INTO syncCxSec (lSecUserID, strFunctionKey, lRightSet, lRight) VALUES (2, @p0, @p1, @p1)", key, right);
+            Assert.Equal(CxSec.LoginResult.Login_Done, CxSec.CheckLogin("jmiller", "pw", out _));
+        }
+
         public static List<object[]> Rows(string sql, params object[] values)
         {
             var rows = new List<object[]>();

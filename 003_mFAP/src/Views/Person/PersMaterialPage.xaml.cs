@@ -54,9 +54,10 @@ namespace mFAP.Views.Person
                 ScanBarcodeButton.Source = "barcodescan_24_white";
             }
 
-            // Authentication runs before loading so a user without READ is sent home; loading
-            // still continues afterwards, since navigation does not stop this method.
-            await Authenticate();
+            // Authentication runs before loading so a user without READ is sent home and nothing
+            // is loaded.
+            if (!await Authenticate())
+                return;
            
             // The search text is restored from App so it survives leaving and re-entering the
             // page.
@@ -70,13 +71,15 @@ namespace mFAP.Views.Person
             ApplySecurity();
         }
 
-        private async Task Authenticate()
+        private async Task<bool> Authenticate()
         {
             if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("7556AB0C-D847-41F0-888C-27D5B35B6516"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
+                return false;
             }
+            return true;
         }
 
         private void ApplySecurity()
@@ -106,6 +109,9 @@ namespace mFAP.Views.Person
                 // or deleted.
                 if (viewModel.MaterialViewModels.Any(p => p.IsSelected) && CxSec.IsRight(viewModel.SecRightSelected, CxSec.SEC_RIGHT_READ))
                 {
+                    // Set once an item without edit right is met, so a later item cannot make the
+                    // editor writable again.
+                    bool readOnly = false;
                     // ToList takes a snapshot because the loop clears IsSelected on foreign items,
                     // which would change the filtered sequence while it is enumerated.
                     foreach (MaterialViewModel materialVM in viewModel.MaterialViewModels.Where(p => p.IsSelected).ToList())
@@ -117,20 +123,25 @@ namespace mFAP.Views.Person
                         {
                             // Edit and delete rights come from the selected item's own client
                             // (MandantGuid), so a multi-selection across clients is judged item by
-                            // item; the last qualifying item decides the icon and display mode.
+                            // item; one item without edit right makes the icon and display mode
+                            // read-only.
                             var right = App.GetRight(new System.Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), materialVM.MandantGuid);                           
 
                             // Edit is enabled whenever any own-client item is selected, even
                             // without edit right; it then opens read-only with the "read" icon.
                             EditToolBarItem.IsEnabled = true;
 
-                            if (CxSec.IsRight(right, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_WRITE))
+                            if (!readOnly && CxSec.IsRight(right, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_WRITE))
                             {
                                 EditToolBarItem.IconImageSource = "pencil";
                                 displayMode = DisplayMode.Write;
                             }
                             else
+                            {
+                                readOnly = true;
                                 EditToolBarItem.IconImageSource = "read";
+                                displayMode = DisplayMode.Readonly;
+                            }
 
                             if (CxSec.IsRight(right, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(viewModel.SecRightMaterial, CxSec.SEC_RIGHT_DELETE))
                                 DeleteToolBarItem.IsEnabled = true;

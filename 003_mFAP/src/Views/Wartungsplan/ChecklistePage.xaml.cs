@@ -37,7 +37,8 @@ namespace mFAP.Views.Wartungsplan
                 SearchButton.Source = "magnify_24_white";
                 ScanBarcodeButton.Source = "barcodescan_24_white";
             }
-            await Authenticate();
+            if (!await Authenticate())
+                return;
             // The last search text and chosen plan come from App, so the choice survives leaving
             // the page. The Guid must be set before LoadAsync, which loads that plan.
             viewModel.SearchValue = App.WartungsplanSearchValue;
@@ -45,13 +46,15 @@ namespace mFAP.Views.Wartungsplan
             await viewModel.LoadAsync();
         }
 
-        async Task Authenticate()
+        async Task<bool> Authenticate()
         {
             if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("BFB11FC3-4664-45E8-9127-FAE9D21B342D"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync(@"//home/homePage");
+                return false;
             }
+            return true;
         }
 
         private async void SearchEntry_Completed(object sender, EventArgs e)

@@ -31,16 +31,17 @@ namespace mFAP.Views.Wartungsplan
                 SearchButton.Source = "magnify_24_white";
                 ScanBarcodeButton.Source = "barcodescan_24_white";
             }
-            // Authenticate does not stop this method: after a failed check and the redirect home,
-            // the stored search value and plan are still loaded.
-            await Authenticate();
+            // After a failed check and the redirect home, the stored search value and plan are not
+            // loaded.
+            if (!await Authenticate())
+                return;
             // Alle Alle anderen Parameter (zusätzlich zum Suchwert) werden in der Funktion: Search() ermittelt.
             viewModel.SearchValue = App.WartungsplanSearchValue;
             viewModel.WartungViewModel.Guid = App.WartungsplanSelectedWartungsplanGuid;
             await viewModel.LoadAsync();
         }
 
-        private async Task Authenticate()
+        private async Task<bool> Authenticate()
         {
             var i = await App.AuthorizeAndAuthenticate("0BFB7829-74E3-47FD-A848-C357473696DD");
             // Right number 1 is required for this page; any other result shows the no-access alert
@@ -49,7 +50,9 @@ namespace mFAP.Views.Wartungsplan
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
+                return false;
             }
+            return true;
         }
 
         private async void SearchEntry_Completed(object sender, EventArgs e)

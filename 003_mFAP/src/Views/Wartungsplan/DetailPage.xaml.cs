@@ -35,9 +35,10 @@ namespace mFAP.Views.Wartungsplan
                 ScanBarcodeButton.Source = "barcodescan_24_white";
             }
 
-            // Access is checked before the saved plan is loaded. On a failed check the page only
-            // shows an alert and navigates home, so the code after this call still runs.
-            await Authenticate();
+            // Access is checked before the saved plan is loaded. On a failed check the page shows
+            // an alert, navigates home and loads nothing.
+            if (!await Authenticate())
+                return;
 
             // The search text and the selected plan are stored on App, so they survive leaving the
             // page. They are restored on every appearance, including the return from the modal
@@ -48,7 +49,7 @@ namespace mFAP.Views.Wartungsplan
             await viewModel.LoadAsync();
         }
 
-        private async Task Authenticate()
+        private async Task<bool> Authenticate()
         {
             if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("28FD106F-D94E-44B3-B77B-BE4AC9C9F85D"),
                 1u))
@@ -56,7 +57,9 @@ namespace mFAP.Views.Wartungsplan
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
 
                 await Shell.Current.GoToAsync("//home/homePage");
+                return false;
             }
+            return true;
         }
 
         private async void SearchEntry_Completed(object sender, EventArgs e)
