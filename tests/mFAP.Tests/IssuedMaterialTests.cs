@@ -36,8 +36,8 @@ namespace mFAP.Tests
             return (issue, (NewPersMaterialPageViewModel)issue.BindingContext);
         }
 
-        // Edits a line of the issue page in EditDetailPersMaterialPage: quantity and piece price as typed.
-        static async Task EditLine(AppHarness app, NewPersMaterialPage issue, MaterialViewModel line, string quantity, string price = null)
+        // Edits a line of the issue or edit page in EditDetailPersMaterialPage: quantity and piece price as typed.
+        static async Task EditLine(AppHarness app, Page issue, MaterialViewModel line, string quantity, string price = null)
         {
             await app.OnMain(() =>
             {
@@ -195,6 +195,27 @@ namespace mFAP.Tests
                     await app.OnMain(() => Click(edit, "CancelToolbarItem"));
                     await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
                 }
+            }
+        }
+
+        // A price cleared while editing a pending issue is refused, and the pending issue stays as it was.
+        [Fact]
+        public async Task EditingAPendingIssueWithoutAPriceKeepsIt()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var pending = new Guid("DF000000-0000-4000-8000-0000000000A2");
+                await app.OnMain(() => Rows("INSERT INTO syncPersonArtikelChanged (guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, curErtrag) VALUES (@p0, @p1, 'D5000000-0000-4000-8000-000000000007', 5, '2025-03-01 00:00:00.000', 12.5)", pending, Miller));
+                App.PersonSelectedGuid = Miller;
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                var list = ((PersMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                await app.Until(() => list.Count == 4);
+                await app.Choose(page, "MaterialList", list.Single(m => m.Guid == pending), "EditToolBarItem");
+                var edit = (EditPersMaterialPage)await app.Modal();
+                await EditLine(app, edit, ((EditPersMaterialPageViewModel)edit.BindingContext).MaterialViewModels[0], "6", "");
+                await app.OnMain(() => Click(edit, "OKToolbarItem"));
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(new object[] { 5.0, 12.5 }, Assert.Single(Rows("SELECT dblAnzahl, curErtrag FROM syncPersonArtikelChanged WHERE guid = @p0", pending)));
             }
         }
 

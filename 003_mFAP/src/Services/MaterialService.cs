@@ -599,6 +599,10 @@ namespace mFAP.Services
 						{
 							dBCommand.CommandType = System.Data.CommandType.Text;
 
+							// Converted before anything is deleted or written, so text that is no
+							// number throws while the pending change rows are still there.
+							double revenue = Convert.ToDouble(materialViewModel.RevenueString);
+
 							if (editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Person || editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Mandant)
 							{
 								guidPerson = editPersMaterialPageViewModel.ResultViewModel.Guid;
@@ -674,7 +678,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@dblAnzahl", materialViewModel.Quantity);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", remark);
 								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
-								dBCommand.Parameters.AddWithValue("@curErtrag", Convert.ToDouble(materialViewModel.RevenueString));
+								dBCommand.Parameters.AddWithValue("@curErtrag", revenue);
 							}
 							else if (editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Mandant || editPersMaterialPageViewModel.ResultViewModel.SearchForType == SearchForType.Artikel && materialViewModel.SearchForType == SearchForType.Mandant)
 							{
@@ -688,7 +692,7 @@ namespace mFAP.Services
 								dBCommand.Parameters.AddWithValue("@dblToPerson", materialViewModel.ToPerson);
 								dBCommand.Parameters.AddWithValue("@strBemerkung", remark);
 								dBCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(specification) ? specification : string.Empty, 1024));
-								dBCommand.Parameters.AddWithValue("@curErtrag", Convert.ToDouble(materialViewModel.RevenueString));
+								dBCommand.Parameters.AddWithValue("@curErtrag", revenue);
 							}
 							dBCommand.ExecuteNonQuery();
 						}
