@@ -263,6 +263,22 @@ namespace mFAP.Tests
             return edit;
         }
 
+        // A generated job that so far exists only as a local change shows the checklist of its plan.
+        [Fact]
+        public async Task ALocalGeneratedJobShowsTheChecklistOfItsPlan()
+        {
+            using (AppHarness app = await StartWithDemoData(WinFAPNames.License.WINFAP_MOBILE_CXMAINTENANCE))
+            {
+                await app.OnMain(() => Rows("INSERT INTO syncWartungsjournalChanged (guid, guidArtikel, guidWartungsplan, guidErfassungContact, strBezeichnung, dtAktion, lStatus) VALUES ('DC000000-0000-4000-8000-0000000000A1', @p0, 'D8000000-0000-4000-8000-000000000001', @p1, 'Local inspection', '2026-05-01 00:00:00.000', 2)",
+                    BreathingApparatus, Admin));
+                App.MaterialSelectedArticleGuid = BreathingApparatus;
+                var page = (MaintenancePage)await app.GoTo("//material/maintenanceTab/maintenancePage");
+                var edit = await OpenJob(app, page, j => j.Description == "Local inspection");
+                Assert.Equal(new[] { "Visual inspection of the mask", "Check the valves", "Cylinder pressure (bar)" },
+                    ((EditMaintenancePageViewModel)edit.BindingContext).ChecklistViewModels.Select(c => c.Description));
+            }
+        }
+
         [Fact]
         public async Task ChecklistItemsAreFilledInSavedWithTheMaintenanceAndShownAgain_TheirStatusDecidesTheMaintenanceStatus()
         {

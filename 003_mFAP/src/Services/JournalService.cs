@@ -85,13 +85,18 @@ namespace mFAP.Services
                     // guid afterwards.
                     if (journal.Guid == Guid.Empty)
                         journal.Guid = Guid.NewGuid();
-                    else
-                        CxDatabase.ExecSQL($"DELETE FROM syncArtikeljournalChanged WHERE guid = '{journal.Guid}' ");
 
                     using (var conn = CxDatabase.GetOpenDBConnection)
+                    using (var transaction = conn.BeginTransaction())
                     {
+                        // An earlier queued change is deleted in the transaction that writes the
+                        // new one, so it stays when the insert fails.
+                        using (var delete = new CxDBCommand($"DELETE FROM syncArtikeljournalChanged WHERE guid = '{journal.Guid}' ", conn, transaction))
+                            delete.ExecuteNonQuery();
+
                         using (var command = conn.CreateCommand())
                         {
+                            command.Transaction = transaction;
                             command.CommandType = System.Data.CommandType.Text;
                             command.CommandText = $"INSERT INTO syncArtikeljournalChanged \n" +
                                         $"\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t(guid, guidArtikel, guidErfassungContact, strBezeichnung, strBemerkung, curKosten, dblArbeitszeit, \n" +
@@ -114,6 +119,7 @@ namespace mFAP.Services
                             command.Parameters.AddWithValue("@dblMenge", journal.Quantity);
                             command.ExecuteNonQuery();
                         }
+                        transaction.Commit();
                     }
                 }
             }

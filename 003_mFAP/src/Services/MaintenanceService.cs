@@ -201,9 +201,9 @@ namespace mFAP.Services
 			{
 				string strSQL = string.Empty;
 
-				// With no job guid the checklist is read straight from the plan; otherwise the
-				// plan is found through the job in the synced table only.
-				if (Guid.Empty == maintenanceGuid)
+				// With no job guid, or with the job's plan given, the checklist is read straight
+				// from the plan; otherwise the plan is found through the job in the synced table.
+				if (Guid.Empty == maintenanceGuid || Guid.Empty != maintenancePlanGuid)
 				{
 					strSQL = $@"SELECT guid, strBezeichnung, strBemerkung, lTyp, lOrder AS lOrder
 									FROM syncCheckliste
@@ -343,15 +343,16 @@ namespace mFAP.Services
 					// row is keyed by it.
 					maintenance.Guid = Guid.NewGuid();
 				}
-				else
-				{
-					// The change table holds at most one row per job guid; any earlier pending
-					// change is removed before the new row is written.
-					CxDatabase.ExecSQL($"DELETE FROM syncWartungsjournalChanged WHERE guid = '{maintenance.Guid}'"); // delete eventual doUpdate or StatusChanged
-				}
 
 				using SqliteConnection connection = CxDatabase.GetOpenDBConnection;
+				using SqliteTransaction transaction = connection.BeginTransaction();
+				// The change table holds at most one row per job guid; any earlier pending change
+				// is removed in the transaction that writes the new row, so it stays when the
+				// insert fails.
+				using (CxDBCommand delete = new CxDBCommand($"DELETE FROM syncWartungsjournalChanged WHERE guid = '{maintenance.Guid}'", connection, transaction)) // delete eventual doUpdate or StatusChanged
+					delete.ExecuteNonQuery();
 				using SqliteCommand? cmd = connection.CreateCommand();
+				cmd.Transaction = transaction;
 				cmd.CommandType = CommandType.Text;
 				cmd.CommandText = $@"INSERT INTO syncWartungsjournalChanged 
 										(guid, guidArtikel, guidWartungsplan, guidErfassungContact, guidVerantwContact, strBezeichnung, strBemerkung, 
@@ -370,6 +371,7 @@ namespace mFAP.Services
 				cmd.Parameters.AddWithValue("@dblArbeitszeit", maintenance.WorkingTime);
 				cmd.Parameters.AddWithValue("@lStatus", (int)maintenance.MaintenanceStatus);
 				cmd.ExecuteNonQuery();
+				transaction.Commit();
 			}
             catch (Exception ex)
             {
@@ -401,15 +403,15 @@ namespace mFAP.Services
 					{
 						checklist.ResponseGuid = Guid.NewGuid();
 					}
-					else
-					{
-						// The change table holds at most one row per answer guid, so an earlier
-						// pending change is removed before the new one is inserted.
-						CxDatabase.ExecSQL($"DELETE FROM syncChecklisteResponseChanged WHERE guid = '{checklist.ResponseGuid}'"); // delete eventual doUpdate or StatusChanged
-					}
 
 					using SqliteConnection connection = CxDatabase.GetOpenDBConnection;
+					using SqliteTransaction transaction = connection.BeginTransaction();
+					// The change table holds at most one row per answer guid, so an earlier
+					// pending change is removed, in the transaction that inserts the new one.
+					using (CxDBCommand delete = new CxDBCommand($"DELETE FROM syncChecklisteResponseChanged WHERE guid = '{checklist.ResponseGuid}'", connection, transaction)) // delete eventual doUpdate or StatusChanged
+						delete.ExecuteNonQuery();
 					using SqliteCommand? cmd = connection.CreateCommand();
+					cmd.Transaction = transaction;
 					cmd.CommandType = CommandType.Text;
 					cmd.CommandText = $@"INSERT INTO syncChecklisteResponseChanged 
 											(guid, guidCheckliste, guidWartungsjournal, strBezeichnung, strBemerkung, strText, lStatus, lOrder, dtTimestamp, strCxSyncPartner)
@@ -425,6 +427,7 @@ namespace mFAP.Services
 					cmd.Parameters.AddWithValue("@lStatus", (int)maintenanceCheckstatus);
 					cmd.Parameters.AddWithValue("@lOrder", checklist.Order);
 					cmd.ExecuteNonQuery();
+					transaction.Commit();
 				}
 			}
 			catch (Exception ex)
@@ -433,8 +436,8 @@ namespace mFAP.Services
 			}
 		}
 
-		// deletes planned entries and sets an doDelete entry
-		public static void DeletePlannedMaintenanceOfArticle(Guid guid)
+		// deletes planned entries and sets an doDelete entry; false if that failed
+		public static bool DeletePlannedMaintenanceOfArticle(Guid guid)
 		{
 			try
 			{
@@ -456,10 +459,12 @@ namespace mFAP.Services
 				cmd.Parameters.AddWithValue("@guid", guid);
 				cmd.Parameters.AddWithValue("@guidEmpty", Guid.Empty);
 				cmd.ExecuteNonQuery();
+				return true;
 			}
 			catch (Exception ex)
 			{
 				CxCommon.HandleError(nameof(DeletePlannedMaintenanceOfArticle), ex);
+				return false;
 			}
 		}
     }

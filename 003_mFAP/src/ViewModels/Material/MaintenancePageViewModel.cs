@@ -133,11 +133,10 @@ namespace mFAP.ViewModels.Material
             {
                 if (await CxCommon.ShowQuestion(AppResources.DeleteMessage))
                 {
-                    // The call is not awaited, so the row is removed locally even if the server
-                    // delete later fails, and that failure never reaches the catch below.
-                    MaintenanceService.DeletePlannedMaintenanceOfArticle(maintenanceViewModel.Guid);
-
-                    MaintenanceViewModels.Remove(maintenanceViewModel);
+                    // The row is removed from the list only when the delete was stored; the
+                    // service shows its own error otherwise.
+                    if (MaintenanceService.DeletePlannedMaintenanceOfArticle(maintenanceViewModel.Guid))
+                        MaintenanceViewModels.Remove(maintenanceViewModel);
                 }
             }
             catch (Exception ex)
