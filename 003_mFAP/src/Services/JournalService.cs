@@ -55,6 +55,7 @@ namespace mFAP.Services
                     {
                         // Null means no matching row; an error instead returns the empty journal
                         // created above.
+                        reader.Close();
                         return null;
                     }
                     reader.Close();

@@ -87,6 +87,7 @@ namespace mFAP.Services
 				else
 				{
 					// if datarecord don't exists anymore return maintenance==null => Refresh list prompt        
+					reader.Close();
 					return null;
 				}
 				reader.Close();
