@@ -8,6 +8,7 @@ using mFAP.ViewModels.PersonMaterial;
 using mFAP.Views.Common;
 using mFAP.Views.Material;
 using mFAP.Views.Person;
+using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -35,8 +36,8 @@ namespace mFAP.Tests
             return (issue, (NewPersMaterialPageViewModel)issue.BindingContext);
         }
 
-        // Edits a line of the issue page in EditDetailPersMaterialPage: quantity and piece price as typed.
-        static async Task EditLine(AppHarness app, NewPersMaterialPage issue, MaterialViewModel line, string quantity, string price = null)
+        // Edits a line of the issue or edit page in EditDetailPersMaterialPage: quantity and piece price as typed.
+        static async Task EditLine(AppHarness app, Page issue, MaterialViewModel line, string quantity, string price = null)
         {
             await app.OnMain(() =>
             {
@@ -159,6 +160,62 @@ namespace mFAP.Tests
                 await app.Until(() => !list.Contains(stock));
                 Assert.Empty(Rows("SELECT * FROM syncMandantArtikel WHERE guid = @p0", stock.Guid));
                 Assert.Equal("doDelete", Assert.Single(Rows("SELECT strBemerkung FROM syncMandantArtikelChanged WHERE guid = @p0", stock.Guid))[0]);
+            }
+        }
+
+        // A selection of an item the user may edit and one of another mandant he may only read opens the editor
+        // read-only, in either order.
+        [Fact]
+        public async Task ASelectionWithAnItemWithoutEditRightOpensReadOnly()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                await app.OnMain(() =>
+                {
+                    Rows("INSERT INTO syncPersonArtikel (guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe) VALUES ('DF000000-0000-4000-8000-0000000000A1', @p0, 'D5000000-0000-4000-8000-00000000000B', 1, '2024-05-01 00:00:00.000')", Miller);
+                    LogInWith(("1_7556AB0C-D847-41F0-888C-27D5B35B6516_", CxSec.SEC_RIGHT_READ | CxSec.SEC_RIGHT_WRITE),
+                        ("4_B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC_D1000000-0000-4000-8000-000000000001", CxSec.SEC_RIGHT_READ),
+                        ("4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_D1000000-0000-4000-8000-000000000001", CxSec.SEC_RIGHT_READ | CxSec.SEC_RIGHT_WRITE),
+                        ("4_1149E242-0BE9-45BC-B4F6-F091BBC697A4_" + Southbrook.ToString().ToUpper(), CxSec.SEC_RIGHT_READ));
+                });
+                App.PersonSelectedGuid = Miller;
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                var list = ((PersMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                foreach (string[] names in new[] { new[] { "Fire helmet", "Portable pump TS 8" }, new[] { "Portable pump TS 8", "Fire helmet" } })
+                {
+                    await app.Until(() => list.Count == 4);
+                    await app.OnMain(() =>
+                    {
+                        foreach (string name in names)
+                            Tap(page, "MaterialList", list.Single(m => m.Name == name));
+                        Click(page, "EditToolBarItem");
+                    });
+                    var edit = (EditPersMaterialPage)await app.Modal();
+                    Assert.False(await app.OnMain(() => edit.FindByName<ToolbarItem>("OKToolbarItem").IsEnabled));
+                    await app.OnMain(() => Click(edit, "CancelToolbarItem"));
+                    await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                }
+            }
+        }
+
+        // A price cleared while editing a pending issue is refused, and the pending issue stays as it was.
+        [Fact]
+        public async Task EditingAPendingIssueWithoutAPriceKeepsIt()
+        {
+            using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
+            {
+                var pending = new Guid("DF000000-0000-4000-8000-0000000000A2");
+                await app.OnMain(() => Rows("INSERT INTO syncPersonArtikelChanged (guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, curErtrag) VALUES (@p0, @p1, 'D5000000-0000-4000-8000-000000000007', 5, '2025-03-01 00:00:00.000', 12.5)", pending, Miller));
+                App.PersonSelectedGuid = Miller;
+                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+                var list = ((PersMaterialPageViewModel)page.BindingContext).MaterialViewModels;
+                await app.Until(() => list.Count == 4);
+                await app.Choose(page, "MaterialList", list.Single(m => m.Guid == pending), "EditToolBarItem");
+                var edit = (EditPersMaterialPage)await app.Modal();
+                await EditLine(app, edit, ((EditPersMaterialPageViewModel)edit.BindingContext).MaterialViewModels[0], "6", "");
+                await app.OnMain(() => Click(edit, "OKToolbarItem"));
+                await app.Until(() => Shell.Current.Navigation.ModalStack.Count == 0);
+                Assert.Equal(new object[] { 5.0, 12.5 }, Assert.Single(Rows("SELECT dblAnzahl, curErtrag FROM syncPersonArtikelChanged WHERE guid = @p0", pending)));
             }
         }
 
