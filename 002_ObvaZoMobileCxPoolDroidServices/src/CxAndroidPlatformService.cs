@@ -91,7 +91,6 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
             }
             catch (Exception ex)
             { 
-                CxCommon.HandleError(ex);
             }
         }
 

@@ -191,12 +191,12 @@ namespace mFAP.Views.Person
                     App.PersonSelectedGuid = guid;
                     
                     await viewModel.LoadHeader();
+
+                    // Rights are recomputed after the header loads because they depend on the new
+                    // person's client; the article reload follows and may clear old selections.
+                    ApplySecurity();
                     
                     await viewModel.LoadPersArticles();
-
-                    // Rights are recomputed after the header and the articles load because they
-                    // depend on the new person's client and on the (now unselected) items.
-                    ApplySecurity();
                 }
                 
                 // Stored even when nothing was picked, so the typed text is kept for the next
