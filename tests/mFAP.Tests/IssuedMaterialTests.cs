@@ -36,6 +36,17 @@ namespace mFAP.Tests
             return (issue, (NewPersMaterialPageViewModel)issue.BindingContext);
         }
 
+        // On Miller's material page, opens the issue page with one line: the article found by the text.
+        static async Task<(NewPersMaterialPage Page, NewPersMaterialPageViewModel Lines)> IssueToMiller(AppHarness app, string article)
+        {
+            var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
+            await app.OnMain(() => Search(page, "miller"));
+            var (issue, lines) = await Issue(app, page);
+            await app.OnMain(() => Search(issue, article));
+            await app.Until(() => lines.MaterialViewModels.Count == 1);
+            return (issue, lines);
+        }
+
         // Edits a line of the issue or edit page in EditDetailPersMaterialPage: quantity and piece price as typed.
         static async Task EditLine(AppHarness app, Page issue, MaterialViewModel line, string quantity, string price = null)
         {
@@ -226,11 +237,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
             {
-                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
-                await app.OnMain(() => Search(page, "miller"));
-                var (issue, lines) = await Issue(app, page);
-                await app.OnMain(() => Search(issue, "gloves"));
-                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                var (issue, lines) = await IssueToMiller(app, "gloves");
                 await EditLine(app, issue, lines.MaterialViewModels[0], "8");
                 await app.OnMain(() => Search(issue, "jacket"));
                 await app.Until(() => lines.MaterialViewModels.Count == 2);
@@ -245,11 +252,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
             {
-                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
-                await app.OnMain(() => Search(page, "miller"));
-                var (issue, lines) = await Issue(app, page);
-                await app.OnMain(() => Search(issue, "gloves"));
-                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                var (issue, lines) = await IssueToMiller(app, "gloves");
                 await app.OnMain(() =>
                 {
                     TapItem(issue, "MaterialList", lines.MaterialViewModels[0]);
@@ -298,11 +301,7 @@ namespace mFAP.Tests
         {
             using (AppHarness app = await StartWithDemoData(License.WINFAP_MOBILE_CXMATERIAL))
             {
-                var page = (PersMaterialPage)await app.GoTo("//person/persMaterialTab/persMaterialPage");
-                await app.OnMain(() => Search(page, "miller"));
-                var (issue, lines) = await Issue(app, page);
-                await app.OnMain(() => Search(issue, "jacket"));
-                await app.Until(() => lines.MaterialViewModels.Count == 1);
+                var (issue, lines) = await IssueToMiller(app, "jacket");
                 MaterialViewModel jacket = lines.MaterialViewModels[0];
                 await EditLine(app, issue, jacket, "20");
                 await app.Until(() => Messages(app).Contains("There is not enough stock for this quantity."));
