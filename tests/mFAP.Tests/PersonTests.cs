@@ -19,7 +19,7 @@ namespace mFAP.Tests
     // Steps of the person, issued-material and maintenance-plan tests: the pages driven as a user does.
     static class PersonSteps
     {
-        // The app with 001's and 003's demo data, logged in with demo/1234 as LoginPage does it.
+        // The app with CxPool's and mFAP's demo data, logged in with demo/1234 as LoginPage does it.
         public static async Task<AppHarness> StartWithDemoData(params string[] licences)
         {
             AppHarness app = await AppHarness.Start();
