@@ -65,14 +65,14 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
                 // Below API 23, permissions are granted at install time, so no runtime request is
                 // needed.
-                bool currentSdkVersionBigger23 = ((int)Build.VERSION.SdkInt) >= 23;
-                if (!currentSdkVersionBigger23)
+                bool isSdkAtLeastM = Build.VERSION.SdkInt >= BuildVersionCodes.M;
+                if (!isSdkAtLeastM)
                 {
                     SetHasDownloadAndInstallPermission(true);
                     return;
                 }
 
-                if (currentSdkVersionBigger23)
+                if (isSdkAtLeastM)
                 {
                     bool isReadPer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.ReadExternalStorage) == Permission.Granted;
                     bool isWritePer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.WriteExternalStorage) == Permission.Granted;
@@ -243,8 +243,6 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
             GetHasDownloadAndInstallPermission();
             try
             {
-                var sdkVersion = Build.VERSION.SdkInt;
-
                 Context ctx = Android.App.Application.Context;
                 // Authority must match the FileProvider declared in the manifest, or GetUriForFile
                 // throws IllegalArgumentException.
@@ -253,7 +251,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
                 Intent promptInstallIntent = new Intent();
                 Android.Net.Uri apkUri = null;
-                if ((int)sdkVersion >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     // the new package install action: start activity to install the *.apk package
                     promptInstallIntent.SetAction(Intent.ActionInstallPackage);
@@ -298,7 +296,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
             // From API 26, starting a background service while the app is in the background is
             // blocked, so StartForegroundService is used.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 MainActivity.Instance.StartForegroundService(startServiceIntent);
             }
@@ -345,7 +343,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             Notification notification = null;
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 notification = new Notification.Builder(this)
                     .SetContentText(Resources.GetString(Resource.String.CxSyncIsRunningInBG))
@@ -410,7 +408,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
             // API 24 added the flags overload; older versions take a bool, and true also removes
             // the notification.
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 StopForeground(StopForegroundFlags.Remove);
             else
                 StopForeground(true);
