@@ -84,9 +84,9 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                     }
 
                     String[] pers = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
-                    // The result comes back to the activity with request code 123, and the
+                    // The result comes back to the activity with this request code, and the
                     // flag is only set when permissions are already granted.
-                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, pers, 123);
+                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, pers, CxCommon.PermissionrequestCode_DownloadAndInstall);
                 }
             }
             catch (Exception ex)
