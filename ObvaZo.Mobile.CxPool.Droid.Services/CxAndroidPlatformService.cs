@@ -147,7 +147,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
             {
                 // Checks the state of the volume that holds the app's external files folder, not
                 // only the primary storage.
-                if ("mounted".Equals(Android.OS.Environment.GetExternalStorageState(Platform.AppContext.GetExternalFilesDir(null))))
+                if (Android.OS.Environment.MediaMounted.Equals(Android.OS.Environment.GetExternalStorageState(Platform.AppContext.GetExternalFilesDir(null))))
                 {
                     string dbStoragePath = Platform.AppContext.GetExternalFilesDir(null).AbsolutePath;
                     // Turns ".../files" into a sibling ".../db" folder. Replace changes every
