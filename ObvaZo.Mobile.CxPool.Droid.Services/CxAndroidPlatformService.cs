@@ -47,10 +47,10 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
         {
             // Runtime requests for permissions missing from the manifest are always denied, so
             // this reports the setup error and stops.
-            bool hasReadDownloadPermission = Permissions.IsDeclaredInManifest(Manifest.Permission.ReadExternalStorage);
-            bool hasWriteDownloadPermission = Permissions.IsDeclaredInManifest(Manifest.Permission.WriteExternalStorage);
+            bool isReadDeclared = Permissions.IsDeclaredInManifest(Manifest.Permission.ReadExternalStorage);
+            bool isWriteDeclared = Permissions.IsDeclaredInManifest(Manifest.Permission.WriteExternalStorage);
 
-            if (hasReadDownloadPermission == false || hasWriteDownloadPermission == false)
+            if (isReadDeclared == false || isWriteDeclared == false)
             {
                 string strLogRequestDownloadAndInstallPermission = "Wrong/Invalid Permission settings in manifest!";
                 LogError("RequestDownloadAndInstallPermission", strLogRequestDownloadAndInstallPermission, null);
@@ -74,19 +74,19 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
                 if (isSdkAtLeastM)
                 {
-                    bool isReadPer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.ReadExternalStorage) == Permission.Granted;
-                    bool isWritePer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.WriteExternalStorage) == Permission.Granted;
+                    bool isReadGranted = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.ReadExternalStorage) == Permission.Granted;
+                    bool isWriteGranted = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.WriteExternalStorage) == Permission.Granted;
 
-                    if (isReadPer && isWritePer)
+                    if (isReadGranted && isWriteGranted)
                     {
                         SetHasDownloadAndInstallPermission(true);
                         return;
                     }
 
-                    String[] pers = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
+                    String[] permissions = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
                     // The result comes back to the activity with this request code, and the
                     // flag is only set when permissions are already granted.
-                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, pers, CxCommon.PermissionrequestCode_DownloadAndInstall);
+                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, permissions, CxCommon.PermissionrequestCode_DownloadAndInstall);
                 }
             }
             catch (Exception ex)
@@ -196,11 +196,11 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 Canvas canvas = new Canvas(screenshot);
                 view.Draw(canvas);
 
-                using (var fs = new MemoryStream())
+                using (var pngStream = new MemoryStream())
                 {
                     // PNG is lossless, so the quality value 90 is ignored.
-                    screenshot.Compress(Bitmap.CompressFormat.Png, 90, fs);
-                    return fs.ToArray();
+                    screenshot.Compress(Bitmap.CompressFormat.Png, 90, pngStream);
+                    return pngStream.ToArray();
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 Context ctx = Android.App.Application.Context;
                 // Authority must match the FileProvider declared in the manifest, or GetUriForFile
                 // throws IllegalArgumentException.
-                string strPackageName = AppInfo.PackageName + ".fileprovider";
+                string strFileProviderAuthority = AppInfo.PackageName + ".fileprovider";
                 Java.IO.File filePackage = new Java.IO.File(strPackageFile);
 
                 Intent promptInstallIntent = new Intent();
@@ -255,7 +255,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 {
                     // the new package install action: start activity to install the *.apk package
                     promptInstallIntent.SetAction(Intent.ActionInstallPackage);
-                    apkUri = FileProvider.GetUriForFile(ctx, strPackageName, filePackage);
+                    apkUri = FileProvider.GetUriForFile(ctx, strFileProviderAuthority, filePackage);
                 }
                 else
                 {
