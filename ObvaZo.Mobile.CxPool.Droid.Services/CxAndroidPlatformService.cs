@@ -174,8 +174,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
         public void CloseApplication()
         {
-            MainActivity mainActivity = MainActivity.Instance;
-            mainActivity.FinishAffinity();
+            MainActivity.Instance.FinishAffinity();
         }
 
         public bool RebootDevice()
