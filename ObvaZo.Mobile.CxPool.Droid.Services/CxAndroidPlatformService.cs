@@ -258,7 +258,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 }
                 else
                 {
-                    // the old vie action for package install
+                    // the old view action for package install
                     promptInstallIntent.SetAction(Intent.ActionView);
                     apkUri = Android.Net.Uri.FromFile(filePackage);
                 }
