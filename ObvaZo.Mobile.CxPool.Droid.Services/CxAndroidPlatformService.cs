@@ -47,10 +47,10 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
         {
             // Runtime requests for permissions missing from the manifest are always denied, so
             // this reports the setup error and stops.
-            bool hasReadDownloadPermission = Permissions.IsDeclaredInManifest(Manifest.Permission.ReadExternalStorage);
-            bool hasWriteDownloadPermission = Permissions.IsDeclaredInManifest(Manifest.Permission.WriteExternalStorage);
+            bool isReadDeclared = Permissions.IsDeclaredInManifest(Manifest.Permission.ReadExternalStorage);
+            bool isWriteDeclared = Permissions.IsDeclaredInManifest(Manifest.Permission.WriteExternalStorage);
 
-            if (hasReadDownloadPermission == false || hasWriteDownloadPermission == false)
+            if (isReadDeclared == false || isWriteDeclared == false)
             {
                 string strLogRequestDownloadAndInstallPermission = "Wrong/Invalid Permission settings in manifest!";
                 LogError("RequestDownloadAndInstallPermission", strLogRequestDownloadAndInstallPermission, null);
@@ -65,28 +65,28 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
                 // Below API 23, permissions are granted at install time, so no runtime request is
                 // needed.
-                bool currentSdkVersionBigger23 = ((int)Build.VERSION.SdkInt) >= 23;
-                if (!currentSdkVersionBigger23)
+                bool isSdkAtLeastM = Build.VERSION.SdkInt >= BuildVersionCodes.M;
+                if (!isSdkAtLeastM)
                 {
                     SetHasDownloadAndInstallPermission(true);
                     return;
                 }
 
-                if (currentSdkVersionBigger23)
+                if (isSdkAtLeastM)
                 {
-                    bool isReadPer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.ReadExternalStorage) == Permission.Granted;
-                    bool isWritePer = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.WriteExternalStorage) == Permission.Granted;
+                    bool isReadGranted = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.ReadExternalStorage) == Permission.Granted;
+                    bool isWriteGranted = ContextCompat.CheckSelfPermission(ctx, Manifest.Permission.WriteExternalStorage) == Permission.Granted;
 
-                    if (isReadPer && isWritePer)
+                    if (isReadGranted && isWriteGranted)
                     {
                         SetHasDownloadAndInstallPermission(true);
                         return;
                     }
 
-                    String[] pers = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
-                    // The result comes back to the activity with request code 123, and the
+                    String[] permissions = new String[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage };
+                    // The result comes back to the activity with this request code, and the
                     // flag is only set when permissions are already granted.
-                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, pers, 123);
+                    AndroidX.Core.App.ActivityCompat.RequestPermissions(MainActivity.Instance, permissions, CxCommon.PermissionrequestCode_DownloadAndInstall);
                 }
             }
             catch (Exception ex)
@@ -147,7 +147,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
             {
                 // Checks the state of the volume that holds the app's external files folder, not
                 // only the primary storage.
-                if ("mounted".Equals(Android.OS.Environment.GetExternalStorageState(Platform.AppContext.GetExternalFilesDir(null))))
+                if (Android.OS.Environment.MediaMounted.Equals(Android.OS.Environment.GetExternalStorageState(Platform.AppContext.GetExternalFilesDir(null))))
                 {
                     string dbStoragePath = Platform.AppContext.GetExternalFilesDir(null).AbsolutePath;
                     // Turns ".../files" into a sibling ".../db" folder. Replace changes every
@@ -174,8 +174,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
         public void CloseApplication()
         {
-            MainActivity mainActivity = MainActivity.Instance;
-            mainActivity.FinishAffinity();
+            MainActivity.Instance.FinishAffinity();
         }
 
         public bool RebootDevice()
@@ -196,11 +195,11 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
                 Canvas canvas = new Canvas(screenshot);
                 view.Draw(canvas);
 
-                using (var fs = new MemoryStream())
+                using (var pngStream = new MemoryStream())
                 {
                     // PNG is lossless, so the quality value 90 is ignored.
-                    screenshot.Compress(Bitmap.CompressFormat.Png, 90, fs);
-                    return fs.ToArray();
+                    screenshot.Compress(Bitmap.CompressFormat.Png, 90, pngStream);
+                    return pngStream.ToArray();
                 }
             }
         }
@@ -243,25 +242,23 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
             GetHasDownloadAndInstallPermission();
             try
             {
-                var sdkVersion = Build.VERSION.SdkInt;
-
                 Context ctx = Android.App.Application.Context;
                 // Authority must match the FileProvider declared in the manifest, or GetUriForFile
                 // throws IllegalArgumentException.
-                string strPackageName = AppInfo.PackageName + ".fileprovider";
+                string strFileProviderAuthority = AppInfo.PackageName + ".fileprovider";
                 Java.IO.File filePackage = new Java.IO.File(strPackageFile);
 
                 Intent promptInstallIntent = new Intent();
                 Android.Net.Uri apkUri = null;
-                if ((int)sdkVersion >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     // the new package install action: start activity to install the *.apk package
                     promptInstallIntent.SetAction(Intent.ActionInstallPackage);
-                    apkUri = FileProvider.GetUriForFile(ctx, strPackageName, filePackage);
+                    apkUri = FileProvider.GetUriForFile(ctx, strFileProviderAuthority, filePackage);
                 }
                 else
                 {
-                    // the old vie action for package install
+                    // the old view action for package install
                     promptInstallIntent.SetAction(Intent.ActionView);
                     apkUri = Android.Net.Uri.FromFile(filePackage);
                 }
@@ -298,7 +295,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
             // From API 26, starting a background service while the app is in the background is
             // blocked, so StartForegroundService is used.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 MainActivity.Instance.StartForegroundService(startServiceIntent);
             }
@@ -345,7 +342,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             Notification notification = null;
-            if ((int)Build.VERSION.SdkInt < 26)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 notification = new Notification.Builder(this)
                     .SetContentText(Resources.GetString(Resource.String.CxSyncIsRunningInBG))
@@ -410,7 +407,7 @@ namespace ObvaZo.Mobile.CxPool.Droid.Services
 
             // API 24 added the flags overload; older versions take a bool, and true also removes
             // the notification.
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 StopForeground(StopForegroundFlags.Remove);
             else
                 StopForeground(true);
