@@ -204,17 +204,17 @@ namespace ObvaZo.Mobile.CxPool.CxSync
 
                 FileStream inFile = File.OpenRead(tempFile);
                 // The whole zip is held in memory. The int cast limits the size to about 2 GB.
-                int binResponseLen = (int)inFile.Length;
+                int zipLength = (int)inFile.Length;
 
-                byte[] binResponse = new byte[binResponseLen];
+                byte[] zipBytes = new byte[zipLength];
                 // A single Read call is assumed to fill the whole buffer.
-                inFile.Read(binResponse, 0, binResponseLen);
+                inFile.Read(zipBytes, 0, zipLength);
 
                 inFile.Close();
 
                 // Returns true only on HTTP 200. Network and status failures surface as
                 // AbortException.
-                result = MakePutWebRequest(url, binResponse, binResponseLen);
+                result = MakePutWebRequest(url, zipBytes, zipLength);
             }
             catch (Exception exc)
             {
@@ -330,8 +330,8 @@ namespace ObvaZo.Mobile.CxPool.CxSync
 
             string tempZipPath;
             // GetTempFileName only reserves a unique name here. The file is deleted and the name
-            // reused as a directory at line 302.
-            tempZipPath = tempZipPath = Path.GetTempFileName();
+            // reused as a directory once the download is decoded.
+            tempZipPath = Path.GetTempFileName();
             string tempZipFile = Path.GetTempFileName();
 
             try
@@ -627,13 +627,13 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                     // The gateway sends its error text as UTF-16, 2 bytes per character. For
                     // example, the 29-character marker needs 58 bytes, so payloads shorter than
                     // that are never tested for it.
-                    int num = 2 * "CxSyncGateway GetData failed!".Length;
+                    int markerByteCount = 2 * "CxSyncGateway GetData failed!".Length;
 
-                    if (data.Length >= num)
+                    if (data.Length >= markerByteCount)
                     {
                         // GetBuffer gives the underlying array without copying, and only its first
-                        // num bytes are decoded.
-                        var begin = System.Text.Encoding.Unicode.GetString(data.GetBuffer(), 0, num);
+                        // markerByteCount bytes are decoded.
+                        var begin = System.Text.Encoding.Unicode.GetString(data.GetBuffer(), 0, markerByteCount);
                         
                         result = (result && 
                                   ( !begin.StartsWith("CxSyncGateway GetData failed!", 
@@ -757,7 +757,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             }
 
             string tempZipPath;
-            tempZipPath = tempZipPath = Path.GetTempFileName();
+            tempZipPath = Path.GetTempFileName();
 
             try
             {
