@@ -81,11 +81,11 @@ namespace ObvaZo.Mobile.CxPool.CxSync
 
             /// <summary>
             /// Identity is the gateway id alone; the other fields are ignored. Equals throws when
-            /// obj is null.
+            /// other is null.
             /// </summary>
-            public bool Equals(TableItem obj)
+            public bool Equals(TableItem other)
             {
-                return this.lID.Equals(obj.lID);
+                return this.lID.Equals(other.lID);
             }
         }
 
@@ -425,25 +425,25 @@ namespace ObvaZo.Mobile.CxPool.CxSync
         }
 
         /// <summary>
-        /// Returns "package_hash_build" when the listed package belongs to this app and is newer
-        /// than the installed version (or equal to it, when loadCurrentVersion is set) and has not
-        /// been downloaded yet. Otherwise it returns empty.
+        /// Returns "manufacturer_product_version" when the listed package belongs to this app and is
+        /// newer than the installed version (or equal to it, when loadCurrentVersion is set) and has
+        /// not been downloaded yet. Otherwise it returns empty.
         /// </summary>
         private string CheckApkFileNeeded(bool loadCurrentVersion, string apkName)
         {
             string neededPackageName = string.Empty;
-            string targetPackageName = string.Empty;
-            string targetHashCode = string.Empty;
-            string targetBuildCode = string.Empty;
+            string targetManufacturer = string.Empty;
+            string targetProductName = string.Empty;
+            string targetVersionText = string.Empty;
             int targetMajorVers = 0;
             int targetMinorVers = 0;
             int targetBuildVers = 0;
             int targetRevisionVers = 0;
 
-            if (!Helper.SplitapkName(apkName,
-                                        out targetPackageName,
-                                        out targetHashCode,
-                                        out targetBuildCode,
+            if (!Helper.SplitApkName(apkName,
+                                        out targetManufacturer,
+                                        out targetProductName,
+                                        out targetVersionText,
                                         out targetMajorVers,
                                         out targetMinorVers,
                                         out targetBuildVers,
@@ -454,9 +454,9 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 return string.Empty;
             }
 
-            string ourPackageName = targetPackageName + "." + targetHashCode;
+            string listedPackageName = targetManufacturer + "." + targetProductName;
 
-            if (string.Compare(ourPackageName, AppInfo.PackageName, true) == 0)
+            if (string.Compare(listedPackageName, AppInfo.PackageName, true) == 0)
             {
                 Version our = AppInfo.Version;
 
@@ -473,7 +473,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
 
                 if (loadCurrentVersion ? (targetVersions >= ourVersions) : (targetVersions > ourVersions))
                 {
-                    neededPackageName = string.Format("{0}_{1}_{2}", targetPackageName, targetHashCode, targetBuildCode);
+                    neededPackageName = string.Format("{0}_{1}_{2}", targetManufacturer, targetProductName, targetVersionText);
                 }
             }
 
@@ -481,9 +481,9 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             {
                 // This needs the constructor that takes the list of already downloaded names; with
                 // the other constructor the list is null and this throws.
-                foreach (string l in astrAlreadyDownloadedNames)
+                foreach (string downloadedName in astrAlreadyDownloadedNames)
                 {
-                    if (string.Compare(neededPackageName, l, true) == 0)
+                    if (string.Compare(neededPackageName, downloadedName, true) == 0)
                     {
                         neededPackageName = string.Empty;
                         break;

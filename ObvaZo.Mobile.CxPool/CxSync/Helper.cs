@@ -75,7 +75,7 @@ public static class Helper
 			CxCommon.HandleError("ExtractResourceToFile", e);
 		}
 	}
-	public static bool SplitapkName(string apkName, out string manufacturer, out string productName, out string version, out int major, out int minor, out int build, out int revision)
+	public static bool SplitApkName(string apkName, out string manufacturer, out string productName, out string version, out int major, out int minor, out int build, out int revision)
 	{
 		manufacturer = string.Empty;
 		productName = string.Empty;
