@@ -40,7 +40,7 @@ public static class Helper
 			fileStream?.Close();
 		}
 	}
-	public static void ExtractResourceToFile(string ressource, string fileName)
+	public static void ExtractResourceToFile(string resource, string fileName)
 	{
 		try
 		{
@@ -52,20 +52,20 @@ public static class Helper
 			}
 			// GetCallingAssembly looks up the resource in the assembly of the caller, so the
 			// resource name must belong to that assembly.
-			using (BinaryReader reader = new BinaryReader(Assembly.GetCallingAssembly().GetManifestResourceStream(ressource)))
+			using (BinaryReader reader = new BinaryReader(Assembly.GetCallingAssembly().GetManifestResourceStream(resource)))
 			{
 				using (BinaryWriter writer = new BinaryWriter(new FileStream(fileName, FileMode.Create)))
 				{
 					// Copies in chunks of at most 64 KiB; for example a 150000 byte resource is
 					// written as 65536, 65536 and 18928 bytes.
-					long numRead = reader.BaseStream.Length;
-					while (numRead > 0)
+					long bytesLeft = reader.BaseStream.Length;
+					while (bytesLeft > 0)
 					{
-						byte[] ret = reader.ReadBytes((int)Math.Min(numRead, 65536));
-						writer.Write(ret);
+						byte[] chunk = reader.ReadBytes((int)Math.Min(bytesLeft, 65536));
+						writer.Write(chunk);
 						// Subtracts the bytes really read, so a short read makes the next pass
 						// take the rest.
-						numRead -= ret.Length;
+						bytesLeft -= chunk.Length;
 					}
 				}
 			}
@@ -543,7 +543,7 @@ public class TableHelper
 		}
 	}
 
-	// Read the last/oldest TrackingInfo ( hardware key [CSN] ) for this Table
+	// Read the last/oldest TrackingInfo ( highest ROWID [CSN] ) for this Table
 	public void GetTrackingInfo( out long lastCommittedCsn)
 	{
 		lastCommittedCsn = -1;
@@ -555,9 +555,9 @@ public class TableHelper
 		try
 		{
 			// The highest ROWID is used as the table's sync version; an empty table gives 0.
-			if(CxDatabase.DBLookup("MAX(ROWID)", tableName, "", out object extremeHardwareKey))
+			if(CxDatabase.DBLookup("MAX(ROWID)", tableName, "", out object maxRowId))
 			{
-				lastCommittedCsn = Convert.ToInt64(extremeHardwareKey);
+				lastCommittedCsn = Convert.ToInt64(maxRowId);
 			}
 			else
 			{
@@ -739,7 +739,7 @@ public class TableHelper
 
 	}
 
-	public void BuildDeltaQuery(string myPartnerID, long lastSyncedBsn, out string sqlInsertAndUpdate, out string sqlDelete)
+	public void BuildDeltaQuery(string myPartnerID, long lastSyncVersion, out string sqlInsertAndUpdate, out string sqlDelete)
 	{
 		sqlInsertAndUpdate = string.Empty;
 		sqlDelete = string.Empty;
@@ -772,6 +772,6 @@ public class TableHelper
 		sqlInsertAndUpdate = sqlInsertAndUpdate.Trim();
 		sqlInsertAndUpdate = sqlInsertAndUpdate.TrimEnd(',');
 		// Append Order By
-		sqlInsertAndUpdate = sqlInsertAndUpdate + string.Format("FROM {0} AS T WHERE (ROWID > {1}) ORDER BY ROWID ASC", tableName, lastSyncedBsn);
+		sqlInsertAndUpdate = sqlInsertAndUpdate + string.Format("FROM {0} AS T WHERE (ROWID > {1}) ORDER BY ROWID ASC", tableName, lastSyncVersion);
 	}
 }
