@@ -326,7 +326,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             {
                 using (var con = CxDatabase.GetOpenDBConnection)
                 {
-                    bool noFailedResets = true;
+                    bool noPendingResets = true;
                     // A row in syncCxAck_s with a negative llFileIndex is a reset request queued
                     // for the partner (-1 hard, -2 soft). A new one is only queued when none is
                     // pending for this table.
@@ -337,10 +337,10 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                         , EscapeSql(tableName)), con))
                     {
                         var rdr = cmd.ExecuteReader();
-                        noFailedResets = !rdr.Read();
+                        noPendingResets = !rdr.Read();
                         rdr.Close();
                     }
-                    if (noFailedResets)
+                    if (noPendingResets)
                     {
                         // The row is built by a cross join of mandat 1 with the table's import
                         // row. If either is missing, nothing is inserted, yet the log line below
@@ -394,21 +394,21 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                     // Items are from-version, to-version, ack file index and pending-ack id. They
                     // are read in full before any delete, so the reader is closed before the same
                     // connection writes.
-                    var others = new List<Tuple<long, long, long, int>>();
-                    using (var cmd0 = new CxDBCommand(sSQL, con))
+                    var confirmedRanges = new List<Tuple<long, long, long, int>>();
+                    using (var cmd = new CxDBCommand(sSQL, con))
                     {
-                        var rdr = cmd0.ExecuteReader();
+                        var rdr = cmd.ExecuteReader();
                         while (rdr.Read())
                         {
                             var from = rdr.GetLong("llFromSyncVersion");
                             var to = rdr.GetLong("llToSyncVersion");
                             var fileIndex = rdr.GetLong("llFileIndex");
                             var pendingAckID = rdr.GetInt("lCxSyncPendingAckID");
-                            others.Add(Tuple.Create(from, to, fileIndex, pendingAckID));
+                            confirmedRanges.Add(Tuple.Create(from, to, fileIndex, pendingAckID));
                         }
                         rdr.Close();
                     }
-                    foreach (var info in others)
+                    foreach (var info in confirmedRanges)
                     {
                         // The synced row range is removed by ROWID, from and to both included.
                         // Example: from 10 and to 25 deletes 16 rows.
@@ -439,13 +439,13 @@ namespace ObvaZo.Mobile.CxPool.CxSync
             var gatewayClient = new GatewayClient(new MandatConfigData());
             if (gatewayClient.CheckConnection(true))
             {
-                var sTemp = Path.GetTempFileName();
+                var tempFile = Path.GetTempFileName();
                 var type = Globals.ESyncType.Event;
 
                 // The event is written as an XML file, CxSyncEvent/Event, with the name, type and
                 // version as attributes and the data as text. The file is uploaded as "syncEvent_"
                 // plus the event name.
-                var writer = XmlWriter.Create(sTemp);
+                var writer = XmlWriter.Create(tempFile);
                 writer.WriteStartDocument();
                 writer.WriteStartElement("CxSyncEvent");
                 writer.WriteStartElement("Event");
@@ -460,7 +460,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 writer.Close();
 
                 var eventFileName = "syncEvent_" + eventName;
-                gatewayClient.PutData(sTemp, eventFileName, 1, type);
+                gatewayClient.PutData(tempFile, eventFileName, 1, type);
             }
         }
     }
