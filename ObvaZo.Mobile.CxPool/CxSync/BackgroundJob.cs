@@ -512,7 +512,7 @@ public class BackgroundJob
     /// </summary>
     private bool CheckAutomaticSync()
     {
-        bool synchronizeNow = false;
+        bool syncNeeded = false;
 
         try
         {
@@ -521,45 +521,45 @@ public class BackgroundJob
                 using (CxDBCommand sqliteCommand = new CxDBCommand("SELECT strTableName, llLastSyncVersion\r\n\t\t\t\t\t\t\t\tFROM CxSyncExport \r\n\t\t\t\t\t\t\t\tORDER BY lOrder ASC", sqliteConnection))
                 {
                     CxDataReader sqliteReader = sqliteCommand.ExecuteReader();
-                    while (sqliteReader.Read() && !synchronizeNow)
+                    while (sqliteReader.Read() && !syncNeeded)
                     {
                         string strTableName = sqliteReader.GetString("strTableName");
                         long llLastSyncVersion = sqliteReader.GetLong("llLastSyncVersion");
 
-                        using (var solumnCommand = new CxDBCommand(string.Format("SELECT COUNT(*) AS changeCount FROM {0} WHERE (ROWID > {1})", strTableName, llLastSyncVersion), sqliteConnection))
+                        using (var countCommand = new CxDBCommand(string.Format("SELECT COUNT(*) AS changeCount FROM {0} WHERE (ROWID > {1})", strTableName, llLastSyncVersion), sqliteConnection))
                         {
-                            long changeCount = Convert.ToInt64(solumnCommand.ExecuteScalar());
+                            long changeCount = Convert.ToInt64(countCommand.ExecuteScalar());
                             if (changeCount > 0)
                             {
-                                synchronizeNow = true;
+                                syncNeeded = true;
                             }
                         }
                     }
                     sqliteReader.Close();
                 }
-                if (!synchronizeNow)
+                if (!syncNeeded)
                 {
                     long newGatewayID = 0;
                     if (gatewayClient.GetNewestID(out newGatewayID))
                     {
                         gatewayConnectionValid = true;
 
-                        if (CxDatabase.DBLookup("MAX(llGatewayID)", "CxSyncImport", "", out object newestGatewayID) && newGatewayID > System.Convert.ToInt64(newestGatewayID))
+                        if (CxDatabase.DBLookup("MAX(llGatewayID)", "CxSyncImport", "", out object lastImportedGatewayID) && newGatewayID > System.Convert.ToInt64(lastImportedGatewayID))
                         {
                             if (GetImportJobProcessingPending())
                             {
                                 if(newGatewayID > lastNewestID)
-                                    synchronizeNow = true;
+                                    syncNeeded = true;
                             }
                             else
-                                synchronizeNow = true;
+                                syncNeeded = true;
                         }
 
                         lastNewestID = newGatewayID;
                     }
                     else
                     {
-                        synchronizeNow = false;
+                        syncNeeded = false;
                         gatewayConnectionValid = false;
                     }
                 }
@@ -570,7 +570,7 @@ public class BackgroundJob
             CxCommon.HandleError(this, e);
         }
 
-        return synchronizeNow;
+        return syncNeeded;
     }
 
 
@@ -591,9 +591,9 @@ public class BackgroundJob
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
 
             long fileIndex = 0;
-            long lastSyncVersion_above = 0;
+            long lastSyncVersion = 0;
             int changeCount = 0;
-            DateTime lastFullFileDateTime_above = DateTime.MinValue;
+            DateTime lastFullFileDate = DateTime.MinValue;
             string version = string.Empty;
 
             TableHelper tableHelper = new TableHelper( tableName );
@@ -610,9 +610,9 @@ public class BackgroundJob
                     if (reader.Read())
                     {
                         fileIndex = reader.GetLong("llFileIndex");
-                        lastSyncVersion_above = reader.GetLong("llLastSyncVersion");
+                        lastSyncVersion = reader.GetLong("llLastSyncVersion");
                         changeCount = reader.GetInt("lChangeCount");
-                        lastFullFileDateTime_above = reader.GetDateTime("dtLastFullFile");
+                        lastFullFileDate = reader.GetDateTime("dtLastFullFile");
                         tableHelper.AutoCleanup = reader.GetBool("fAutoCleanup");
                         version = reader.GetString("strVersion");
                     }
@@ -624,7 +624,7 @@ public class BackgroundJob
                     }
                     else
                     {
-                        tableHelper.CheckFullOrDelta(lastSyncVersion_above, lastFullFileDateTime_above, out eSyncType, ref changeCount);
+                        tableHelper.CheckFullOrDelta(lastSyncVersion, lastFullFileDate, out eSyncType, ref changeCount);
                     }
                 }
             }
@@ -633,21 +633,21 @@ public class BackgroundJob
                 return;
 
             string queryChanged = string.Empty;
-            string queryFull = string.Empty;
+            string queryDelete = string.Empty;
 
             if (Globals.ESyncType.FullFile_Optional == eSyncType && changeCount > 0)
             {
-                tableHelper.BuildDeltaQuery( mandatConfigData.MyPartnerID, lastSyncVersion_above, out queryChanged, out queryFull );
+                tableHelper.BuildDeltaQuery( mandatConfigData.MyPartnerID, lastSyncVersion, out queryChanged, out queryDelete );
                 ExportXML(tableID, tableHelper, queryChanged, Globals.ESyncType.DeltaFile, version, changeCount, ref fileIndex);
             }
 
             queryChanged = string.Empty;
-            queryFull = string.Empty;
+            queryDelete = string.Empty;
 
             if (Globals.ESyncType.FullFile_Mandatory == eSyncType || Globals.ESyncType.FullFile_Optional == eSyncType)
                 queryChanged = tableHelper.BuildFullQuery( mandatConfigData.MyPartnerID );
             else if (Globals.ESyncType.DeltaFile == eSyncType)
-                tableHelper.BuildDeltaQuery(mandatConfigData.MyPartnerID, lastSyncVersion_above, out queryChanged, out queryFull);
+                tableHelper.BuildDeltaQuery(mandatConfigData.MyPartnerID, lastSyncVersion, out queryChanged, out queryDelete);
 
             ExportXML(tableID, tableHelper, queryChanged, eSyncType, version, changeCount, ref fileIndex);
         }
@@ -1170,9 +1170,9 @@ public class BackgroundJob
     {
         bool needAck = tableHelper.AutoCleanup;
 
-        long lastSyncVersion_above = 0;
-        long lastSyncVersion_below = 0;
-        long beginSyncVersion = 0;
+        long nextRowSyncVersion = 0;
+        long fromSyncVersion = 0;
+        long rowSyncVersion = 0;
         long endSyncVersion = 0;
 
         if (tableID <= 0)
@@ -1235,27 +1235,27 @@ public class BackgroundJob
                         writer.WriteString(sTableName);
                         #endregion
 
-                        while (!((textLength > 250000 && (beginSyncVersion != lastSyncVersion_above || !needAck)) || eof))
+                        while (!((textLength > 250000 && (rowSyncVersion != nextRowSyncVersion || !needAck)) || eof))
                         {
                             #region iterate through block
                             recordCount++;
 
                             if (reader["__sysActSyncVersion"].ToString() != string.Empty)
                             {
-                                beginSyncVersion = reader.GetLong("__sysActSyncVersion");
+                                rowSyncVersion = reader.GetLong("__sysActSyncVersion");
                             }
                             else
                             {
-                                beginSyncVersion = 1;
+                                rowSyncVersion = 1;
                             }
 
-                            if (lastSyncVersion_below == 0 || lastSyncVersion_below > beginSyncVersion)
+                            if (fromSyncVersion == 0 || fromSyncVersion > rowSyncVersion)
                             {
-                                lastSyncVersion_below = beginSyncVersion;
+                                fromSyncVersion = rowSyncVersion;
                             }
-                            if (endSyncVersion < beginSyncVersion)
+                            if (endSyncVersion < rowSyncVersion)
                             {
-                                endSyncVersion = beginSyncVersion;
+                                endSyncVersion = rowSyncVersion;
                             }
 
                             #region check sync op
@@ -1269,9 +1269,9 @@ public class BackgroundJob
                             #region build xml data
                             writer.WriteStartElement("Row");
                             writer.WriteAttributeString("CxSyncOp", syncOp);
-                            for (int ct_Field = 0; ct_Field < reader.FieldCount; ct_Field++)
+                            for (int fieldIndex = 0; fieldIndex < reader.FieldCount; fieldIndex++)
                             {
-                                string fieldName = reader.GetName(ct_Field);
+                                string fieldName = reader.GetName(fieldIndex);
 
                                 TableHelper.SColumnInfo columnInfo = tableHelper.GetColumnInfo(fieldName);
 
@@ -1282,9 +1282,9 @@ public class BackgroundJob
                                         #region build field
                                         if (fieldName.StartsWith("datalength_"))
                                         {
-                                            if (!reader.IsDBNull(ct_Field))
+                                            if (!reader.IsDBNull(fieldIndex))
                                             {
-                                                textLength += reader.GetLong(ct_Field);
+                                                textLength += reader.GetLong(fieldIndex);
                                             }
                                         }
                                         else
@@ -1296,14 +1296,14 @@ public class BackgroundJob
                                             {
                                                 writer.WriteAttributeString("IsPKey", "1");
                                             }
-                                            if (reader.IsDBNull(ct_Field))
+                                            if (reader.IsDBNull(fieldIndex))
                                             {
                                                 writer.WriteAttributeString("IsNULL", "1");
                                             }
                                             else
                                             {
                                                 string strValue = string.Empty;
-                                                object objectValue = reader.GetValue(ct_Field);
+                                                object objectValue = reader.GetValue(fieldIndex);
                                                 switch (columnInfo.eAdoFieldType)
                                                 {
                                                     case DataTypeEnum.adBoolean:
@@ -1356,11 +1356,11 @@ public class BackgroundJob
                             {
                                 if (reader["__sysActSyncVersion"].ToString() != string.Empty)
                                 {
-                                    lastSyncVersion_above = reader.GetLong("__sysActSyncVersion");
+                                    nextRowSyncVersion = reader.GetLong("__sysActSyncVersion");
                                 }
                                 else
                                 {
-                                    lastSyncVersion_above = 1;
+                                    nextRowSyncVersion = 1;
                                 }
                             }
                             #endregion
@@ -1384,14 +1384,14 @@ public class BackgroundJob
 
                         if (needAck)
                         {
-                            UpdateTableCxSyncPendingAck(tableID, lastSyncVersion_below, endSyncVersion, fileIndex, changeCount);
+                            UpdateTableCxSyncPendingAck(tableID, fromSyncVersion, endSyncVersion, fileIndex, changeCount);
                         }
 
                         textLength = 0;
                         recordCount = 0;
-                        beginSyncVersion = 0;
+                        rowSyncVersion = 0;
                         endSyncVersion = 0;
-                        lastSyncVersion_below = 0;
+                        fromSyncVersion = 0;
 
                         if (Globals.ESyncType.FullFile_Mandatory == eSyncType)
                         {
