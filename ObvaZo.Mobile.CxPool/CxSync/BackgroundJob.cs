@@ -1,5 +1,3 @@
-using ObvaZo.Mobile.CxPool.CxSync;
-
 namespace ObvaZo.Mobile.CxPool.CxSync;
 using Xamarin.Forms;
 using Microsoft.Data.Sqlite;
@@ -469,7 +467,7 @@ public class BackgroundJob
                 },
                 null, delay, delay);
 
-            Trace.WriteLine(string.Format("ImportJobProcessingTimer started"));
+            Trace.WriteLine("ImportJobProcessingTimer started");
         }
     }
 
@@ -491,7 +489,7 @@ public class BackgroundJob
                 importJobProcessingTimer?.Dispose();
                 importJobProcessingTimer = null;
 
-                Trace.WriteLine(string.Format("ImportJobProcessingTimer force terminated"));
+                Trace.WriteLine("ImportJobProcessingTimer force terminated");
             }
             else
             {
@@ -500,7 +498,7 @@ public class BackgroundJob
                     importJobProcessingTimer.Dispose();
                     importJobProcessingTimer = null;
 
-                    Trace.WriteLine(string.Format("ImportJobProcessingTimer terminated"));
+                    Trace.WriteLine("ImportJobProcessingTimer terminated");
                 }
             }
         }
@@ -1080,13 +1078,13 @@ public class BackgroundJob
                 if (tableFound)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
                 else if (0 == tableID)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
                 else
@@ -1105,7 +1103,7 @@ public class BackgroundJob
                 if (0 != threadData.tableID && threadData.processing)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
             }
@@ -1123,9 +1121,9 @@ public class BackgroundJob
 
 
     /// <summary>
-    /// BackgroundJob.GetFormatedProgressText
+    /// BackgroundJob.GetFormattedProgressText
     /// </summary>
-    private string GetFormatedProgressText( ImportThreadData threadData )
+    private string GetFormattedProgressText( ImportThreadData threadData )
     {
         if (20 > threadData.tableName.Length)
             return string.Format("{0}/{1} {2} {3}", threadData.fileProcessed, threadData.fileCount, threadData.tableName, threadData.progressText);
@@ -1518,16 +1516,16 @@ public class BackgroundJob
                             }
                             else if ("Row" == reader.Name)
                             {
-                                List<MemoryStream> sqlList = null;
+                                List<MemoryStream> imageStreams = null;
                                 syncOp = reader.GetAttribute("CxSyncOp");
                                 string sql = string.Empty;
                                 if ("I" == syncOp)
                                 {
-                                    CreateInsertQuery(ref metaData, tableName, reader, out sql, out sqlList);
+                                    CreateInsertQuery(ref metaData, tableName, reader, out sql, out imageStreams);
                                 }
                                 else if ("U" == syncOp)
                                 {
-                                    CreateUpdateQuery(ref metaData, tableName, reader, out sql, out sqlList);
+                                    CreateUpdateQuery(ref metaData, tableName, reader, out sql, out imageStreams);
                                 }
                                 else if ("D" == syncOp)
                                 {
@@ -1548,13 +1546,13 @@ public class BackgroundJob
                                         {
                                             cmdSql.CommandType = System.Data.CommandType.Text;
                                             cmdSql.CommandText = sql;
-                                            if (null != sqlList)
+                                            if (null != imageStreams)
                                             {
-                                                int ct = 0;
-                                                foreach (var memStream in sqlList)
+                                                int imageNumber = 0;
+                                                foreach (var memStream in imageStreams)
                                                 {
-                                                    ct++;
-                                                    SqliteParameter param = cmdSql.Parameters.Add(string.Format("@image{0}", ct), SqliteType.Blob, (int)memStream.Length);
+                                                    imageNumber++;
+                                                    SqliteParameter param = cmdSql.Parameters.Add(string.Format("@image{0}", imageNumber), SqliteType.Blob, (int)memStream.Length);
                                                     param.Value = memStream.GetBuffer();
                                                 }
                                             }
@@ -1718,7 +1716,7 @@ public class BackgroundJob
 
                         int textPosition = 0;
                         const int chunkSize = 400000;
-                        int nextLF = 1;
+                        int chunkNumber = 1;
 
                         do
                         {
@@ -1741,15 +1739,15 @@ public class BackgroundJob
 
                             if (reader.Value.Length > textPosition + currentChunkSize)
                             {
-                                nextLF++;
+                                chunkNumber++;
                                 textPosition += currentChunkSize;
                             }
                             else
                             {
-                                nextLF = 0;
+                                chunkNumber = 0;
                             }
                         }
-                        while (nextLF > 0);
+                        while (chunkNumber > 0);
 
                         fileStream.Close();
 
@@ -1793,8 +1791,8 @@ public class BackgroundJob
 
         if (needAck)
         {
-            CxDatabase.DBLookup("strTableName", "CxSyncImport", string.Format("lCxSyncImportID = {0}", tableID), out object strTablename );
-            string strTableName = strTablename.ToString();
+            CxDatabase.DBLookup("strTableName", "CxSyncImport", string.Format("lCxSyncImportID = {0}", tableID), out object tableNameValue );
+            string strTableName = tableNameValue.ToString();
 
             #region register ack
             CxDatabase.ExecSQL(string.Format(@"
@@ -1885,11 +1883,11 @@ public class BackgroundJob
     /// </summary>
     void Cleanup_syncCxAck_Table()
     {
-        string sv = string.Format("strTableName = '{0}'", "syncCxAck_s");
-        object lsv;
-        CxDatabase.DBLookup("llLastSyncVersion", "CxSyncExport", sv, out lsv);
-        long lastSyncVersionNumber = System.Convert.ToInt64(lsv);
-        CxDatabase.ExecSQL($"DELETE FROM {"syncCxAck_s"} WHERE (ROWID <= {lastSyncVersionNumber})");
+        string whereClause = string.Format("strTableName = '{0}'", "syncCxAck_s");
+        object lastSyncVersionValue;
+        CxDatabase.DBLookup("llLastSyncVersion", "CxSyncExport", whereClause, out lastSyncVersionValue);
+        long lastSyncVersionNumber = System.Convert.ToInt64(lastSyncVersionValue);
+        CxDatabase.ExecSQL($"DELETE FROM syncCxAck_s WHERE (ROWID <= {lastSyncVersionNumber})");
 
     }
 
@@ -1944,19 +1942,19 @@ public class BackgroundJob
             }
         }
 
-        string query1 = fieldNames.ToString();
-        query1 = query1.Trim();
-        query1 = query1.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query1));
+        string columnList = fieldNames.ToString();
+        columnList = columnList.Trim();
+        columnList = columnList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(columnList));
 
-        string query2 = fieldValues.ToString();
-        query2 = query2.Trim();
-        query2 = query2.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query2));
+        string valueList = fieldValues.ToString();
+        valueList = valueList.Trim();
+        valueList = valueList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(valueList));
 
         if (success)
         {
-            sql = string.Format("INSERT INTO {0}({1}) VALUES({2})", tableName, query1, query2);
+            sql = string.Format("INSERT INTO {0}({1}) VALUES({2})", tableName, columnList, valueList);
         }
     }
 
@@ -2024,18 +2022,18 @@ public class BackgroundJob
             }
         }
 
-        string query1 = fieldSet.ToString();
-        query1 = query1.Trim();
-        query1 = query1.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query1));
+        string setList = fieldSet.ToString();
+        setList = setList.Trim();
+        setList = setList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(setList));
 
-        string query2 = fieldWhere.ToString();
-        query2 = query2.Trim();
-        success = success && (!string.IsNullOrEmpty(query2));
+        string whereClause = fieldWhere.ToString();
+        whereClause = whereClause.Trim();
+        success = success && (!string.IsNullOrEmpty(whereClause));
 
         if (success)
         {
-            sql = string.Format("UPDATE [{0}] SET {1} WHERE ({2})", tableName, query1, query2);
+            sql = string.Format("UPDATE [{0}] SET {1} WHERE ({2})", tableName, setList, whereClause);
         }
     }
 
@@ -2087,12 +2085,12 @@ public class BackgroundJob
             }
         }
 
-        string query2 = fieldWhere.ToString();
-        success = success && (!string.IsNullOrEmpty(query2));
+        string whereClause = fieldWhere.ToString();
+        success = success && (!string.IsNullOrEmpty(whereClause));
 
         if (success)
         {
-            sql = string.Format("DELETE FROM {0} WHERE ({1})", tableName, query2);
+            sql = string.Format("DELETE FROM {0} WHERE ({1})", tableName, whereClause);
         }
     }
 
@@ -2169,7 +2167,7 @@ public class BackgroundJob
         }
         #endregion
 
-        #region switch ADODB.FieldTypeEnum
+        #region switch ADODB.DataTypeEnum
         switch (xmlType)
         {
             #region adNumeric
@@ -2343,11 +2341,11 @@ public class BackgroundJob
     {
         const int forwardTableCount = 4;
 
-        CxDatabase.DBLookup("count(*)", "CxSyncExport", "", out object oValue);
-        int progressAimedValue = forwardTableCount + System.Convert.ToInt32(oValue);
+        CxDatabase.DBLookup("count(*)", "CxSyncExport", "", out object tableCount);
+        int progressAimedValue = forwardTableCount + System.Convert.ToInt32(tableCount);
 
-        CxDatabase.DBLookup("count(*)", "CxSyncImport", "", out oValue);
-        progressAimedValue += System.Convert.ToInt32(oValue);
+        CxDatabase.DBLookup("count(*)", "CxSyncImport", "", out tableCount);
+        progressAimedValue += System.Convert.ToInt32(tableCount);
 
         return (progressAimedValue);
     }
@@ -2359,10 +2357,9 @@ public class BackgroundJob
     private static string RemoveInvalidXmlChars(string text)
     {
         string retVal = string.Empty;
-        string src = text;
-        for (int i = 0; i < src.Length; i++)
+        for (int i = 0; i < text.Length; i++)
         {
-            char item = src[i];
+            char item = text[i];
 
             //Valid characters are:	#x9 | #xA | #xD | [#x20-#xD7FF] | [#xE000-#xFFFD] | [#x10000-#x10FFFF]
             if (item == '\u0009' || item == '\u000A' || item == '\u000D' ||
@@ -2370,11 +2367,11 @@ public class BackgroundJob
             {
                 retVal += item;
             }
-            else if (char.IsHighSurrogate(item) && i + 1 < src.Length && char.IsLowSurrogate(src[i + 1]))
+            else if (char.IsHighSurrogate(item) && i + 1 < text.Length && char.IsLowSurrogate(text[i + 1]))
             {
                 // a surrogate pair is one character of [#x10000-#x10FFFF]
                 retVal += item;
-                retVal += src[++i];
+                retVal += text[++i];
             }
             else
             {
