@@ -584,7 +584,7 @@ public class BackgroundJob
 
         try
         {
-            CallDelegateCxSyncStepProgress(1, "↑ " + tableName);
+            CallDelegateCxSyncStepProgress(1, Globals.ARROW_UP + tableName);
 
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
 
@@ -695,7 +695,7 @@ public class BackgroundJob
             if (asyncMode)
                 SetImportJobProgress( tableID, "");
             else
-                CallDelegateCxSyncStepProgress(1, "↓ " + tableName);
+                CallDelegateCxSyncStepProgress(1, Globals.ARROW_DOWN + tableName);
 
             #region search for last file index
             long fileIndex = 0;
@@ -731,7 +731,7 @@ public class BackgroundJob
             }
             else
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} ...", tableName));
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} ...", tableName));
             }
 
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
@@ -835,7 +835,7 @@ public class BackgroundJob
 
             while (!string.IsNullOrEmpty(sXmlFile) && !synchronizeStop)
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + eventName);
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + eventName);
                 ImportEventXML(eventName, sXmlFile);
 
                 File.Delete(sXmlFile);
@@ -873,7 +873,7 @@ public class BackgroundJob
 
             if (!string.IsNullOrEmpty(sXmlFile) && !synchronizeStop)
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + apkName);
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + apkName);
                 ImportApkFileXML(apkName, sXmlFile);
 
                 File.Delete(sXmlFile);
@@ -930,7 +930,7 @@ public class BackgroundJob
 
         StartImportJobProcessing();
 
-        CallDelegateCxSyncStepProgress(1, "↓ " + tableName);
+        CallDelegateCxSyncStepProgress(1, Globals.ARROW_DOWN + tableName);
 
         importThreadLock.WaitOne();
         foreach (var threadData in importThreadData)
@@ -1366,7 +1366,7 @@ public class BackgroundJob
 
                         fileIndex++;
 
-                        CallDelegateCxSyncStepProgress(0, "↑ " + string.Format("{0} {1}|{2}", sTableName, fileIndex, recordCount));
+                        CallDelegateCxSyncStepProgress(0, Globals.ARROW_UP + string.Format("{0} {1}|{2}", sTableName, fileIndex, recordCount));
 
                         #region Close data file
                         writer.WriteEndElement();
@@ -1571,7 +1571,7 @@ public class BackgroundJob
                                     if (asyncMode)
                                         SetImportJobProgress( tableID, string.Format("{0}|{1}", fileIndex, recordCount));
                                     else
-                                        CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} {1}|{2}", tableName, fileIndex, recordCount));
+                                        CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} {1}|{2}", tableName, fileIndex, recordCount));
                                 }
                             }
                         }
@@ -1628,7 +1628,7 @@ public class BackgroundJob
                     reader.Read();
                     if (XmlNodeType.Text == reader.NodeType)
                     {
-                        if (eventName == "ReInitializePartner")
+                        if (eventName == Globals.EVENT_ReInitializePartner)
                         {
                             if ("1".Equals(version, System.StringComparison.InvariantCultureIgnoreCase))
                             {
@@ -1637,11 +1637,11 @@ public class BackgroundJob
                             }
                             else
                             {
-                                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} invalid version!", eventName));
+                                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} invalid version!", eventName));
                                 throw new CxCommon.AbortException( "version" );
                             }
                         }
-                        else if (eventName == "MakeScreenshot")
+                        else if (eventName == Globals.EVENT_MakeScreenshot)
                         {
                             if ("1".Equals(version, System.StringComparison.InvariantCultureIgnoreCase))
                             {
@@ -1649,7 +1649,7 @@ public class BackgroundJob
                             }
                             else
                             {
-                                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} invalid version!", eventName));
+                                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} invalid version!", eventName));
                                 throw new CxCommon.AbortException( "version" );
                             }
                         }

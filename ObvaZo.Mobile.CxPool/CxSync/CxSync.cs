@@ -427,7 +427,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
         {
             string data = "This event has non data!";
             ExportEvent(
-                        "ReInitializePartner",
+                        Globals.EVENT_ReInitializePartner,
                         "1",
                         data
                         );
