@@ -305,7 +305,7 @@ public class MandatConfigData
 		myPartnerID= string.Empty; 
 		toPartnerID = string.Empty;
 		url = "sync-gateway.example";
-		port = 443;
+		port = Globals.CXSYNCGATEWAY_DEFAULT_PORT;
 
 		// Copies the starting values so SaveData can tell whether they changed even when no row is
 		// found.
@@ -717,7 +717,7 @@ public class TableHelper
 		{
 			// Always insert local values for the strCxSyncPartner Fieldnamed
 			// This is necessary, to be able to REINIT the Partner property, in case of corrupted Synchronisation
-			if (0 == pair.Key.ToLower().CompareTo("strCxSyncPartner".ToLower()))
+			if (0 == pair.Key.ToLower().CompareTo(Globals.NEEDED_COLUMN_IN_SYNCED_TABLES.ToLower()))
 			{
 				// The local partner ID replaces the stored value, and its length is given as the
 				// data length.
@@ -759,7 +759,7 @@ public class TableHelper
 		System.Text.StringBuilder sb = new System.Text.StringBuilder("SELECT ROWID AS __sysActSyncVersion, 'I' AS __sysSyncOp, ");
 		foreach (System.Collections.Generic.KeyValuePair<string, SColumnInfo> pair in dictColumn)
 		{
-			if (0 == pair.Key.ToLower().CompareTo("strCxSyncPartner".ToLower()))
+			if (0 == pair.Key.ToLower().CompareTo(Globals.NEEDED_COLUMN_IN_SYNCED_TABLES.ToLower()))
 			{
 				sb.Append(string.Format("'{0}' AS [{1}], {2} AS [datalength_{1}], ", myPartnerID, pair.Key, myPartnerID.Length));
 			}
