@@ -63,13 +63,13 @@ namespace ObvaZo.Mobile.CxPool.CxSync
         {
             // Runs on every call, even when already initialized.
             DependencyService.Get<IPlatformService>().RequestDownloadAndInstallPermission();
-            var res = false;
+            var initializedNow = false;
             if (!initialized)
             {
                 CxCommon.Initialize();
                 CxDatabase.Initialize();
                 CxDatabase.UpdatePartner();
-                res = true;
+                initializedNow = true;
                 initialized = true;
             }
             if (backgroundJob == null)
@@ -77,7 +77,7 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                 backgroundJob = new BackgroundJob();
                 backgroundJob.Initialize();
             }
-            return res;
+            return initializedNow;
         }
 
         public void StartSync()

@@ -154,15 +154,15 @@ namespace ObvaZo.Mobile.CxPool.CxSync
                         {
                             if (reader.NodeType == XmlNodeType.Element && reader.Name == "CxSyncTable")
                             {
-                                string tmpFromPartner = reader.GetAttribute("fromPartner");
+                                string itemFromPartner = reader.GetAttribute("fromPartner");
                                 // Only entries from the remembered partner are kept. If
                                 // fromPartner is still null, or an entry has no fromPartner
                                 // attribute, this throws.
-                                if (fromPartner.ToLower().CompareTo(tmpFromPartner.ToLower()) == 0)
+                                if (fromPartner.ToLower().CompareTo(itemFromPartner.ToLower()) == 0)
                                 {
                                     TableItem item = new TableItem();
 
-                                    item.fromPartner = tmpFromPartner;
+                                    item.fromPartner = itemFromPartner;
                                     item.lID = Convert.ToInt64(reader.GetAttribute("id"));
                                     item.fileIndex = Convert.ToInt64(reader.GetAttribute("fileIndex"));
                                     item.eSyncType = (Globals.ESyncType)Convert.ToUInt32(reader.GetAttribute("type"));
