@@ -1,5 +1,3 @@
-using ObvaZo.Mobile.CxPool.CxSync;
-
 namespace ObvaZo.Mobile.CxPool.CxSync;
 using Xamarin.Forms;
 using Microsoft.Data.Sqlite;
@@ -469,7 +467,7 @@ public class BackgroundJob
                 },
                 null, delay, delay);
 
-            Trace.WriteLine(string.Format("ImportJobProcessingTimer started"));
+            Trace.WriteLine("ImportJobProcessingTimer started");
         }
     }
 
@@ -491,7 +489,7 @@ public class BackgroundJob
                 importJobProcessingTimer?.Dispose();
                 importJobProcessingTimer = null;
 
-                Trace.WriteLine(string.Format("ImportJobProcessingTimer force terminated"));
+                Trace.WriteLine("ImportJobProcessingTimer force terminated");
             }
             else
             {
@@ -500,7 +498,7 @@ public class BackgroundJob
                     importJobProcessingTimer.Dispose();
                     importJobProcessingTimer = null;
 
-                    Trace.WriteLine(string.Format("ImportJobProcessingTimer terminated"));
+                    Trace.WriteLine("ImportJobProcessingTimer terminated");
                 }
             }
         }
@@ -512,7 +510,7 @@ public class BackgroundJob
     /// </summary>
     private bool CheckAutomaticSync()
     {
-        bool synchronizeNow = false;
+        bool syncNeeded = false;
 
         try
         {
@@ -521,45 +519,45 @@ public class BackgroundJob
                 using (CxDBCommand sqliteCommand = new CxDBCommand("SELECT strTableName, llLastSyncVersion\r\n\t\t\t\t\t\t\t\tFROM CxSyncExport \r\n\t\t\t\t\t\t\t\tORDER BY lOrder ASC", sqliteConnection))
                 {
                     CxDataReader sqliteReader = sqliteCommand.ExecuteReader();
-                    while (sqliteReader.Read() && !synchronizeNow)
+                    while (sqliteReader.Read() && !syncNeeded)
                     {
                         string strTableName = sqliteReader.GetString("strTableName");
                         long llLastSyncVersion = sqliteReader.GetLong("llLastSyncVersion");
 
-                        using (var solumnCommand = new CxDBCommand(string.Format("SELECT COUNT(*) AS changeCount FROM {0} WHERE (ROWID > {1})", strTableName, llLastSyncVersion), sqliteConnection))
+                        using (var countCommand = new CxDBCommand(string.Format("SELECT COUNT(*) AS changeCount FROM {0} WHERE (ROWID > {1})", strTableName, llLastSyncVersion), sqliteConnection))
                         {
-                            long changeCount = Convert.ToInt64(solumnCommand.ExecuteScalar());
+                            long changeCount = Convert.ToInt64(countCommand.ExecuteScalar());
                             if (changeCount > 0)
                             {
-                                synchronizeNow = true;
+                                syncNeeded = true;
                             }
                         }
                     }
                     sqliteReader.Close();
                 }
-                if (!synchronizeNow)
+                if (!syncNeeded)
                 {
                     long newGatewayID = 0;
                     if (gatewayClient.GetNewestID(out newGatewayID))
                     {
                         gatewayConnectionValid = true;
 
-                        if (CxDatabase.DBLookup("MAX(llGatewayID)", "CxSyncImport", "", out object newestGatewayID) && newGatewayID > System.Convert.ToInt64(newestGatewayID))
+                        if (CxDatabase.DBLookup("MAX(llGatewayID)", "CxSyncImport", "", out object lastImportedGatewayID) && newGatewayID > System.Convert.ToInt64(lastImportedGatewayID))
                         {
                             if (GetImportJobProcessingPending())
                             {
                                 if(newGatewayID > lastNewestID)
-                                    synchronizeNow = true;
+                                    syncNeeded = true;
                             }
                             else
-                                synchronizeNow = true;
+                                syncNeeded = true;
                         }
 
                         lastNewestID = newGatewayID;
                     }
                     else
                     {
-                        synchronizeNow = false;
+                        syncNeeded = false;
                         gatewayConnectionValid = false;
                     }
                 }
@@ -570,7 +568,7 @@ public class BackgroundJob
             CxCommon.HandleError(this, e);
         }
 
-        return synchronizeNow;
+        return syncNeeded;
     }
 
 
@@ -586,14 +584,14 @@ public class BackgroundJob
 
         try
         {
-            CallDelegateCxSyncStepProgress(1, "↑ " + tableName);
+            CallDelegateCxSyncStepProgress(1, Globals.ARROW_UP + tableName);
 
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
 
             long fileIndex = 0;
-            long lastSyncVersion_above = 0;
+            long lastSyncVersion = 0;
             int changeCount = 0;
-            DateTime lastFullFileDateTime_above = DateTime.MinValue;
+            DateTime lastFullFileDate = DateTime.MinValue;
             string version = string.Empty;
 
             TableHelper tableHelper = new TableHelper( tableName );
@@ -610,9 +608,9 @@ public class BackgroundJob
                     if (reader.Read())
                     {
                         fileIndex = reader.GetLong("llFileIndex");
-                        lastSyncVersion_above = reader.GetLong("llLastSyncVersion");
+                        lastSyncVersion = reader.GetLong("llLastSyncVersion");
                         changeCount = reader.GetInt("lChangeCount");
-                        lastFullFileDateTime_above = reader.GetDateTime("dtLastFullFile");
+                        lastFullFileDate = reader.GetDateTime("dtLastFullFile");
                         tableHelper.AutoCleanup = reader.GetBool("fAutoCleanup");
                         version = reader.GetString("strVersion");
                     }
@@ -624,7 +622,7 @@ public class BackgroundJob
                     }
                     else
                     {
-                        tableHelper.CheckFullOrDelta(lastSyncVersion_above, lastFullFileDateTime_above, out eSyncType, ref changeCount);
+                        tableHelper.CheckFullOrDelta(lastSyncVersion, lastFullFileDate, out eSyncType, ref changeCount);
                     }
                 }
             }
@@ -633,21 +631,21 @@ public class BackgroundJob
                 return;
 
             string queryChanged = string.Empty;
-            string queryFull = string.Empty;
+            string queryDelete = string.Empty;
 
             if (Globals.ESyncType.FullFile_Optional == eSyncType && changeCount > 0)
             {
-                tableHelper.BuildDeltaQuery( mandatConfigData.MyPartnerID, lastSyncVersion_above, out queryChanged, out queryFull );
+                tableHelper.BuildDeltaQuery( mandatConfigData.MyPartnerID, lastSyncVersion, out queryChanged, out queryDelete );
                 ExportXML(tableID, tableHelper, queryChanged, Globals.ESyncType.DeltaFile, version, changeCount, ref fileIndex);
             }
 
             queryChanged = string.Empty;
-            queryFull = string.Empty;
+            queryDelete = string.Empty;
 
             if (Globals.ESyncType.FullFile_Mandatory == eSyncType || Globals.ESyncType.FullFile_Optional == eSyncType)
                 queryChanged = tableHelper.BuildFullQuery( mandatConfigData.MyPartnerID );
             else if (Globals.ESyncType.DeltaFile == eSyncType)
-                tableHelper.BuildDeltaQuery(mandatConfigData.MyPartnerID, lastSyncVersion_above, out queryChanged, out queryFull);
+                tableHelper.BuildDeltaQuery(mandatConfigData.MyPartnerID, lastSyncVersion, out queryChanged, out queryDelete);
 
             ExportXML(tableID, tableHelper, queryChanged, eSyncType, version, changeCount, ref fileIndex);
         }
@@ -697,7 +695,7 @@ public class BackgroundJob
             if (asyncMode)
                 SetImportJobProgress( tableID, "");
             else
-                CallDelegateCxSyncStepProgress(1, "↓ " + tableName);
+                CallDelegateCxSyncStepProgress(1, Globals.ARROW_DOWN + tableName);
 
             #region search for last file index
             long fileIndex = 0;
@@ -733,7 +731,7 @@ public class BackgroundJob
             }
             else
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} ...", tableName));
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} ...", tableName));
             }
 
             Globals.ESyncType eSyncType = Globals.ESyncType.Undef;
@@ -837,7 +835,7 @@ public class BackgroundJob
 
             while (!string.IsNullOrEmpty(sXmlFile) && !synchronizeStop)
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + eventName);
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + eventName);
                 ImportEventXML(eventName, sXmlFile);
 
                 File.Delete(sXmlFile);
@@ -875,7 +873,7 @@ public class BackgroundJob
 
             if (!string.IsNullOrEmpty(sXmlFile) && !synchronizeStop)
             {
-                CallDelegateCxSyncStepProgress(0, "↓ " + apkName);
+                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + apkName);
                 ImportApkFileXML(apkName, sXmlFile);
 
                 File.Delete(sXmlFile);
@@ -932,7 +930,7 @@ public class BackgroundJob
 
         StartImportJobProcessing();
 
-        CallDelegateCxSyncStepProgress(1, "↓ " + tableName);
+        CallDelegateCxSyncStepProgress(1, Globals.ARROW_DOWN + tableName);
 
         importThreadLock.WaitOne();
         foreach (var threadData in importThreadData)
@@ -1080,13 +1078,13 @@ public class BackgroundJob
                 if (tableFound)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
                 else if (0 == tableID)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
                 else
@@ -1105,7 +1103,7 @@ public class BackgroundJob
                 if (0 != threadData.tableID && threadData.processing)
                 {
                     tableID = threadData.tableID;
-                    progressText = GetFormatedProgressText(threadData);
+                    progressText = GetFormattedProgressText(threadData);
                     break;
                 }
             }
@@ -1123,9 +1121,9 @@ public class BackgroundJob
 
 
     /// <summary>
-    /// BackgroundJob.GetFormatedProgressText
+    /// BackgroundJob.GetFormattedProgressText
     /// </summary>
-    private string GetFormatedProgressText( ImportThreadData threadData )
+    private string GetFormattedProgressText( ImportThreadData threadData )
     {
         if (20 > threadData.tableName.Length)
             return string.Format("{0}/{1} {2} {3}", threadData.fileProcessed, threadData.fileCount, threadData.tableName, threadData.progressText);
@@ -1170,9 +1168,9 @@ public class BackgroundJob
     {
         bool needAck = tableHelper.AutoCleanup;
 
-        long lastSyncVersion_above = 0;
-        long lastSyncVersion_below = 0;
-        long beginSyncVersion = 0;
+        long nextRowSyncVersion = 0;
+        long fromSyncVersion = 0;
+        long rowSyncVersion = 0;
         long endSyncVersion = 0;
 
         if (tableID <= 0)
@@ -1235,27 +1233,27 @@ public class BackgroundJob
                         writer.WriteString(sTableName);
                         #endregion
 
-                        while (!((textLength > 250000 && (beginSyncVersion != lastSyncVersion_above || !needAck)) || eof))
+                        while (!((textLength > 250000 && (rowSyncVersion != nextRowSyncVersion || !needAck)) || eof))
                         {
                             #region iterate through block
                             recordCount++;
 
                             if (reader["__sysActSyncVersion"].ToString() != string.Empty)
                             {
-                                beginSyncVersion = reader.GetLong("__sysActSyncVersion");
+                                rowSyncVersion = reader.GetLong("__sysActSyncVersion");
                             }
                             else
                             {
-                                beginSyncVersion = 1;
+                                rowSyncVersion = 1;
                             }
 
-                            if (lastSyncVersion_below == 0 || lastSyncVersion_below > beginSyncVersion)
+                            if (fromSyncVersion == 0 || fromSyncVersion > rowSyncVersion)
                             {
-                                lastSyncVersion_below = beginSyncVersion;
+                                fromSyncVersion = rowSyncVersion;
                             }
-                            if (endSyncVersion < beginSyncVersion)
+                            if (endSyncVersion < rowSyncVersion)
                             {
-                                endSyncVersion = beginSyncVersion;
+                                endSyncVersion = rowSyncVersion;
                             }
 
                             #region check sync op
@@ -1269,9 +1267,9 @@ public class BackgroundJob
                             #region build xml data
                             writer.WriteStartElement("Row");
                             writer.WriteAttributeString("CxSyncOp", syncOp);
-                            for (int ct_Field = 0; ct_Field < reader.FieldCount; ct_Field++)
+                            for (int fieldIndex = 0; fieldIndex < reader.FieldCount; fieldIndex++)
                             {
-                                string fieldName = reader.GetName(ct_Field);
+                                string fieldName = reader.GetName(fieldIndex);
 
                                 TableHelper.SColumnInfo columnInfo = tableHelper.GetColumnInfo(fieldName);
 
@@ -1282,9 +1280,9 @@ public class BackgroundJob
                                         #region build field
                                         if (fieldName.StartsWith("datalength_"))
                                         {
-                                            if (!reader.IsDBNull(ct_Field))
+                                            if (!reader.IsDBNull(fieldIndex))
                                             {
-                                                textLength += reader.GetLong(ct_Field);
+                                                textLength += reader.GetLong(fieldIndex);
                                             }
                                         }
                                         else
@@ -1296,14 +1294,14 @@ public class BackgroundJob
                                             {
                                                 writer.WriteAttributeString("IsPKey", "1");
                                             }
-                                            if (reader.IsDBNull(ct_Field))
+                                            if (reader.IsDBNull(fieldIndex))
                                             {
                                                 writer.WriteAttributeString("IsNULL", "1");
                                             }
                                             else
                                             {
                                                 string strValue = string.Empty;
-                                                object objectValue = reader.GetValue(ct_Field);
+                                                object objectValue = reader.GetValue(fieldIndex);
                                                 switch (columnInfo.eAdoFieldType)
                                                 {
                                                     case DataTypeEnum.adBoolean:
@@ -1356,11 +1354,11 @@ public class BackgroundJob
                             {
                                 if (reader["__sysActSyncVersion"].ToString() != string.Empty)
                                 {
-                                    lastSyncVersion_above = reader.GetLong("__sysActSyncVersion");
+                                    nextRowSyncVersion = reader.GetLong("__sysActSyncVersion");
                                 }
                                 else
                                 {
-                                    lastSyncVersion_above = 1;
+                                    nextRowSyncVersion = 1;
                                 }
                             }
                             #endregion
@@ -1368,7 +1366,7 @@ public class BackgroundJob
 
                         fileIndex++;
 
-                        CallDelegateCxSyncStepProgress(0, "↑ " + string.Format("{0} {1}|{2}", sTableName, fileIndex, recordCount));
+                        CallDelegateCxSyncStepProgress(0, Globals.ARROW_UP + string.Format("{0} {1}|{2}", sTableName, fileIndex, recordCount));
 
                         #region Close data file
                         writer.WriteEndElement();
@@ -1384,14 +1382,14 @@ public class BackgroundJob
 
                         if (needAck)
                         {
-                            UpdateTableCxSyncPendingAck(tableID, lastSyncVersion_below, endSyncVersion, fileIndex, changeCount);
+                            UpdateTableCxSyncPendingAck(tableID, fromSyncVersion, endSyncVersion, fileIndex, changeCount);
                         }
 
                         textLength = 0;
                         recordCount = 0;
-                        beginSyncVersion = 0;
+                        rowSyncVersion = 0;
                         endSyncVersion = 0;
-                        lastSyncVersion_below = 0;
+                        fromSyncVersion = 0;
 
                         if (Globals.ESyncType.FullFile_Mandatory == eSyncType)
                         {
@@ -1518,16 +1516,16 @@ public class BackgroundJob
                             }
                             else if ("Row" == reader.Name)
                             {
-                                List<MemoryStream> sqlList = null;
+                                List<MemoryStream> imageStreams = null;
                                 syncOp = reader.GetAttribute("CxSyncOp");
                                 string sql = string.Empty;
                                 if ("I" == syncOp)
                                 {
-                                    CreateInsertQuery(ref metaData, tableName, reader, out sql, out sqlList);
+                                    CreateInsertQuery(ref metaData, tableName, reader, out sql, out imageStreams);
                                 }
                                 else if ("U" == syncOp)
                                 {
-                                    CreateUpdateQuery(ref metaData, tableName, reader, out sql, out sqlList);
+                                    CreateUpdateQuery(ref metaData, tableName, reader, out sql, out imageStreams);
                                 }
                                 else if ("D" == syncOp)
                                 {
@@ -1548,13 +1546,13 @@ public class BackgroundJob
                                         {
                                             cmdSql.CommandType = System.Data.CommandType.Text;
                                             cmdSql.CommandText = sql;
-                                            if (null != sqlList)
+                                            if (null != imageStreams)
                                             {
-                                                int ct = 0;
-                                                foreach (var memStream in sqlList)
+                                                int imageNumber = 0;
+                                                foreach (var memStream in imageStreams)
                                                 {
-                                                    ct++;
-                                                    SqliteParameter param = cmdSql.Parameters.Add(string.Format("@image{0}", ct), SqliteType.Blob, (int)memStream.Length);
+                                                    imageNumber++;
+                                                    SqliteParameter param = cmdSql.Parameters.Add(string.Format("@image{0}", imageNumber), SqliteType.Blob, (int)memStream.Length);
                                                     param.Value = memStream.GetBuffer();
                                                 }
                                             }
@@ -1573,7 +1571,7 @@ public class BackgroundJob
                                     if (asyncMode)
                                         SetImportJobProgress( tableID, string.Format("{0}|{1}", fileIndex, recordCount));
                                     else
-                                        CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} {1}|{2}", tableName, fileIndex, recordCount));
+                                        CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} {1}|{2}", tableName, fileIndex, recordCount));
                                 }
                             }
                         }
@@ -1630,7 +1628,7 @@ public class BackgroundJob
                     reader.Read();
                     if (XmlNodeType.Text == reader.NodeType)
                     {
-                        if (eventName == "ReInitializePartner")
+                        if (eventName == Globals.EVENT_ReInitializePartner)
                         {
                             if ("1".Equals(version, System.StringComparison.InvariantCultureIgnoreCase))
                             {
@@ -1639,11 +1637,11 @@ public class BackgroundJob
                             }
                             else
                             {
-                                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} invalid version!", eventName));
+                                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} invalid version!", eventName));
                                 throw new CxCommon.AbortException( "version" );
                             }
                         }
-                        else if (eventName == "MakeScreenshot")
+                        else if (eventName == Globals.EVENT_MakeScreenshot)
                         {
                             if ("1".Equals(version, System.StringComparison.InvariantCultureIgnoreCase))
                             {
@@ -1651,7 +1649,7 @@ public class BackgroundJob
                             }
                             else
                             {
-                                CallDelegateCxSyncStepProgress(0, "↓ " + string.Format("{0} invalid version!", eventName));
+                                CallDelegateCxSyncStepProgress(0, Globals.ARROW_DOWN + string.Format("{0} invalid version!", eventName));
                                 throw new CxCommon.AbortException( "version" );
                             }
                         }
@@ -1718,7 +1716,7 @@ public class BackgroundJob
 
                         int textPosition = 0;
                         const int chunkSize = 400000;
-                        int nextLF = 1;
+                        int chunkNumber = 1;
 
                         do
                         {
@@ -1741,15 +1739,15 @@ public class BackgroundJob
 
                             if (reader.Value.Length > textPosition + currentChunkSize)
                             {
-                                nextLF++;
+                                chunkNumber++;
                                 textPosition += currentChunkSize;
                             }
                             else
                             {
-                                nextLF = 0;
+                                chunkNumber = 0;
                             }
                         }
-                        while (nextLF > 0);
+                        while (chunkNumber > 0);
 
                         fileStream.Close();
 
@@ -1793,8 +1791,8 @@ public class BackgroundJob
 
         if (needAck)
         {
-            CxDatabase.DBLookup("strTableName", "CxSyncImport", string.Format("lCxSyncImportID = {0}", tableID), out object strTablename );
-            string strTableName = strTablename.ToString();
+            CxDatabase.DBLookup("strTableName", "CxSyncImport", string.Format("lCxSyncImportID = {0}", tableID), out object tableNameValue );
+            string strTableName = tableNameValue.ToString();
 
             #region register ack
             CxDatabase.ExecSQL(string.Format(@"
@@ -1885,11 +1883,11 @@ public class BackgroundJob
     /// </summary>
     void Cleanup_syncCxAck_Table()
     {
-        string sv = string.Format("strTableName = '{0}'", "syncCxAck_s");
-        object lsv;
-        CxDatabase.DBLookup("llLastSyncVersion", "CxSyncExport", sv, out lsv);
-        long lastSyncVersionNumber = System.Convert.ToInt64(lsv);
-        CxDatabase.ExecSQL($"DELETE FROM {"syncCxAck_s"} WHERE (ROWID <= {lastSyncVersionNumber})");
+        string whereClause = string.Format("strTableName = '{0}'", "syncCxAck_s");
+        object lastSyncVersionValue;
+        CxDatabase.DBLookup("llLastSyncVersion", "CxSyncExport", whereClause, out lastSyncVersionValue);
+        long lastSyncVersionNumber = System.Convert.ToInt64(lastSyncVersionValue);
+        CxDatabase.ExecSQL($"DELETE FROM syncCxAck_s WHERE (ROWID <= {lastSyncVersionNumber})");
 
     }
 
@@ -1944,19 +1942,19 @@ public class BackgroundJob
             }
         }
 
-        string query1 = fieldNames.ToString();
-        query1 = query1.Trim();
-        query1 = query1.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query1));
+        string columnList = fieldNames.ToString();
+        columnList = columnList.Trim();
+        columnList = columnList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(columnList));
 
-        string query2 = fieldValues.ToString();
-        query2 = query2.Trim();
-        query2 = query2.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query2));
+        string valueList = fieldValues.ToString();
+        valueList = valueList.Trim();
+        valueList = valueList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(valueList));
 
         if (success)
         {
-            sql = string.Format("INSERT INTO {0}({1}) VALUES({2})", tableName, query1, query2);
+            sql = string.Format("INSERT INTO {0}({1}) VALUES({2})", tableName, columnList, valueList);
         }
     }
 
@@ -2024,18 +2022,18 @@ public class BackgroundJob
             }
         }
 
-        string query1 = fieldSet.ToString();
-        query1 = query1.Trim();
-        query1 = query1.TrimEnd(',');
-        success = success && (!string.IsNullOrEmpty(query1));
+        string setList = fieldSet.ToString();
+        setList = setList.Trim();
+        setList = setList.TrimEnd(',');
+        success = success && (!string.IsNullOrEmpty(setList));
 
-        string query2 = fieldWhere.ToString();
-        query2 = query2.Trim();
-        success = success && (!string.IsNullOrEmpty(query2));
+        string whereClause = fieldWhere.ToString();
+        whereClause = whereClause.Trim();
+        success = success && (!string.IsNullOrEmpty(whereClause));
 
         if (success)
         {
-            sql = string.Format("UPDATE [{0}] SET {1} WHERE ({2})", tableName, query1, query2);
+            sql = string.Format("UPDATE [{0}] SET {1} WHERE ({2})", tableName, setList, whereClause);
         }
     }
 
@@ -2087,12 +2085,12 @@ public class BackgroundJob
             }
         }
 
-        string query2 = fieldWhere.ToString();
-        success = success && (!string.IsNullOrEmpty(query2));
+        string whereClause = fieldWhere.ToString();
+        success = success && (!string.IsNullOrEmpty(whereClause));
 
         if (success)
         {
-            sql = string.Format("DELETE FROM {0} WHERE ({1})", tableName, query2);
+            sql = string.Format("DELETE FROM {0} WHERE ({1})", tableName, whereClause);
         }
     }
 
@@ -2169,7 +2167,7 @@ public class BackgroundJob
         }
         #endregion
 
-        #region switch ADODB.FieldTypeEnum
+        #region switch ADODB.DataTypeEnum
         switch (xmlType)
         {
             #region adNumeric
@@ -2343,11 +2341,11 @@ public class BackgroundJob
     {
         const int forwardTableCount = 4;
 
-        CxDatabase.DBLookup("count(*)", "CxSyncExport", "", out object oValue);
-        int progressAimedValue = forwardTableCount + System.Convert.ToInt32(oValue);
+        CxDatabase.DBLookup("count(*)", "CxSyncExport", "", out object tableCount);
+        int progressAimedValue = forwardTableCount + System.Convert.ToInt32(tableCount);
 
-        CxDatabase.DBLookup("count(*)", "CxSyncImport", "", out oValue);
-        progressAimedValue += System.Convert.ToInt32(oValue);
+        CxDatabase.DBLookup("count(*)", "CxSyncImport", "", out tableCount);
+        progressAimedValue += System.Convert.ToInt32(tableCount);
 
         return (progressAimedValue);
     }
@@ -2359,10 +2357,9 @@ public class BackgroundJob
     private static string RemoveInvalidXmlChars(string text)
     {
         string retVal = string.Empty;
-        string src = text;
-        for (int i = 0; i < src.Length; i++)
+        for (int i = 0; i < text.Length; i++)
         {
-            char item = src[i];
+            char item = text[i];
 
             //Valid characters are:	#x9 | #xA | #xD | [#x20-#xD7FF] | [#xE000-#xFFFD] | [#x10000-#x10FFFF]
             if (item == '\u0009' || item == '\u000A' || item == '\u000D' ||
@@ -2370,11 +2367,11 @@ public class BackgroundJob
             {
                 retVal += item;
             }
-            else if (char.IsHighSurrogate(item) && i + 1 < src.Length && char.IsLowSurrogate(src[i + 1]))
+            else if (char.IsHighSurrogate(item) && i + 1 < text.Length && char.IsLowSurrogate(text[i + 1]))
             {
                 // a surrogate pair is one character of [#x10000-#x10FFFF]
                 retVal += item;
-                retVal += src[++i];
+                retVal += text[++i];
             }
             else
             {
