@@ -6,7 +6,7 @@ namespace mFAP
     public partial class AppShell : Shell
     {
         /// <summary>
-        /// Builds the flyout item template: icon in a narrow left column, title in a wide right
+        /// Builds the menu item template: icon in a narrow left column, title in a wide right
         /// column. The factory runs once per menu item, so each item gets its own grid.
         /// </summary>
         private DataTemplate CreateMenuItemTemplate()
