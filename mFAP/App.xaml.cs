@@ -95,7 +95,7 @@ namespace mFAP
         {
             // This value is returned when no CxSecUser lookup value exists, and also when the user
             // is not logged in or no page guid is given.
-            uint result = 65281u;
+            uint result = CxSec.SEC_RIGHT_SET_MODIFY;
             CxDatabase.DBLookup("1", "CxSecUser", "", out object curUserGuid);
             if (curUserGuid != null)
             {
@@ -108,7 +108,7 @@ namespace mFAP
 
         public static async Task<uint> AuthorizeAndAuthenticate(string pageGuid = "")
         {
-            uint secRight = 65281u;
+            uint secRight = CxSec.SEC_RIGHT_SET_MODIFY;
             if (!IsUserLoggedIn)
             {
                 // When the user is not logged in, the login is shown but the default right is

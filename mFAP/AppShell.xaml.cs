@@ -138,7 +138,7 @@ namespace mFAP
 
         private async void Device_Appearing(object sender, EventArgs e)
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("A9483095-6464-47E5-A0C7-8A6836E516FA"), 1u))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("A9483095-6464-47E5-A0C7-8A6836E516FA"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//cxSync/status/statusPage");
@@ -147,7 +147,7 @@ namespace mFAP
 
         private async void Settings_Appearing(object sender, EventArgs e)
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("205AF275-FF69-40AD-9C7D-4FD03AF7607B"), 1u))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("205AF275-FF69-40AD-9C7D-4FD03AF7607B"), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//cxSync/status/statusPage");

@@ -54,7 +54,7 @@ namespace mFAP.Views.Material
 				ScanBarcodeButton.Source = "barcodescan_24_white";
 			}
 
-			// When the user lacks bit 1 on this right, the alert is shown and the page navigates
+			// When the user lacks the read right, the alert is shown and the page navigates
 			// home. Execution still continues after that.
 			await Authenticate();
 
@@ -74,7 +74,7 @@ namespace mFAP.Views.Material
 
 		async Task Authenticate()
 		{
-			if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("F2E214BB-3BDF-4194-B9E8-025BE0B55A09"), 1u))
+			if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("F2E214BB-3BDF-4194-B9E8-025BE0B55A09"), CxSec.SEC_RIGHT_READ))
 			{
 				await DisplayAlert(Resx.AppResources.AppName, Resx.AppResources.NoAccessRightMessage, Resx.AppResources.OK);
 				await Shell.Current.GoToAsync("//home/homePage");
@@ -97,19 +97,19 @@ namespace mFAP.Views.Material
 
 			if (viewModel.ArticleViewModel.Guid != Guid.Empty)
 			{
-				// Adding needs bit 256 on the article-specific right and bit 512 on the user-group
-				// right. Entries under the rootContainerNotAssigned container can never be added.
-				if (CxSec.IsRight(security, 256u) && CxSec.IsRight(securityUserGroup, 512u) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+				// Adding needs write on the article-specific right and add on the user-group right.
+				// Entries under the rootContainerNotAssigned container can never be added.
+				if (CxSec.IsRight(security, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(securityUserGroup, CxSec.SEC_RIGHT_ADD) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
 				{
 					AddToolBarItem.IsEnabled = true;
 				}
 
-				// Bit 1 is enough to open an entry. Without write rights it opens read-only, shown
+				// Read is enough to open an entry. Without write rights it opens read-only, shown
 				// by the "read" icon.
-				if (JournalViewModelsListView.SelectedItem != null && CxSec.IsRight(security, 1u))
+				if (JournalViewModelsListView.SelectedItem != null && CxSec.IsRight(security, CxSec.SEC_RIGHT_READ))
 				{
 					EditToolBarItem.IsEnabled = true;
-					if (CxSec.IsRight(security, 256u) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+					if (CxSec.IsRight(security, CxSec.SEC_RIGHT_WRITE) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
 					{
 						EditToolBarItem.IconImageSource = "pencil";
 						displayMode = DisplayMode.Write;
@@ -118,8 +118,8 @@ namespace mFAP.Views.Material
 					{
 						EditToolBarItem.IconImageSource = "read";
 					}
-					// Deleting also needs bit 1024 on the user-group right.
-					if (CxSec.IsRight(security, 256u) && CxSec.IsRight(securityUserGroup, 1024u) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
+					// Deleting also needs delete on the user-group right.
+					if (CxSec.IsRight(security, CxSec.SEC_RIGHT_WRITE) && CxSec.IsRight(securityUserGroup, CxSec.SEC_RIGHT_DELETE) && viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
 					{
 						DeleteToolBarItem.IsEnabled = true;
 					}

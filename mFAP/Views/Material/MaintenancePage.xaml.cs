@@ -47,7 +47,7 @@ namespace mFAP.Views.Material
                 ScanBarcodeButton.Source = "barcodescan_24_white";
             }
 
-            // The right is checked on every appearance; without bit 1 the user is sent back to the
+            // The right is checked on every appearance; without read the user is sent back to the
             // home page.
             await Authenticate();
 
@@ -66,7 +66,7 @@ namespace mFAP.Views.Material
         {
             var rightError = await App.AuthorizeAndAuthenticate("475979CC-320B-4627-8464-C831710D87D9");
 
-            if (!CxSec.IsRight(rightError, 1u))
+            if (!CxSec.IsRight(rightError, CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
@@ -93,25 +93,25 @@ namespace mFAP.Views.Material
             if (CxLic.IsLicValid("WinFAP.Mobile.CxMaintenance") &&
                 viewModel.ArticleViewModel.Guid != Guid.Empty)
             {
-                // Adding needs bit 256 on the type right and bit 512 on the item-type right, and
+                // Adding needs write on the type right and add on the item-type right, and
                 // is never offered for the rootContainerNotAssigned item.
-                if (CxSec.IsRight(typeRight, 256u) &&
-                    CxSec.IsRight(articleTypeRight, 512u) &&
+                if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
+                    CxSec.IsRight(articleTypeRight, CxSec.SEC_RIGHT_ADD) &&
                     viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                 {
                     AddToolBarItem.IsEnabled = true;
                 }
 
-                // Edit is offered with only the view bit (1); whether the edit page opens writable
+                // Edit is offered with only the read right; whether the edit page opens writable
                 // or read-only is decided below through displayMode.
                 if (MaintenanceViewModelsListView.SelectedItem != null &&
-                    CxSec.IsRight(typeRight, 1u))
+                    CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_READ))
                 {
                     EditToolBarItem.IsEnabled = true;
 
-                    // Bit 256 without the unassigned item switches to write mode; otherwise the
+                    // Write without the unassigned item switches to write mode; otherwise the
                     // icon changes to read so the user sees the page will open read-only.
-                    if (CxSec.IsRight(typeRight, 256u) &&
+                    if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
                         viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                     {
                         EditToolBarItem.IconImageSource = App.IsDarkTheme ? "pencil_white" : "pencil";
@@ -122,9 +122,9 @@ namespace mFAP.Views.Material
                         EditToolBarItem.IconImageSource = App.IsDarkTheme ? "read_white" : "read";
                     }
 
-                    // Deleting needs bit 256 plus bit 1024 on the item-type right.
-                    if (CxSec.IsRight(typeRight, 256u) &&
-                        CxSec.IsRight(articleTypeRight, 1024u) &&
+                    // Deleting needs write plus delete on the item-type right.
+                    if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
+                        CxSec.IsRight(articleTypeRight, CxSec.SEC_RIGHT_DELETE) &&
                         viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                     {
                         DeleteToolBarItem.IsEnabled = true;

@@ -44,9 +44,9 @@ namespace mFAP.Views.Wartungsplan
         private async Task<bool> Authenticate()
         {
             var i = await App.AuthorizeAndAuthenticate("0BFB7829-74E3-47FD-A848-C357473696DD");
-            // Right number 1 is required for this page; any other result shows the no-access alert
-            // and navigates back to the home page.
-            if (!CxSec.IsRight(i, 1))
+            // The read right is required for this page; without it the no-access alert is shown
+            // and the page navigates back to the home page.
+            if (!CxSec.IsRight(i, CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
