@@ -286,7 +286,7 @@ namespace mFAP.Views.Common
 			{
 				// On Android the single-tap handler is called here directly, so that a double tap
 				// still selects the row before OK is checked.
-				if (Device.RuntimePlatform == "Android")
+				if (Device.RuntimePlatform == Device.Android)
 				{
 					ListViewItem_Tapped(sender, e);
 				}

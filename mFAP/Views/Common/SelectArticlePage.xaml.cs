@@ -180,7 +180,7 @@ namespace mFAP.Views.Common
 				ResultViewModel selectedViewModel = (ResultViewModel)((Grid)sender).BindingContext;
 				// On Android the single-tap handler is also run here, so the row gets selected and
 				// OK is enabled before the double tap navigates or confirms.
-				if (Device.RuntimePlatform == "Android")
+				if (Device.RuntimePlatform == Device.Android)
 					ListViewItem_Tapped(sender, e);
 				await ListViewItem_DoubleTapped(selectedViewModel, sender, e);
 			} catch (Exception ex) {

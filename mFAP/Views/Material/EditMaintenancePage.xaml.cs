@@ -259,7 +259,7 @@ namespace mFAP.Views.Material
             {
                 // On Android the single-tap handler is called here too, so the item is selected
                 // before the edit button state is checked below.
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                     ListViewItem_Tapped(sender, e);
 
                 // The button is only enabled after a tap in a mode other than Open, so a double

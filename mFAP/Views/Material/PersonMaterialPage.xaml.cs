@@ -272,7 +272,7 @@ namespace mFAP.Views.Material
             {
                 // On Android the single-tap toggle is run here as well, so selection and toolbar
                 // state are updated before Edit's enabled state is checked.
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     ListViewItem_Tapped(sender, e);
                 }
