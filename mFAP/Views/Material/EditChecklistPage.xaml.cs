@@ -18,7 +18,7 @@ namespace mFAP.Views.Material
         /// Awaits until the page completes the task: the edited result on OK, null on cancel or
         /// back.
         /// </summary>
-        public static async Task<EditChecklistPageResultViewModel> PushModalEditPersMaterialSpecificationPageAsync(Page parentPage, MaintenanceViewModel maintenanceViewModel, ViewModels.Wartungsplan.ChecklistViewModel checklistViewModel)
+        public static async Task<EditChecklistPageResultViewModel> PushModalEditChecklistPageAsync(Page parentPage, MaintenanceViewModel maintenanceViewModel, ViewModels.Wartungsplan.ChecklistViewModel checklistViewModel)
         {
             var taskCompletionSource = new TaskCompletionSource<EditChecklistPageResultViewModel>();
 

@@ -177,7 +177,7 @@ namespace mFAP.Views.Material
                 // an item is selected whenever the button is usable.
                 var item = (ViewModels.Wartungsplan.ChecklistViewModel)ChecklistsViewModelListView.SelectedItem;
 
-                var editChecklist = await EditChecklistPage.PushModalEditPersMaterialSpecificationPageAsync
+                var editChecklist = await EditChecklistPage.PushModalEditChecklistPageAsync
                         (this, viewModel.MaintenanceViewModel, item);
                 if (editChecklist != null)
                 {
