@@ -141,8 +141,8 @@ namespace mFAP.Views.Common
 		private async void NextButton_Clicked(object sender, EventArgs e)
 		{
 			try {
-				ResultViewModel selecteViewModel = (ResultViewModel)ResultViewModelListView.SelectedItem;
-				await ListViewItem_DoubleTapped(selecteViewModel, sender, e);
+				ResultViewModel selectedViewModel = (ResultViewModel)ResultViewModelListView.SelectedItem;
+				await ListViewItem_DoubleTapped(selectedViewModel, sender, e);
 			} catch (Exception ex) {
 				CxCommon.HandleError(this, ex);
 			}

@@ -167,9 +167,9 @@ namespace mFAP.Views.Material
 			{
 				// Selection is tracked through the background colour. Clearing the old highlight
 				// keeps only one row marked.
-				var oldSelectecItem = viewModel.JournalViewModels.Where(r => r.BackgroundColor == App.SelectedColor).FirstOrDefault();
-				if (oldSelectecItem != null)
-					oldSelectecItem.BackgroundColor = Color.Transparent;
+				var oldSelectedItem = viewModel.JournalViewModels.Where(r => r.BackgroundColor == App.SelectedColor).FirstOrDefault();
+				if (oldSelectedItem != null)
+					oldSelectedItem.BackgroundColor = Color.Transparent;
 				var selectedItem = (JournalViewModel)((Grid)sender).BindingContext;
 				if (selectedItem != null)
 					selectedItem.BackgroundColor = App.SelectedColor;
@@ -244,10 +244,10 @@ namespace mFAP.Views.Material
 
 		async void ScanBarcodeButton_Clicked(object sender, EventArgs e)
 		{
-			var isbn = await Camera.ReadBarcode(this, null, null, null);
-			if (!string.IsNullOrEmpty(isbn))
+			var barcode = await Camera.ReadBarcode(this, null, null, null);
+			if (!string.IsNullOrEmpty(barcode))
 			{
-				viewModel.SearchValue = isbn;
+				viewModel.SearchValue = barcode;
 				await Search();
 			}
 		}

@@ -43,10 +43,10 @@ namespace mFAP.Views.Wartungsplan
 
         private async Task<bool> Authenticate()
         {
-            var i = await App.AuthorizeAndAuthenticate("0BFB7829-74E3-47FD-A848-C357473696DD");
+            var right = await App.AuthorizeAndAuthenticate("0BFB7829-74E3-47FD-A848-C357473696DD");
             // The read right is required for this page; without it the no-access alert is shown
             // and the page navigates back to the home page.
-            if (!CxSec.IsRight(i, CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(right, CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
@@ -95,11 +95,11 @@ namespace mFAP.Views.Wartungsplan
 
         private async void ScanBarcodeButton_Clicked(object sender, EventArgs e)
         {
-            var i = await Camera.ReadBarcode(this);
+            var barcode = await Camera.ReadBarcode(this);
             // An empty result means the scan produced no value, so no search is started.
-            if (!String.IsNullOrEmpty(i))
+            if (!String.IsNullOrEmpty(barcode))
             {
-                viewModel.SearchValue = i;
+                viewModel.SearchValue = barcode;
                 await Search();
             }
         }
