@@ -55,10 +55,10 @@ namespace mFAP.Views.Material
         {
             // Read access is granted if either of the two rights covers the article's mandant; the
             // two results are OR-ed bit by bit before testing.
-            UInt32 rightRead = App.GetRight(new Guid("86B981FF-AC3F-4C00-8460-F1A7538FFDE7"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid) | App.GetRight(new Guid("53772D48-FC0C-4AB2-B6A0-D5CFC7A94B85"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
+            UInt32 articleRight = App.GetRight(new Guid("86B981FF-AC3F-4C00-8460-F1A7538FFDE7"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid) | App.GetRight(new Guid("53772D48-FC0C-4AB2-B6A0-D5CFC7A94B85"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
 
             // Read and write are both taken from the combined mask.
-            if (CxSec.IsRight(rightRead, CxSec.SEC_RIGHT_READ) == false)
+            if (CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_READ) == false)
             {
                 await DisplayAlert(Resx.AppResources.AppName, Resx.AppResources.NoAccessRightMessage, Resx.AppResources.OK);
                 // Navigation away does not return early, so the edit button state below is still
@@ -70,7 +70,7 @@ namespace mFAP.Views.Material
             EditToolBarItem.IsEnabled = false;
             // The editor stays disabled while no article is selected (empty Guid) or the selection
             // is the not-assigned root container.
-            if (viewModel.ArticleViewModel.Guid != Guid.Empty && viewModel.ArticleViewModel.Guid != Classes.Defines.rootContainerNotAssigned && CxSec.IsRight(rightRead, CxSec.SEC_RIGHT_WRITE) == true) EditToolBarItem.IsEnabled = true;
+            if (viewModel.ArticleViewModel.Guid != Guid.Empty && viewModel.ArticleViewModel.Guid != Classes.Defines.rootContainerNotAssigned && CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_WRITE) == true) EditToolBarItem.IsEnabled = true;
         }
 
         private async void SearchEntry_Completed(object sender, EventArgs e)

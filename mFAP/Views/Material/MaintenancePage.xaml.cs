@@ -64,9 +64,9 @@ namespace mFAP.Views.Material
 
         async Task Authenticate()
         {
-            var rightError = await App.AuthorizeAndAuthenticate("475979CC-320B-4627-8464-C831710D87D9");
+            var right = await App.AuthorizeAndAuthenticate("475979CC-320B-4627-8464-C831710D87D9");
 
-            if (!CxSec.IsRight(rightError, CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(right, CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
@@ -79,8 +79,8 @@ namespace mFAP.Views.Material
         /// </summary>
         void ApplySecurity()
         {
-            uint typeRight = App.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
-            uint articleTypeRight = CxSec.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"));
+            uint articleRight = App.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
+            uint userGroupRight = CxSec.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"));
 
             AddToolBarItem.IsEnabled = false;
             EditToolBarItem.IsEnabled = false;
@@ -93,10 +93,10 @@ namespace mFAP.Views.Material
             if (CxLic.IsLicValid("WinFAP.Mobile.CxMaintenance") &&
                 viewModel.ArticleViewModel.Guid != Guid.Empty)
             {
-                // Adding needs write on the type right and add on the item-type right, and
+                // Adding needs write on the article right and add on the user-group right, and
                 // is never offered for the rootContainerNotAssigned item.
-                if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
-                    CxSec.IsRight(articleTypeRight, CxSec.SEC_RIGHT_ADD) &&
+                if (CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_WRITE) &&
+                    CxSec.IsRight(userGroupRight, CxSec.SEC_RIGHT_ADD) &&
                     viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                 {
                     AddToolBarItem.IsEnabled = true;
@@ -105,13 +105,13 @@ namespace mFAP.Views.Material
                 // Edit is offered with only the read right; whether the edit page opens writable
                 // or read-only is decided below through displayMode.
                 if (MaintenanceViewModelsListView.SelectedItem != null &&
-                    CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_READ))
+                    CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_READ))
                 {
                     EditToolBarItem.IsEnabled = true;
 
                     // Write without the unassigned item switches to write mode; otherwise the
                     // icon changes to read so the user sees the page will open read-only.
-                    if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
+                    if (CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_WRITE) &&
                         viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                     {
                         EditToolBarItem.IconImageSource = App.IsDarkTheme ? "pencil_white" : "pencil";
@@ -122,9 +122,9 @@ namespace mFAP.Views.Material
                         EditToolBarItem.IconImageSource = App.IsDarkTheme ? "read_white" : "read";
                     }
 
-                    // Deleting needs write plus delete on the item-type right.
-                    if (CxSec.IsRight(typeRight, CxSec.SEC_RIGHT_WRITE) &&
-                        CxSec.IsRight(articleTypeRight, CxSec.SEC_RIGHT_DELETE) &&
+                    // Deleting needs write on the article right plus delete on the user-group right.
+                    if (CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_WRITE) &&
+                        CxSec.IsRight(userGroupRight, CxSec.SEC_RIGHT_DELETE) &&
                         viewModel.ArticleViewModel.Guid != Defines.rootContainerNotAssigned)
                     {
                         DeleteToolBarItem.IsEnabled = true;
