@@ -23,24 +23,24 @@ namespace mFAP
         protected void CreateCheckTimer()
         {
             handleCheckTimer = true;
-            var _firstCheck = TimeSpan.FromSeconds(60);
-            var _createCheck = TimeSpan.FromSeconds(600);
+            var firstCheck = TimeSpan.FromSeconds(60);
+            var checkInterval = TimeSpan.FromSeconds(600);
             // Disposing any previous timer before creating a new one keeps a repeated call from
             // leaving two timers firing.
-            if (newCheckTimer != null)
+            if (checkTimer != null)
             {
-                newCheckTimer.Dispose();
-                newCheckTimer = null;
+                checkTimer.Dispose();
+                checkTimer = null;
             }
-            if (newCheckTimer == null)
+            if (checkTimer == null)
             {
                 // First check after 60 seconds, then every 600 seconds. The callback runs on a
                 // thread-pool thread, so anything touching UI has to be marshalled to the main
                 // thread.
-                newCheckTimer = new Timer((e) =>
+                checkTimer = new Timer((e) =>
                 {
                     OnCheckTimer();
-                }, null, _firstCheck, _createCheck);
+                }, null, firstCheck, checkInterval);
             }
         }
 
@@ -344,7 +344,7 @@ namespace mFAP
         public static readonly string mFAPDBName = "mFAP";
 
         private static bool handleCheckTimer = false;
-        private static Timer newCheckTimer = null;
+        private static Timer checkTimer = null;
 
         public static bool IsDarkTheme => Application.Current.RequestedTheme == OSAppTheme.Dark;
 
