@@ -219,8 +219,7 @@ namespace mFAP
             // InitializeSync returning true is the only path that runs schema upgrade and demo
             // data; sync is started either way, so StartSync must tolerate a database that was not
             // updated here.
-            var b = CxSync.GetCxSync().InitializeSync();
-            if (b)
+            if (CxSync.GetCxSync().InitializeSync())
             {
                 UpdateDB();
                 FillDemoModeData();
