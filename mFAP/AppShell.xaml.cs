@@ -14,7 +14,7 @@ namespace mFAP
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
-        static Shell instance { get; set; }
+        static AppShell instance { get; set; }
 
         static FlyoutItem personFlyoutItemStatic { get; set; }
         static FlyoutItem materialFlyoutItemStatic { get; set; }
@@ -110,7 +110,7 @@ namespace mFAP
             }
 
             instance.Items.Remove(loginOrLogoutItemStatic);
-            ((AppShell)instance).AddLoginOrLogoutButton();
+            instance.AddLoginOrLogoutButton();
         }
 
         public async void OpenHelpAsync()
