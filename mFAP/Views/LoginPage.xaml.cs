@@ -37,9 +37,8 @@ namespace mFAP.Views
 
 		async void Login_Button_Clicked(object sender, EventArgs e)
 		{
-			string tmpToken;
-			// Only the result is used; the token from the out parameter is discarded.
-			var result = CxSec.CheckLogin(viewModel.Username, viewModel.Password, out tmpToken);
+			// Only the result is used; the user id from the out parameter is discarded.
+			var result = CxSec.CheckLogin(viewModel.Username, viewModel.Password, out _);
 
 			switch (result)
 			{
