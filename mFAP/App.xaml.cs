@@ -125,34 +125,34 @@ namespace mFAP
 
         public static uint GetRight(Guid entity, Guid instance)
         {
-            uint myRes = 0;
+            uint right = 0;
             // An empty instance guid, or a context where data rights are not used, falls back to a
             // grant of every lower 24 bits.
             if (UseSecDataRight() && instance != Guid.Empty)
             {
-                myRes = CxSec.GetRight(entity, instance.ToString());
+                right = CxSec.GetRight(entity, instance.ToString());
             }
             else
             {
-                myRes = 16777215u;
+                right = 16777215u;
             }
-            return myRes;
+            return right;
         }
 
         public static uint GetRight(Guid function, Guid entity, Guid instance)
         {
-            uint myRes = 0;
+            uint right = 0;
             if (UseSecDataRight() && instance != Guid.Empty)
             {
-                myRes = CxSec.GetRight(function, entity, instance.ToString());
+                right = CxSec.GetRight(function, entity, instance.ToString());
             }
             else
             {
                 // Without per-instance checking, only the function right counts and the entity is
                 // ignored.
-                myRes = CxSec.GetRight(function);
+                right = CxSec.GetRight(function);
             }
-            return myRes;
+            return right;
         }
 
         public static bool IsLoginPageOpen
@@ -187,8 +187,8 @@ namespace mFAP
             get
             {
                 VersionTracking.Track();
-                string myRes = VersionTracking.CurrentVersion;
-                return $"V{myRes.Substring(0, myRes.IndexOf('.', myRes.IndexOf('.')+1))}";
+                string version = VersionTracking.CurrentVersion;
+                return $"V{version.Substring(0, version.IndexOf('.', version.IndexOf('.')+1))}";
             }
         }
 
