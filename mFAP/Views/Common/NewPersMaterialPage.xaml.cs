@@ -158,17 +158,17 @@ namespace mFAP.Views.Common
             // added.
             Guid guid = Guid.Empty;
 
-            SearchForType search4 = SearchForType.None;
+            SearchForType searchForType = SearchForType.None;
 
             // The enterprise edition can also issue to mandants, so both types are searched for
             // recipients.
             if (App.IsEnterpriseEdition)
             {
-                search4 = SearchForType.Person | SearchForType.Mandant;
+                searchForType = SearchForType.Person | SearchForType.Mandant;
             }
             else
             {
-                search4 = SearchForType.Person;
+                searchForType = SearchForType.Person;
             }
 
             if (string.IsNullOrEmpty(viewModel.SearchValue))
@@ -189,7 +189,7 @@ namespace mFAP.Views.Common
                         return;
                     }
 
-                    guid = await SelectPersonPage.PushModalSelectPersonPageAsync(this, search4, false);
+                    guid = await SelectPersonPage.PushModalSelectPersonPageAsync(this, searchForType, false);
                 }
             }
             else
@@ -202,7 +202,7 @@ namespace mFAP.Views.Common
                 {
                     // When searching for articles, the search is limited to articles flagged as
                     // available for personal material.
-                    search4 = SearchForType.Artikel;
+                    searchForType = SearchForType.Artikel;
                     where = "fPersMaterialAvailable=1 ";
                 }
                 else if (viewModel.ResultViewModel.SearchForType == SearchForType.Artikel && viewModel.MaterialViewModels.Count > 0 && !viewModel.ResultViewModel.Countable)
@@ -212,7 +212,7 @@ namespace mFAP.Views.Common
                     return;
                 }
 
-                guid = await SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, search4, where, false);
+                guid = await SearchPage.PushModalSearchPageAsync(this, viewModel.SearchValue, searchForType, where, false);
             }
 
             if (guid != Guid.Empty)
