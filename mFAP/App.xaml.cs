@@ -23,24 +23,24 @@ namespace mFAP
         protected void CreateCheckTimer()
         {
             handleCheckTimer = true;
-            var _firstCheck = TimeSpan.FromSeconds(60);
-            var _createCheck = TimeSpan.FromSeconds(600);
+            var firstCheck = TimeSpan.FromSeconds(60);
+            var checkInterval = TimeSpan.FromSeconds(600);
             // Disposing any previous timer before creating a new one keeps a repeated call from
             // leaving two timers firing.
-            if (newCheckTimer != null)
+            if (checkTimer != null)
             {
-                newCheckTimer.Dispose();
-                newCheckTimer = null;
+                checkTimer.Dispose();
+                checkTimer = null;
             }
-            if (newCheckTimer == null)
+            if (checkTimer == null)
             {
                 // First check after 60 seconds, then every 600 seconds. The callback runs on a
                 // thread-pool thread, so anything touching UI has to be marshalled to the main
                 // thread.
-                newCheckTimer = new Timer((e) =>
+                checkTimer = new Timer((e) =>
                 {
                     OnCheckTimer();
-                }, null, _firstCheck, _createCheck);
+                }, null, firstCheck, checkInterval);
             }
         }
 
@@ -95,7 +95,7 @@ namespace mFAP
         {
             // This value is returned when no CxSecUser lookup value exists, and also when the user
             // is not logged in or no page guid is given.
-            uint result = 65281u;
+            uint result = CxSec.SEC_RIGHT_SET_MODIFY;
             CxDatabase.DBLookup("1", "CxSecUser", "", out object curUserGuid);
             if (curUserGuid != null)
             {
@@ -108,7 +108,7 @@ namespace mFAP
 
         public static async Task<uint> AuthorizeAndAuthenticate(string pageGuid = "")
         {
-            uint secRight = 65281u;
+            uint secRight = CxSec.SEC_RIGHT_SET_MODIFY;
             if (!IsUserLoggedIn)
             {
                 // When the user is not logged in, the login is shown but the default right is
@@ -125,34 +125,34 @@ namespace mFAP
 
         public static uint GetRight(Guid entity, Guid instance)
         {
-            uint myRes = 0;
+            uint right = 0;
             // An empty instance guid, or a context where data rights are not used, falls back to a
             // grant of every lower 24 bits.
             if (UseSecDataRight() && instance != Guid.Empty)
             {
-                myRes = CxSec.GetRight(entity, instance.ToString());
+                right = CxSec.GetRight(entity, instance.ToString());
             }
             else
             {
-                myRes = 16777215u;
+                right = 16777215u;
             }
-            return myRes;
+            return right;
         }
 
         public static uint GetRight(Guid function, Guid entity, Guid instance)
         {
-            uint myRes = 0;
+            uint right = 0;
             if (UseSecDataRight() && instance != Guid.Empty)
             {
-                myRes = CxSec.GetRight(function, entity, instance.ToString());
+                right = CxSec.GetRight(function, entity, instance.ToString());
             }
             else
             {
                 // Without per-instance checking, only the function right counts and the entity is
                 // ignored.
-                myRes = CxSec.GetRight(function);
+                right = CxSec.GetRight(function);
             }
-            return myRes;
+            return right;
         }
 
         public static bool IsLoginPageOpen
@@ -187,8 +187,8 @@ namespace mFAP
             get
             {
                 VersionTracking.Track();
-                string myRes = VersionTracking.CurrentVersion;
-                return $"V{myRes.Substring(0, myRes.IndexOf('.', myRes.IndexOf('.')+1))}";
+                string version = VersionTracking.CurrentVersion;
+                return $"V{version.Substring(0, version.IndexOf('.', version.IndexOf('.')+1))}";
             }
         }
 
@@ -219,8 +219,7 @@ namespace mFAP
             // InitializeSync returning true is the only path that runs schema upgrade and demo
             // data; sync is started either way, so StartSync must tolerate a database that was not
             // updated here.
-            var b = CxSync.GetCxSync().InitializeSync();
-            if (b)
+            if (CxSync.GetCxSync().InitializeSync())
             {
                 UpdateDB();
                 FillDemoModeData();
@@ -344,7 +343,7 @@ namespace mFAP
         public static readonly string mFAPDBName = "mFAP";
 
         private static bool handleCheckTimer = false;
-        private static Timer newCheckTimer = null;
+        private static Timer checkTimer = null;
 
         public static bool IsDarkTheme => Application.Current.RequestedTheme == OSAppTheme.Dark;
 

@@ -141,8 +141,8 @@ namespace mFAP.Views.Common
 		private async void NextButton_Clicked(object sender, EventArgs e)
 		{
 			try {
-				ResultViewModel selecteViewModel = (ResultViewModel)ResultViewModelListView.SelectedItem;
-				await ListViewItem_DoubleTapped(selecteViewModel, sender, e);
+				ResultViewModel selectedViewModel = (ResultViewModel)ResultViewModelListView.SelectedItem;
+				await ListViewItem_DoubleTapped(selectedViewModel, sender, e);
 			} catch (Exception ex) {
 				CxCommon.HandleError(this, ex);
 			}
@@ -180,7 +180,7 @@ namespace mFAP.Views.Common
 				ResultViewModel selectedViewModel = (ResultViewModel)((Grid)sender).BindingContext;
 				// On Android the single-tap handler is also run here, so the row gets selected and
 				// OK is enabled before the double tap navigates or confirms.
-				if (Device.RuntimePlatform == "Android")
+				if (Device.RuntimePlatform == Device.Android)
 					ListViewItem_Tapped(sender, e);
 				await ListViewItem_DoubleTapped(selectedViewModel, sender, e);
 			} catch (Exception ex) {
