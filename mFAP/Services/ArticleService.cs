@@ -7,6 +7,8 @@ using Microsoft.Data.Sqlite;
 
 using ObvaZo.Mobile.CxPool;
 
+using WinFAPNames;
+
 using Xamarin.Forms;
 
 using mFAP.Models;
@@ -313,7 +315,7 @@ namespace mFAP.Services
 				sql += string.Format("(SELECT a.guid AS guid, l.guid AS guidLink, 0, '4_{0}_' || guidMandant\r\n" +
 									 "\t\t\t\t\t\t\t\t\t\tFROM syncArtikel a\r\n" +
 									 "\t\t\t\t\t\t\t\t\t\t\tJOIN syncArtikellink l ON a.guid = l.guidArtikel\r\n" +
-									 "\t\t\t\t\t\t\t\t\t\tWHERE (l.guidParent = '{1}') ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", parentArticle.Guid);
+									 "\t\t\t\t\t\t\t\t\t\tWHERE (l.guidParent = '{1}') ", Security.SEC_DATEN_MANDANT_ARTIKEL, parentArticle.Guid);
 
 				if (articleType == 1) // => Issue
 				{
@@ -335,7 +337,7 @@ namespace mFAP.Services
 					// rights survive this join, so items of other clients silently drop out of the
 					// list when data rights are in use.
 					sql += string.Format("JOIN syncCxSec sec ON '4_{0}_' || a.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
-										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", QuoteLiteral(CxSec.GetActiveUser()));
+										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", Security.SEC_DATEN_MANDANT_ARTIKEL, QuoteLiteral(CxSec.GetActiveUser()));
 				}
 
 				sql += "ORDER BY a.strArtikel";
@@ -433,7 +435,7 @@ namespace mFAP.Services
 				if (App.UseSecDataRight())
 				{
 					sql += string.Format("JOIN syncCxSec sec ON '4_{0}_' || a.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
-										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", QuoteLiteral(CxSec.GetActiveUser()));
+										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", Security.SEC_DATEN_MANDANT_ARTIKEL, QuoteLiteral(CxSec.GetActiveUser()));
 				}
 
 				// articleWhere is inserted as raw SQL and must be a complete condition, since the

@@ -7,6 +7,7 @@ using ObvaZo.Mobile.CxPool;
 using mFAP.Models;
 using Microsoft.Data.Sqlite;
 using mFAP.Resx;
+using WinFAPNames;
 
 namespace mFAP.Services
 {
@@ -31,7 +32,7 @@ namespace mFAP.Services
                     // With data rights on, only plans whose client key combined with the prefix
                     // carries bit 0x1 for the active user are listed.
                     if (App.UseSecDataRight())
-                        sql += $"JOIN syncCxSec sec ON '4_F7400FAA-8FD2-465B-90A4-5057C3210B2A_' || wp.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\n" +
+                        sql += $"JOIN syncCxSec sec ON '4_{Security.SEC_DATEN_MANDANT_WARTUNGSPLAN}_' || wp.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\n" +
                                             $"\t\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{CxSec.GetActiveUser()?.Replace("'", "''")}' ";
                     if (!string.IsNullOrEmpty(searchValue))
                     {

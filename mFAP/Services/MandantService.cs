@@ -4,6 +4,7 @@ using mFAP.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using WinFAPNames;
 
 namespace mFAP.Services
 {
@@ -134,7 +135,7 @@ namespace mFAP.Services
                 {
                     // Persons are filtered by the right on their client, using the key prefix plus
                     // p.guidMandant and the same bit 0x1 on the signed-in user.
-                    sql += $"JOIN syncCxSec sec ON '4_{"B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC"}_' || p.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
+                    sql += $"JOIN syncCxSec sec ON '4_{Security.SEC_DATEN_MANDANT_PERSON}_' || p.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
                            $"\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{EscapeSql(CxSec.GetActiveUser())}' ";
                 }
 

@@ -8,6 +8,7 @@ using CxDBCommand = ObvaZo.Mobile.CxPool.CxDBCommand;
 using CxDataReader = ObvaZo.Mobile.CxPool.CxDataReader;
 using CxSec = ObvaZo.Mobile.CxPool.CxSec;
 using mFAP.Models;
+using WinFAPNames;
 
 namespace mFAP.Services
 {
@@ -143,7 +144,7 @@ namespace mFAP.Services
                     // set.
                     statement += string.Format(@"JOIN syncCxSec sec ON '4_{0}_' || p.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1
 											JOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ",
-                                                            "B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC", (CxSec.GetActiveUser() ?? string.Empty).Replace("'", "''"));
+                                                            Security.SEC_DATEN_MANDANT_PERSON, (CxSec.GetActiveUser() ?? string.Empty).Replace("'", "''"));
                 }
 
                 if (!string.IsNullOrEmpty(searchValue))
