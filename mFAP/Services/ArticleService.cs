@@ -599,7 +599,7 @@ namespace mFAP.Services
 											"\t\t\t\t\t\t\tVALUES\t(@guid, @strArtikelNr, @strSerienNr, @strIdentifikation, @strStandort, @strSpecs, @dblWeight, @strDimension, @lStatus, \r\n" +
 														"\t\t\t\t\t\t\t\t\t\t{0}, @strChange, {1},   '')",
 														CxDatabase.SqliteDatetime(article.Retirement),
-														"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')");
+														CxDatabase.SQL_DATETIME_NOW);
 
 						cmd.Parameters.AddWithValue("@guid", article.Guid);
 

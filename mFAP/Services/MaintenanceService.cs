@@ -359,7 +359,7 @@ namespace mFAP.Services
 										(guid, guidArtikel, guidWartungsplan, guidErfassungContact, guidVerantwContact, strBezeichnung, strBemerkung, 
 										curKosten, dblArbeitszeit, dtAktion, lStatus, dtTimestamp, strCxSyncPartner)
 									VALUES	(@guid, @guidArtikel, @guidWartungsplan, @guidErfassungContact, @guidVerantwContact, @strBezeichnung, @strBemerkung,        
-										@curKosten, @dblArbeitszeit, {CxDatabase.SqliteDatetime(maintenance.Date)},   @lStatus, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"}, '')";
+										@curKosten, @dblArbeitszeit, {CxDatabase.SqliteDatetime(maintenance.Date)},   @lStatus, {CxDatabase.SQL_DATETIME_NOW}, '')";
 
 				cmd.Parameters.AddWithValue("@guid", maintenance.Guid);
 				cmd.Parameters.AddWithValue("@guidArtikel", maintenance.ArticleGuid);
@@ -417,7 +417,7 @@ namespace mFAP.Services
 					cmd.CommandText = $@"INSERT INTO syncChecklisteResponseChanged 
 											(guid, guidCheckliste, guidWartungsjournal, strBezeichnung, strBemerkung, strText, lStatus, lOrder, dtTimestamp, strCxSyncPartner)
 										VALUES	
-											(@guid, @guidCheckliste, @guidWartungsjournal, @strBezeichnung, @strBemerkung, @strText, @lStatus, @lOrder, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"}, '')";
+											(@guid, @guidCheckliste, @guidWartungsjournal, @strBezeichnung, @strBemerkung, @strText, @lStatus, @lOrder, {CxDatabase.SQL_DATETIME_NOW}, '')";
 
 					cmd.Parameters.AddWithValue("@guid", checklist.ResponseGuid);
 					cmd.Parameters.AddWithValue("@guidCheckliste", checklist.Guid);
@@ -455,7 +455,7 @@ namespace mFAP.Services
 				cmd.CommandText = $@"INSERT INTO syncWartungsjournalChanged 
 											(guid, guidArtikel, guidWartungsplan, guidErfassungContact, strBezeichnung, strBemerkung, curKosten, dblArbeitszeit, lStatus, dtAktion, dtTimestamp, strCxSyncPartner)
 										VALUES
-											(@guid, @guidEmpty, @guidEmpty,			@guidEmpty,			'doDelete',		'',           0.0,       0.0,            0,       {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},		{"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+											(@guid, @guidEmpty, @guidEmpty,			@guidEmpty,			'doDelete',		'',           0.0,       0.0,            0,       {CxDatabase.SQL_DATETIME_NOW},		{CxDatabase.SQL_DATETIME_NOW},   '')";
 
 				cmd.Parameters.AddWithValue("@guid", guid);
 				cmd.Parameters.AddWithValue("@guidEmpty", Guid.Empty);

@@ -524,7 +524,7 @@ namespace mFAP.Services
 										specsCommand.CommandType = System.Data.CommandType.Text;
 										specsCommand.CommandText = $@"INSERT INTO syncArtikelChanged 
 															(guid,strArtikelNr,strSerienNr,strIdentifikation,strStandort, strSpecs,dblWeight,strDimension, lStatus, dtAusmusterung, strChange, dtTimestamp, strCxSyncPartner)
-														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '' 
+														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {CxDatabase.SQL_DATETIME_NOW},   '' 
 														FROM syncArtikel
 														WHERE guid = '{guidArtikel}'";
 										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, 1024));
@@ -540,7 +540,7 @@ namespace mFAP.Services
 								dBCommand.CommandText = $@"INSERT INTO syncPersonArtikelChanged 
 															(guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
 															VALUES	
-															(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1899-12-30 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+															(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {CxDatabase.SQL_DATETIME_NONE}, @strBemerkung, @strSpecs, @curErtrag, {CxDatabase.SQL_DATETIME_NOW},   '')";
 
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
@@ -559,7 +559,7 @@ namespace mFAP.Services
 								dBCommand.CommandText = $@"INSERT INTO syncMandantArtikelChanged 
 															(guid, guidMandant, guidArtikel, dblAnzahl,dblToPerson, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
 															VALUES	
-(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {"STRFTIME('%Y-%m-%d %H:%M:%f', '1899-12-30 00:00:00.000')"}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(newPersMaterialPageViewModel.DateOfIssue)}, {CxDatabase.SQL_DATETIME_NONE}, @strBemerkung, @strSpecs, @curErtrag, {CxDatabase.SQL_DATETIME_NOW},   '')";
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
 								dBCommand.Parameters.AddWithValue("@guidArtikel", guidArtikel);
@@ -633,7 +633,7 @@ namespace mFAP.Services
 										specsCommand.CommandType = System.Data.CommandType.Text;
 										specsCommand.CommandText = $@"INSERT INTO syncArtikelChanged 
 															(guid,strArtikelNr,strSerienNr,strIdentifikation,strStandort, strSpecs,dblWeight,strDimension, lStatus, dtAusmusterung, strChange, dtTimestamp, strCxSyncPartner)
-														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '' 
+														SELECT guid, strArtikelNr,strSerienNr,strIdentifikation,strStandort, @strSpecs,		dblWeight,strDimension, lStatus, dtAusmusterung, '{strChange}',     {CxDatabase.SQL_DATETIME_NOW},   '' 
 														FROM syncArtikel
 														WHERE guid = '{guidArtikel}' ";
 										specsCommand.Parameters.AddWithValue("@strSpecs", CxDatabase.PSQL(!string.IsNullOrEmpty(materialViewModel.Specification) ? materialViewModel.Specification : string.Empty, 1024));
@@ -670,7 +670,7 @@ namespace mFAP.Services
 							{
 								dBCommand.CommandText = $@"INSERT INTO syncPersonArtikelChanged 
 															(guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
-									VALUES	(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(dateOfIssue)}, {CxDatabase.SqliteDatetime(dateOfReturn)}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+									VALUES	(@guid, @guidPerson, @guidArtikel, @dblAnzahl, {CxDatabase.SqliteDatetime(dateOfIssue)}, {CxDatabase.SqliteDatetime(dateOfReturn)}, @strBemerkung, @strSpecs, @curErtrag, {CxDatabase.SQL_DATETIME_NOW},   '')";
 
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
@@ -684,7 +684,7 @@ namespace mFAP.Services
 							{
 								dBCommand.CommandText = $@"INSERT INTO syncMandantArtikelChanged 
 															(guid, guidMandant, guidArtikel, dblAnzahl,dblToPerson, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner) 
-									VALUES	(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(dateOfIssue)}, {CxDatabase.SqliteDatetime(dateOfReturn)}, @strBemerkung, @strSpecs, @curErtrag, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+									VALUES	(@guid, @guidPerson, @guidArtikel, @dblAnzahl, @dblToPerson, {CxDatabase.SqliteDatetime(dateOfIssue)}, {CxDatabase.SqliteDatetime(dateOfReturn)}, @strBemerkung, @strSpecs, @curErtrag, {CxDatabase.SQL_DATETIME_NOW},   '')";
 								dBCommand.Parameters.AddWithValue("@guid", materialViewModel.Guid);
 								dBCommand.Parameters.AddWithValue("@guidPerson", guidPerson);
 								dBCommand.Parameters.AddWithValue("@guidArtikel", guidArtikel);
@@ -819,7 +819,7 @@ namespace mFAP.Services
 						dBCommand.CommandText = $@"INSERT INTO syncMandantArtikelChanged 
 														(guid, guidMandant, guidArtikel, dblAnzahl, dblToPerson, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner)
 														VALUES	
-																(@guid, @guidEmpty, @guidEmpty,0.0,   0.0,         {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},		{"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},		'doDelete',		'',       0.0,       {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+																(@guid, @guidEmpty, @guidEmpty,0.0,   0.0,         {CxDatabase.SQL_DATETIME_NOW},		{CxDatabase.SQL_DATETIME_NOW},		'doDelete',		'',       0.0,       {CxDatabase.SQL_DATETIME_NOW},   '')";
 
 						dBCommand.Parameters.AddWithValue("@guid", guid);
 						dBCommand.Parameters.AddWithValue("@guidEmpty", Guid.Empty);
@@ -853,7 +853,7 @@ namespace mFAP.Services
 						dBCommand.CommandText = $@"INSERT INTO syncPersonArtikelChanged 
 															(guid, guidPerson, guidArtikel, dblAnzahl, dtAusgabe, dtRueckgabe, strBemerkung, strSpecs, curErtrag, dtTimestamp, strCxSyncPartner)
 															VALUES	
-																(@guid, @guidEmpty, @guidEmpty, 0.0,       {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},			{"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},		'doDelete',   '',       0.0,      {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},			'')";
+																(@guid, @guidEmpty, @guidEmpty, 0.0,       {CxDatabase.SQL_DATETIME_NOW},			{CxDatabase.SQL_DATETIME_NOW},		'doDelete',   '',       0.0,      {CxDatabase.SQL_DATETIME_NOW},			'')";
 
 						dBCommand.Parameters.AddWithValue("@guid", guid);
 						dBCommand.Parameters.AddWithValue("@guidEmpty", Guid.Empty);
