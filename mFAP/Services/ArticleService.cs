@@ -274,7 +274,7 @@ namespace mFAP.Services
 							StatusChangedIsNull = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")),
 							Status = (ArticleStatus)(reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetInt("lStatus") : reader.GetInt("lStatusChanged")),
 							StatusNumber = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetInt("lStatus") : reader.GetInt("lStatusChanged"),
-							WithRetirement = !reader.GetBool("fCountable") && reader.GetInt("lArtikeltypID") != 3 && reader.GetInt("lArtikeltypID") != 6,
+							WithRetirement = !reader.GetBool("fCountable") && (ArticleType)reader.GetInt("lArtikeltypID") != ArticleType.Container && (ArticleType)reader.GetInt("lArtikeltypID") != ArticleType.Haus,
 							Acquisition = reader.GetDateTime("dtInbetriebnahme"),
 							Retirement = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetDateTime("dtAusmusterung") : reader.GetDateTime("dtAusmusterungChanged"),
 							Lifespan = reader.GetDouble("dblLebensdauer"),

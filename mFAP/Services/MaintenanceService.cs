@@ -69,8 +69,8 @@ namespace mFAP.Services
 						Description = reader.GetString("strBezeichnung"),
 						MaintenanceStatus = (MaintenanceStatus)reader.GetInt("lStatus"),
 						Status = GetWartungsjournalStatusBezeichnung((MaintenanceStatus)reader.GetInt("lStatus")),
-						Date = reader.GetInt("lStatus") == 2 ? DateTime.Now : reader.GetDateTime("dtAktion"), // current date time = started
-						RegisteredBy = reader.GetInt("lStatus") == 2 ? reader.GetString("UserContact") : reader.GetString("ErfassungContact"),
+						Date = (MaintenanceStatus)reader.GetInt("lStatus") == MaintenanceStatus.Generated ? DateTime.Now : reader.GetDateTime("dtAktion"), // current date time = started
+						RegisteredBy = (MaintenanceStatus)reader.GetInt("lStatus") == MaintenanceStatus.Generated ? reader.GetString("UserContact") : reader.GetString("ErfassungContact"),
 						Responsible = !reader.IsDBNull(reader.GetOrdinal("VerantwContact")) ? reader.GetString("VerantwContact") : AppResources.NoResponsible,
 						ResponsibleGuid = reader.GetGuid("guidVerantwContact"),
 						Maintenanceplan = new Maintenanceplan

@@ -343,9 +343,9 @@ namespace mFAP.ViewModels.Common
                 {
                     list.Add(GetAcquisition(article));
 
-                    // A retirement date is shown only once the status has been changed and its
-                    // number is 9 or above.
-                    if (!article.StatusChangedIsNull && article.StatusNumber >= 9)
+                    // A retirement date is shown only once the status has been changed to Inaktiv
+                    // or a later one.
+                    if (!article.StatusChangedIsNull && article.StatusNumber >= (int)ArticleStatus.Inaktiv)
                         list.Add(GetRetirement(article));
 
                     list.Add(GetLifespan(article));

@@ -119,18 +119,18 @@ namespace mFAP.ViewModels.Material
             // Each Value is cast straight to ArticleStatus when saving, e.g. index 10 gives Value
             // 9, which must be ArticleStatus.Inaktiv.
             ArticleStatusViewModelsDefault = new List<ArticleStatusViewModel>();
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Acquisition), Value = -1 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.New), Value = 0 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Used), Value = 1 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Spend), Value = 2 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.OutOfLife), Value = 3 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Triage), Value = 4 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Clarify), Value = 5 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Wartung), Value = 6 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Cleaning), Value = 7 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Reparatur), Value = 8 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Inaktiv), Value = 9 });
-            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Lost), Value = 10 });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Acquisition), Value = (int)ArticleStatus.Acquisition });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.New), Value = (int)ArticleStatus.New });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Used), Value = (int)ArticleStatus.Used });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Spend), Value = (int)ArticleStatus.Spend });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.OutOfLife), Value = (int)ArticleStatus.OutOfLife });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Triage), Value = (int)ArticleStatus.Triage });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Clarify), Value = (int)ArticleStatus.Clarify });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Wartung), Value = (int)ArticleStatus.Wartung });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Cleaning), Value = (int)ArticleStatus.Cleaning });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Reparatur), Value = (int)ArticleStatus.Reparatur });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Inaktiv), Value = (int)ArticleStatus.Inaktiv });
+            ArticleStatusViewModelsDefault.Add(new ArticleStatusViewModel { Label = ArticleService.GetArtikelStatusBezeichnung(ArticleStatus.Lost), Value = (int)ArticleStatus.Lost });
 
             // The picker binds to plain label strings; the matching numeric values stay in
             // ArticleStatusViewModelsDefault at the same index.
@@ -195,9 +195,8 @@ namespace mFAP.ViewModels.Material
                     Retirement = ArticlePropertyViewModel.GetRetirement(article);
                     RetirementIsEnabled = Retirement.DisplayMode == DisplayMode.Write ? true : false;
                     // Shown only when retirement applies, a status change is recorded, the status
-                    // number is 9 or higher and the field is writable; 9 is the value given to
-                    // Inaktiv in the status list.
-                    RetirementIsVisible = article.WithRetirement && article.StatusChangedIsNull == false && article.StatusNumber >= 9 && RetirementIsEnabled == true ? true : false;
+                    // is Inaktiv or a later one and the field is writable.
+                    RetirementIsVisible = article.WithRetirement && article.StatusChangedIsNull == false && article.StatusNumber >= (int)ArticleStatus.Inaktiv && RetirementIsEnabled == true ? true : false;
                     Lifespan = ArticlePropertyViewModel.GetLifespan(article);
                     LifespanIsVisible = article.WithRetirement ? true : false;
 
