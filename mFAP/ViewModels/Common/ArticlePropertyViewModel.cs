@@ -26,35 +26,35 @@ namespace mFAP.ViewModels.Common
         /// </summary>
         public static ArticlePropertyViewModel GetType(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleTypeLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleTypeLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
-                a.Value = article.Type;
+                row.Value = article.Type;
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetShortDescription(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleShortDescriptionLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleShortDescriptionLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
-                a.Value = article.ShortDescription;
+                row.Value = article.ShortDescription;
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetDescription(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleDescriptionLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleDescriptionLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
-                a.Value = article.Description;
+                row.Value = article.Description;
 
-            return a;
+            return row;
         }
         /// <summary>
         /// With a null article this row's DisplayMode stays at its default instead of Readonly, and
@@ -62,248 +62,248 @@ namespace mFAP.ViewModels.Common
         /// </summary>
         public static ArticlePropertyViewModel GetPositionInObjectList(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticlePositionInObjectListLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticlePositionInObjectListLabel;
             if (article != null)
             {
-                a.Value = article.PositionInObjectList;
-                a.DisplayMode = DisplayMode.Readonly;
+                row.Value = article.PositionInObjectList;
+                row.DisplayMode = DisplayMode.Readonly;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetLocation(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleLocationLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleLocationLabel;
             if (article != null)
             {
-                a.Value = article.Location;
+                row.Value = article.Location;
                 // Foreign articles are always read-only; otherwise this field is editable.
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetSpecification(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleSpecificationLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleSpecificationLabel;
             if (article != null)
             {
-                a.Value = article.Specification;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Specification;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetWeight(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleWeightLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleWeightLabel;
 
             if (article != null)
             {
                 // Shown with three decimals, e.g. 2.5 becomes "2.500"; ValueDouble keeps the
                 // unrounded number for editing.
-                a.Value = article.Weight.ToString("F3");
-                a.ValueDouble = article.Weight;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Weight.ToString("F3");
+                row.ValueDouble = article.Weight;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetDimension(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleSizeLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleSizeLabel;
 
             if (article != null)
             {
-                a.Value = article.Dimension;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Dimension;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetRegisteredBy(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleRegisteredByLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleRegisteredByLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
-                a.Value = article.RegisteredBy;
+                row.Value = article.RegisteredBy;
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetResponsible(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleResponsibleLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleResponsibleLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
-                a.Value = article.Responsible;
+                row.Value = article.Responsible;
 
-            return a;
+            return row;
         }
 
         public static ArticlePropertyViewModel GetRemark(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.RemarkLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.RemarkLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
-                a.Value = article.Remark;
+                row.Value = article.Remark;
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetNumber(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleNumberLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleNumberLabel;
 
             if (article != null)
             {
-                a.Value = article.Number;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Number;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetSerialNumber(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleSerialNumberLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleSerialNumberLabel;
 
             if (article != null)
             {
-                a.Value = article.SerialNumber;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.SerialNumber;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetIdentification(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleIdentificationLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleIdentificationLabel;
 
             if (article != null)
             {
-                a.Value = article.Identification;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Identification;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetStatus(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleStatusLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleStatusLabel;
             if (article != null)
             {
                 // Value holds the display text from the service, ValueArticleStatus the status
                 // itself for editing.
-                a.Value = ArticleService.GetArtikelStatusBezeichnung(article.Status);
-                a.ValueArticleStatus = article.Status;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = ArticleService.GetArtikelStatusBezeichnung(article.Status);
+                row.ValueArticleStatus = article.Status;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetAcquisition(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.AcquisitionDateLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.AcquisitionDateLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
             {
                 // Dates always use the German short format regardless of device culture, e.g.
                 // 31.12.2024.
-                a.Value = article.Acquisition.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
-                a.ValueDateTime = article.Acquisition;
+                row.Value = article.Acquisition.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
+                row.ValueDateTime = article.Acquisition;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetRetirement(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleRetirementLabel;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleRetirementLabel;
             if (article != null)
             {
-                a.Value = article.Retirement.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
-                a.ValueDateTime = article.Retirement;
-                a.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
+                row.Value = article.Retirement.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
+                row.ValueDateTime = article.Retirement;
+                row.DisplayMode = article.Foreign ? DisplayMode.Readonly : DisplayMode.Editable;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetLifespan(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleLifespanLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleLifespanLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
             {
                 // One decimal, e.g. 7.25 is shown as "7.3" (or "7.2" depending on rounding of the
                 // binary value).
-                a.Value = article.Lifespan.ToString("F1");
-                a.ValueDouble = article.Lifespan;
+                row.Value = article.Lifespan.ToString("F1");
+                row.ValueDouble = article.Lifespan;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetEndOfLife(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleEndOfLifeLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleEndOfLifeLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
             {
-                a.Value = article.EndOfLife.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
-                a.ValueDateTime = article.EndOfLife;
+                row.Value = article.EndOfLife.ToString("d", CultureInfo.CreateSpecificCulture("de-DE"));
+                row.ValueDateTime = article.EndOfLife;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetQuantity(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleQuantityLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleQuantityLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
             {
                 // Two decimals followed by the unit, e.g. 3 with unit "pcs" gives "3.00 pcs".
-                a.Value = article.Quantity.ToString("F2") + " " + article.Unit;
-                a.ValueDouble = article.Quantity;
+                row.Value = article.Quantity.ToString("F2") + " " + article.Unit;
+                row.ValueDouble = article.Quantity;
             }
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetIssuedTo(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleIssuedToLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleIssuedToLabel;
+            row.DisplayMode = DisplayMode.Readonly;
 
             if (article != null)
-                a.Value = article.IssuedTo;
+                row.Value = article.IssuedTo;
 
-            return a;
+            return row;
         }
         public static ArticlePropertyViewModel GetIssuedAndAvailable(Article article)
         {
-            var a = new ArticlePropertyViewModel();
-            a.Label = AppResources.ArticleIssuedAndAvailableLabel;
-            a.DisplayMode = DisplayMode.Readonly;
+            var row = new ArticlePropertyViewModel();
+            row.Label = AppResources.ArticleIssuedAndAvailableLabel;
+            row.DisplayMode = DisplayMode.Readonly;
             if (article != null)
-                a.Value = article.IssuedAndAvailable;
+                row.Value = article.IssuedAndAvailable;
 
-            return a;
+            return row;
         }
 
         /// <summary>
