@@ -389,16 +389,16 @@ namespace mFAP.Services
 			try
 			{
 				// create checklisteResponse
-				MaintenanceCheckStatus maintenanceCheckstatus = MaintenanceCheckStatus.None;
+				MaintenanceCheckStatus maintenanceCheckStatus = MaintenanceCheckStatus.None;
 				// Icon indexes below 2 carry no answer and keep the status at None; from 2 upwards
 				// the status is the index minus two.
 				if(checklist.IconIndex >= 2)
 				{
-					maintenanceCheckstatus = (MaintenanceCheckStatus)(checklist.IconIndex - 2);
+					maintenanceCheckStatus = (MaintenanceCheckStatus)(checklist.IconIndex - 2);
 				}
 
 				// create cikliste response if checkliste have changed or is new
-				if (checklist.StatusText != ((int)maintenanceCheckstatus).ToString() + checklist.Text || checklist.ResponseGuid == Guid.Empty)
+				if (checklist.StatusText != ((int)maintenanceCheckStatus).ToString() + checklist.Text || checklist.ResponseGuid == Guid.Empty)
 				{
 					if (checklist.ResponseGuid == Guid.Empty)
 					{
@@ -425,7 +425,7 @@ namespace mFAP.Services
 					cmd.Parameters.AddWithValue("@strBezeichnung", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Description) ? checklist.Description : string.Empty, 254));
 					cmd.Parameters.AddWithValue("@strBemerkung", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Remark) ? checklist.Remark : string.Empty));
 					cmd.Parameters.AddWithValue("@strText", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Text) ? checklist.Text : string.Empty, 254));
-					cmd.Parameters.AddWithValue("@lStatus", (int)maintenanceCheckstatus);
+					cmd.Parameters.AddWithValue("@lStatus", (int)maintenanceCheckStatus);
 					cmd.Parameters.AddWithValue("@lOrder", checklist.Order);
 					cmd.ExecuteNonQuery();
 					transaction.Commit();

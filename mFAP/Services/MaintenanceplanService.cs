@@ -205,29 +205,29 @@ namespace mFAP.Services
         {
             if (0 < zyklus)
             {
-                string strType = string.Empty;
+                string cycleText = string.Empty;
                 switch ((MaintenancePlanCycleType)zyklusUnit)
                 {
                     case MaintenancePlanCycleType.Day:
-                        strType = string.Format(AppResources.UnitDay, zyklus);
+                        cycleText = string.Format(AppResources.UnitDay, zyklus);
                         break;
                     case MaintenancePlanCycleType.Week:
-                        strType = string.Format(AppResources.UnitWeek, zyklus);
+                        cycleText = string.Format(AppResources.UnitWeek, zyklus);
                         break;
                     case MaintenancePlanCycleType.Month:
-                        strType = string.Format(AppResources.UnitMonth, zyklus);
+                        cycleText = string.Format(AppResources.UnitMonth, zyklus);
                         break;
                     case MaintenancePlanCycleType.Year:
-                        strType = string.Format(AppResources.UnitYear, zyklus);
+                        cycleText = string.Format(AppResources.UnitYear, zyklus);
                         break;
                     case MaintenancePlanCycleType.Hour:
-                        strType = string.Format(AppResources.UnitHour, zyklus);
+                        cycleText = string.Format(AppResources.UnitHour, zyklus);
                         break;
                     default:
-                        strType = "???";
+                        cycleText = "???";
                         break;
                 }
-                return strType;
+                return cycleText;
             }
             return "-";
         }

@@ -99,18 +99,18 @@ namespace mFAP.Services
 
                 sql += "ORDER BY m.strMandant";
                 using CxDBCommand cmd = new CxDBCommand(sql, con);
-                CxDataReader r = cmd.ExecuteReader();
+                CxDataReader reader = cmd.ExecuteReader();
 
-                while (r.Read())
+                while (reader.Read())
                 {
                     mandanten.Add(new Mandant
                     {
-                        Guid = r.GetGuid("guid"),
-                        Name = r.GetString("strMandant")
+                        Guid = reader.GetGuid("guid"),
+                        Name = reader.GetString("strMandant")
                     });
                 }
 
-                r.Close();
+                reader.Close();
             }
             catch (Exception e)
             {
@@ -149,25 +149,25 @@ namespace mFAP.Services
 
                 using SqliteConnection con = CxDatabase.GetOpenDBConnection;
                 using CxDBCommand cmd = new CxDBCommand(sql, con);
-                CxDataReader r = cmd.ExecuteReader();
+                CxDataReader reader = cmd.ExecuteReader();
 
-                while (r.Read())
+                while (reader.Read())
                 {
                     persons.Add(new Person
                     {
-                        Guid = r.GetGuid("guid"),
-                        Number = r.GetString("strPersonNr"),
-                        Name = r.GetString("strPerson"),
-                        Address = r.GetString("strAddress"),
+                        Guid = reader.GetGuid("guid"),
+                        Number = reader.GetString("strPersonNr"),
+                        Name = reader.GetString("strPerson"),
+                        Address = reader.GetString("strAddress"),
                         Mandant = new Mandant
                         {
-                            Guid = r.GetGuid("guidMandant"),
-                            Name = r.GetString("strMandant")
+                            Guid = reader.GetGuid("guidMandant"),
+                            Name = reader.GetString("strMandant")
                         }
                     });
                 }
 
-                r.Close();
+                reader.Close();
             }
             catch (Exception e)
             {

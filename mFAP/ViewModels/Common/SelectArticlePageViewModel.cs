@@ -92,10 +92,10 @@ namespace mFAP.ViewModels.Common
             {
                 if (ResultViewModels != null)
                 {
-                    ResultViewModel rvm = ResultViewModels.ToList().FirstOrDefault();
-                    if (rvm != null && rvm.ArticleLinkViewModel != null)
+                    ResultViewModel firstResult = ResultViewModels.ToList().FirstOrDefault();
+                    if (firstResult != null && firstResult.ArticleLinkViewModel != null)
                     {
-                        Label = rvm.ArticleLinkViewModel.ParentName;
+                        Label = firstResult.ArticleLinkViewModel.ParentName;
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace mFAP.ViewModels.Material
                 // The remarks are cleared first so that calling Load again does not duplicate
                 // entries.
                 RepairRemarks.Clear();
-                (await MaintenanceService.GetChecklistTextOfChecklistAsync(ChecklistViewModel.Guid)).ToList().ForEach(j => RepairRemarks.Add(j));
+                (await MaintenanceService.GetChecklistTextOfChecklistAsync(ChecklistViewModel.Guid)).ToList().ForEach(text => RepairRemarks.Add(text));
                 if (EditChecklistPageResultViewModel.CheckMode)
                 {
                     OkIsChecked = MaintenanceCheckStatus.Ok_Finished == EditChecklistPageResultViewModel.MaintenanceCheckStatus;

@@ -177,12 +177,12 @@ namespace mFAP.ViewModels.Material
                         MaintenanceViewModel.MaintenanceStatus == MaintenanceStatus.Invalid)
                     {
                         ChecklistViewModels.Clear();
-                        (await MaintenanceService.GetChecklistsOfMaintenanceAsync(MaintenanceViewModel.Guid, MaintenanceViewModel.MaintenanceplanViewModel.Guid)).ToList().ForEach(j => ChecklistViewModels.Add(new ChecklistViewModel(j, Images)));
+                        (await MaintenanceService.GetChecklistsOfMaintenanceAsync(MaintenanceViewModel.Guid, MaintenanceViewModel.MaintenanceplanViewModel.Guid)).ToList().ForEach(checklist => ChecklistViewModels.Add(new ChecklistViewModel(checklist, Images)));
                     }
                     else
                     {
                         ChecklistViewModels.Clear();
-                        (await mFAP.Services.MaintenanceService.GetChecklistResponsesOfMaintenanceAsync(MaintenanceViewModel.Guid)).ToList().ForEach(j => ChecklistViewModels.Add(new ChecklistViewModel(j, Images)));
+                        (await mFAP.Services.MaintenanceService.GetChecklistResponsesOfMaintenanceAsync(MaintenanceViewModel.Guid)).ToList().ForEach(checklist => ChecklistViewModels.Add(new ChecklistViewModel(checklist, Images)));
                     }
                 }
                 else
@@ -190,7 +190,7 @@ namespace mFAP.ViewModels.Material
                     var maintenance = await MaintenanceService.GetMaintenanceplan(MaintenanceViewModel.MaintenanceplanViewModel.Guid);
                     MaintenanceViewModel = new MaintenanceViewModel(maintenance, MaintenanceImages);
                     ChecklistViewModels.Clear();
-                    (await MaintenanceService.GetChecklistsOfMaintenanceAsync(MaintenanceViewModel.Guid, MaintenanceViewModel.MaintenanceplanViewModel.Guid)).ToList().ForEach(j => ChecklistViewModels.Add(new ChecklistViewModel(j, Images)));
+                    (await MaintenanceService.GetChecklistsOfMaintenanceAsync(MaintenanceViewModel.Guid, MaintenanceViewModel.MaintenanceplanViewModel.Guid)).ToList().ForEach(checklist => ChecklistViewModels.Add(new ChecklistViewModel(checklist, Images)));
                 }
                 // Runs after the checklist is loaded, because the finished flag is derived from
                 // it.
@@ -215,9 +215,9 @@ namespace mFAP.ViewModels.Material
         {
             bool allFinished = true;
             bool hasCheckItems = false;
-            foreach (var clvm in ChecklistViewModels)
+            foreach (var checklistViewModel in ChecklistViewModels)
             {
-                switch (clvm.IconIndex)
+                switch (checklistViewModel.IconIndex)
                 {
                     case 0:
                         allFinished = false;
@@ -229,7 +229,7 @@ namespace mFAP.ViewModels.Material
 
                     default:
                         hasCheckItems = true;
-                        if (MaintenanceCheckStatus.Ok_Finished != clvm.MaintenanceCheckStatus && MaintenanceCheckStatus.Nok_Finished != clvm.MaintenanceCheckStatus)
+                        if (MaintenanceCheckStatus.Ok_Finished != checklistViewModel.MaintenanceCheckStatus && MaintenanceCheckStatus.Nok_Finished != checklistViewModel.MaintenanceCheckStatus)
                             allFinished = false;
                         break;
                 }
@@ -268,20 +268,20 @@ namespace mFAP.ViewModels.Material
                 });
                 // Each row is written with that returned Guid. Null texts are stored as empty
                 // strings, the same as for the maintenance fields.
-                foreach (var f in ChecklistViewModels)
+                foreach (var checklistViewModel in ChecklistViewModels)
                 {
                     MaintenanceService.InsertOrUpdateChecklist(new Checklist()
                     {
-                        ResponseGuid = f.ResponseGuid,
-                        Guid = f.Guid,
+                        ResponseGuid = checklistViewModel.ResponseGuid,
+                        Guid = checklistViewModel.Guid,
                         MaintenanceGuid = guid,
-                        Text = !string.IsNullOrEmpty(f.Text) ? f.Text : string.Empty,
-                        Description = !string.IsNullOrEmpty(f.Description) ? f.Description : string.Empty,
-                        Remark = !string.IsNullOrEmpty(f.Remark) ? f.Remark : string.Empty,
-                        MaintenanceCheckStatus = f.MaintenanceCheckStatus,
-                        Order = f.Order,
-                        IconIndex = f.IconIndex,
-                        StatusText = f.StatusText,
+                        Text = !string.IsNullOrEmpty(checklistViewModel.Text) ? checklistViewModel.Text : string.Empty,
+                        Description = !string.IsNullOrEmpty(checklistViewModel.Description) ? checklistViewModel.Description : string.Empty,
+                        Remark = !string.IsNullOrEmpty(checklistViewModel.Remark) ? checklistViewModel.Remark : string.Empty,
+                        MaintenanceCheckStatus = checklistViewModel.MaintenanceCheckStatus,
+                        Order = checklistViewModel.Order,
+                        IconIndex = checklistViewModel.IconIndex,
+                        StatusText = checklistViewModel.StatusText,
                     });
                 }
             }
