@@ -13,7 +13,6 @@ namespace mFAP.Services
 {
     public class MaintenanceService
     {
-		// GetWartungsjournalStatusBezeichnung
 		public static string GetWartungsjournalStatusBezeichnung(MaintenanceStatus status)
 		{
 			// Unknown status values give an empty text instead of throwing.
@@ -194,7 +193,6 @@ namespace mFAP.Services
 			return await Task.FromResult(maintenances);
 		}
 
-		// GetCheclistsOfMaintenanceAsync
 		public static async Task<IEnumerable<Checklist>> GetChecklistsOfMaintenanceAsync(Guid maintenanceGuid, Guid maintenancePlanGuid)
 		{
 			List<Checklist> checklists = new List<Checklist>();
@@ -397,7 +395,7 @@ namespace mFAP.Services
 					maintenanceCheckStatus = (MaintenanceCheckStatus)(checklist.IconIndex - 2);
 				}
 
-				// create cikliste response if checkliste have changed or is new
+				// create checkliste response if checkliste has changed or is new
 				if (checklist.StatusText != ((int)maintenanceCheckStatus).ToString() + checklist.Text || checklist.ResponseGuid == Guid.Empty)
 				{
 					if (checklist.ResponseGuid == Guid.Empty)

@@ -374,7 +374,7 @@ namespace mFAP.ViewModels.Common
         }
         #endregion
 
-        #region Propertys
+        #region Properties
         string changed;
         string label;
         string valueString;

@@ -21,7 +21,7 @@ namespace mFAP.ViewModels.Common
             MaterialViewModels = new ObservableCollection<MaterialViewModel>();
         }
 
-        #region Propertys
+        #region Properties
         DateTime dateOfIssue;
         DateTime dateOfReturn;
         bool dateOfIssueIsEnabled;

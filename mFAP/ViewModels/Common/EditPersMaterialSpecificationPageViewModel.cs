@@ -27,7 +27,7 @@ namespace mFAP.ViewModels.Common
         public const string TRENNZEICHEN = " | ";
         #endregion
 
-        #region Propertys
+        #region Properties
         public ObservableCollection<SpecificationViewModel> SpecificationViewModels { get; set; }
 
         string previousSpecification;
