@@ -70,12 +70,12 @@ namespace mFAP.Services
 
 			try
 			{
-				object val;
+				object value;
 				// DBLookup must succeed and return a non-null value; otherwise the empty guid is
 				// returned, also when guid itself is empty.
-				if (guid != Guid.Empty && CxDatabase.DBLookup("guidParent", "syncArtikellink", $"guid = '{guid}'", out val) && val != null)
+				if (guid != Guid.Empty && CxDatabase.DBLookup("guidParent", "syncArtikellink", $"guid = '{guid}'", out value) && value != null)
 				{
-					parent = new Guid(val.ToString());
+					parent = new Guid(value.ToString());
 				}
 			}
 			catch (Exception ex)
@@ -104,9 +104,9 @@ namespace mFAP.Services
 					where += "AND (fPersMaterialAvailable=1 OR fHasChild=1)";
 				}
 
-				if (CxDatabase.DBLookup("count(*)", "syncArtikel JOIN syncArtikellink ON syncArtikel.guid = syncArtikellink.guidArtikel", where, out object val))
+				if (CxDatabase.DBLookup("count(*)", "syncArtikel JOIN syncArtikellink ON syncArtikel.guid = syncArtikellink.guidArtikel", where, out object count))
 				{
-					hasChild = (Convert.ToInt32(val) > 0);
+					hasChild = (Convert.ToInt32(count) > 0);
 				}
 			}
 			catch (Exception ex)
@@ -349,10 +349,10 @@ namespace mFAP.Services
 					
 					while (reader.Read())
 					{
-						string strArtikel = string.Empty;
+						string displayName = string.Empty;
 						if (articleType == 0)
 						{ // => All
-							strArtikel = reader.GetString("strArtikel");
+							displayName = reader.GetString("strArtikel");
 						}
 						else if (reader.GetBool("fPersMaterial"))
 						{
@@ -361,20 +361,20 @@ namespace mFAP.Services
 							// "Name | 2.50/10.00".
 							if (reader.GetBool("fCountable") && !reader.GetBool("fConsumable"))
 							{ // nicht verbrauchend
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F0") + "/" + (reader.GetDouble("dblMenge") - reader.GetDouble("dblPersMaterialOut")).ToString("F0");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F0") + "/" + (reader.GetDouble("dblMenge") - reader.GetDouble("dblPersMaterialOut")).ToString("F0");
 							}
 							else if (reader.GetBool("fCountable") && reader.GetBool("fConsumable"))
 							{ // verbrauchend
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F2") + "/" + reader.GetDouble("dblMenge").ToString("F2");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F2") + "/" + reader.GetDouble("dblMenge").ToString("F2");
 							}
 							else
 							{
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetString("strPersMaterialAn");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetString("strPersMaterialAn");
 							}
 						}
 						else
 						{
-							strArtikel = reader.GetString("strArtikel");
+							displayName = reader.GetString("strArtikel");
 						}
 
 						Color foregroundColor = App.TextColor;
@@ -403,7 +403,7 @@ namespace mFAP.Services
 								ParentGuid = reader.GetGuid("guidParent")
 							},
 							IconIndex = reader.GetInt("lIconIndex"),
-							Name = strArtikel,
+							Name = displayName,
 							Label = reader.GetString("strArtikel"),
 							ForegroundColor = foregroundColor
 						});
@@ -446,42 +446,42 @@ namespace mFAP.Services
 				{
 					// Quotes are doubled before splitting, so each word is safe inside the LIKE
 					// literals; every word adds its own AND clause, so all words must match.
-					var searchval = searchValue.Replace("'", "''").Split(' ');
-					foreach (var val in searchval)
+					var words = searchValue.Replace("'", "''").Split(' ');
+					foreach (var word in words)
 					{
 						string where = string.Empty;
 
 						if (searchfield.IndexOf('A') != -1)
 						{
-							where = string.Format("AND (strArtikelNr LIKE '{0}%' ", val);
+							where = string.Format("AND (strArtikelNr LIKE '{0}%' ", word);
 						}
 						if (searchfield.IndexOf('S') != -1)
 						{
 							if (string.IsNullOrEmpty(where))
 							{
-								where = string.Format("AND (strSerienNr LIKE '{0}%' ", val);
+								where = string.Format("AND (strSerienNr LIKE '{0}%' ", word);
 							}
 							else
 							{
-								where += string.Format("OR strSerienNr LIKE '{0}%' ", val);
+								where += string.Format("OR strSerienNr LIKE '{0}%' ", word);
 							}
 						}
 						if (searchfield.IndexOf('I') != -1)
 						{
 							if (string.IsNullOrEmpty(where))
 							{
-								where = string.Format("AND (strIdentifikation LIKE '{0}%' ", val);
+								where = string.Format("AND (strIdentifikation LIKE '{0}%' ", word);
 							}
 							else
 							{
-								where += string.Format("OR strIdentifikation LIKE '{0}%' ", val);
+								where += string.Format("OR strIdentifikation LIKE '{0}%' ", word);
 							}
 						}
 						// With no recognised letter in the setting, each word is matched anywhere
 						// in the joined number, serial, identification and name text.
 						if (string.IsNullOrEmpty(where))
 						{
-							where = string.Format("AND (strArtikelNr || ' ' || strSerienNr || ' ' || strIdentifikation || ' ' || strArtikel) LIKE '%{0}%' ", val);
+							where = string.Format("AND (strArtikelNr || ' ' || strSerienNr || ' ' || strIdentifikation || ' ' || strArtikel) LIKE '%{0}%' ", word);
 						}
 						else
 						{
