@@ -25,7 +25,7 @@ namespace mFAP.Services
 		/// <param name="guid">Department GUID.</param>
 		public static async Task<IEnumerable<Material>> GetMaterialsOfMandant(Guid guid)
 		{
-			List<Material> articles = new List<Material>();
+			List<Material> materials = new List<Material>();
 
 			try
 			{
@@ -63,7 +63,7 @@ namespace mFAP.Services
 						{
 							bool countable = dataReader.GetBool("fCountable");
 
-							articles.Add(new Material
+							materials.Add(new Material
 							{
 								Guid = dataReader.GetGuid("guid"),
 								Person = new Person
@@ -105,7 +105,7 @@ namespace mFAP.Services
 
 			// Errors are handled inside the method, so a failed query returns the rows read so
 			// far, or an empty list, and does not throw.
-			return await Task.FromResult(articles);
+			return await Task.FromResult(materials);
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace mFAP.Services
 		/// <param name="guid">Person GUID.</param>
 		public static async Task<IEnumerable<Material>> GetMaterialsOfPerson(Guid guid)
 		{
-			List<Material> articles = new List<Material>();
+			List<Material> materials = new List<Material>();
 
 			try
 			{
@@ -150,7 +150,7 @@ namespace mFAP.Services
 						{
 							bool countable = dataReader.GetBool("fCountable");
 
-							articles.Add(new Material
+							materials.Add(new Material
 							{
 								Guid = dataReader.GetGuid("guid"),
 								Person = new Person
@@ -190,7 +190,7 @@ namespace mFAP.Services
 				CxCommon.HandleError("GetPersArticles", ex);
 			}
 
-			return await Task.FromResult(articles);
+			return await Task.FromResult(materials);
 		}
 
 		/// <summary>
@@ -200,7 +200,7 @@ namespace mFAP.Services
 		/// <param name="guid">Article GUID.</param>
 		public static async Task<IEnumerable<Material>> GetMaterialsOfArticle(Guid guid)
 		{
-			List<Material> articles = new List<Material>();
+			List<Material> materials = new List<Material>();
 
 			try
 			{
@@ -256,7 +256,7 @@ namespace mFAP.Services
 						{
 							bool countable = dataReader.GetBool("fCountable");
 
-							articles.Add(new Material
+							materials.Add(new Material
 							{
 								Guid = dataReader.GetGuid("guid"),
 								Person = new Person
@@ -293,7 +293,7 @@ namespace mFAP.Services
 				CxCommon.HandleError("GetPersonPersMaterials", ex);
 			}
 
-			return await Task.FromResult(articles);
+			return await Task.FromResult(materials);
 		}
 
 		/// <summary>
