@@ -7,6 +7,8 @@ using Microsoft.Data.Sqlite;
 
 using ObvaZo.Mobile.CxPool;
 
+using WinFAPNames;
+
 using Xamarin.Forms;
 
 using mFAP.Models;
@@ -68,12 +70,12 @@ namespace mFAP.Services
 
 			try
 			{
-				object val;
+				object value;
 				// DBLookup must succeed and return a non-null value; otherwise the empty guid is
 				// returned, also when guid itself is empty.
-				if (guid != Guid.Empty && CxDatabase.DBLookup("guidParent", "syncArtikellink", $"guid = '{guid}'", out val) && val != null)
+				if (guid != Guid.Empty && CxDatabase.DBLookup("guidParent", "syncArtikellink", $"guid = '{guid}'", out value) && value != null)
 				{
-					parent = new Guid(val.ToString());
+					parent = new Guid(value.ToString());
 				}
 			}
 			catch (Exception ex)
@@ -102,9 +104,9 @@ namespace mFAP.Services
 					where += "AND (fPersMaterialAvailable=1 OR fHasChild=1)";
 				}
 
-				if (CxDatabase.DBLookup("count(*)", "syncArtikel JOIN syncArtikellink ON syncArtikel.guid = syncArtikellink.guidArtikel", where, out object val))
+				if (CxDatabase.DBLookup("count(*)", "syncArtikel JOIN syncArtikellink ON syncArtikel.guid = syncArtikellink.guidArtikel", where, out object count))
 				{
-					hasChild = (Convert.ToInt32(val) > 0);
+					hasChild = (Convert.ToInt32(count) > 0);
 				}
 			}
 			catch (Exception ex)
@@ -272,7 +274,7 @@ namespace mFAP.Services
 							StatusChangedIsNull = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")),
 							Status = (ArticleStatus)(reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetInt("lStatus") : reader.GetInt("lStatusChanged")),
 							StatusNumber = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetInt("lStatus") : reader.GetInt("lStatusChanged"),
-							WithRetirement = !reader.GetBool("fCountable") && reader.GetInt("lArtikeltypID") != 3 && reader.GetInt("lArtikeltypID") != 6,
+							WithRetirement = !reader.GetBool("fCountable") && (ArticleType)reader.GetInt("lArtikeltypID") != ArticleType.Container && (ArticleType)reader.GetInt("lArtikeltypID") != ArticleType.Haus,
 							Acquisition = reader.GetDateTime("dtInbetriebnahme"),
 							Retirement = reader.IsDBNull(reader.GetOrdinal("lStatusChanged")) ? reader.GetDateTime("dtAusmusterung") : reader.GetDateTime("dtAusmusterungChanged"),
 							Lifespan = reader.GetDouble("dblLebensdauer"),
@@ -313,7 +315,7 @@ namespace mFAP.Services
 				sql += string.Format("(SELECT a.guid AS guid, l.guid AS guidLink, 0, '4_{0}_' || guidMandant\r\n" +
 									 "\t\t\t\t\t\t\t\t\t\tFROM syncArtikel a\r\n" +
 									 "\t\t\t\t\t\t\t\t\t\t\tJOIN syncArtikellink l ON a.guid = l.guidArtikel\r\n" +
-									 "\t\t\t\t\t\t\t\t\t\tWHERE (l.guidParent = '{1}') ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", parentArticle.Guid);
+									 "\t\t\t\t\t\t\t\t\t\tWHERE (l.guidParent = '{1}') ", Security.SEC_DATEN_MANDANT_ARTIKEL, parentArticle.Guid);
 
 				if (articleType == 1) // => Issue
 				{
@@ -335,7 +337,7 @@ namespace mFAP.Services
 					// rights survive this join, so items of other clients silently drop out of the
 					// list when data rights are in use.
 					sql += string.Format("JOIN syncCxSec sec ON '4_{0}_' || a.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
-										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", QuoteLiteral(CxSec.GetActiveUser()));
+										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", Security.SEC_DATEN_MANDANT_ARTIKEL, QuoteLiteral(CxSec.GetActiveUser()));
 				}
 
 				sql += "ORDER BY a.strArtikel";
@@ -347,10 +349,10 @@ namespace mFAP.Services
 					
 					while (reader.Read())
 					{
-						string strArtikel = string.Empty;
+						string displayName = string.Empty;
 						if (articleType == 0)
 						{ // => All
-							strArtikel = reader.GetString("strArtikel");
+							displayName = reader.GetString("strArtikel");
 						}
 						else if (reader.GetBool("fPersMaterial"))
 						{
@@ -359,20 +361,20 @@ namespace mFAP.Services
 							// "Name | 2.50/10.00".
 							if (reader.GetBool("fCountable") && !reader.GetBool("fConsumable"))
 							{ // nicht verbrauchend
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F0") + "/" + (reader.GetDouble("dblMenge") - reader.GetDouble("dblPersMaterialOut")).ToString("F0");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F0") + "/" + (reader.GetDouble("dblMenge") - reader.GetDouble("dblPersMaterialOut")).ToString("F0");
 							}
 							else if (reader.GetBool("fCountable") && reader.GetBool("fConsumable"))
 							{ // verbrauchend
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F2") + "/" + reader.GetDouble("dblMenge").ToString("F2");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetDouble("dblPersMaterialOut").ToString("F2") + "/" + reader.GetDouble("dblMenge").ToString("F2");
 							}
 							else
 							{
-								strArtikel = reader.GetString("strArtikel") + " | " + reader.GetString("strPersMaterialAn");
+								displayName = reader.GetString("strArtikel") + " | " + reader.GetString("strPersMaterialAn");
 							}
 						}
 						else
 						{
-							strArtikel = reader.GetString("strArtikel");
+							displayName = reader.GetString("strArtikel");
 						}
 
 						Color foregroundColor = App.TextColor;
@@ -401,7 +403,7 @@ namespace mFAP.Services
 								ParentGuid = reader.GetGuid("guidParent")
 							},
 							IconIndex = reader.GetInt("lIconIndex"),
-							Name = strArtikel,
+							Name = displayName,
 							Label = reader.GetString("strArtikel"),
 							ForegroundColor = foregroundColor
 						});
@@ -433,7 +435,7 @@ namespace mFAP.Services
 				if (App.UseSecDataRight())
 				{
 					sql += string.Format("JOIN syncCxSec sec ON '4_{0}_' || a.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
-										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", "1149E242-0BE9-45BC-B4F6-F091BBC697A4", QuoteLiteral(CxSec.GetActiveUser()));
+										 "\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{1}' ", Security.SEC_DATEN_MANDANT_ARTIKEL, QuoteLiteral(CxSec.GetActiveUser()));
 				}
 
 				// articleWhere is inserted as raw SQL and must be a complete condition, since the
@@ -444,42 +446,42 @@ namespace mFAP.Services
 				{
 					// Quotes are doubled before splitting, so each word is safe inside the LIKE
 					// literals; every word adds its own AND clause, so all words must match.
-					var searchval = searchValue.Replace("'", "''").Split(' ');
-					foreach (var val in searchval)
+					var words = searchValue.Replace("'", "''").Split(' ');
+					foreach (var word in words)
 					{
 						string where = string.Empty;
 
 						if (searchfield.IndexOf('A') != -1)
 						{
-							where = string.Format("AND (strArtikelNr LIKE '{0}%' ", val);
+							where = string.Format("AND (strArtikelNr LIKE '{0}%' ", word);
 						}
 						if (searchfield.IndexOf('S') != -1)
 						{
 							if (string.IsNullOrEmpty(where))
 							{
-								where = string.Format("AND (strSerienNr LIKE '{0}%' ", val);
+								where = string.Format("AND (strSerienNr LIKE '{0}%' ", word);
 							}
 							else
 							{
-								where += string.Format("OR strSerienNr LIKE '{0}%' ", val);
+								where += string.Format("OR strSerienNr LIKE '{0}%' ", word);
 							}
 						}
 						if (searchfield.IndexOf('I') != -1)
 						{
 							if (string.IsNullOrEmpty(where))
 							{
-								where = string.Format("AND (strIdentifikation LIKE '{0}%' ", val);
+								where = string.Format("AND (strIdentifikation LIKE '{0}%' ", word);
 							}
 							else
 							{
-								where += string.Format("OR strIdentifikation LIKE '{0}%' ", val);
+								where += string.Format("OR strIdentifikation LIKE '{0}%' ", word);
 							}
 						}
 						// With no recognised letter in the setting, each word is matched anywhere
 						// in the joined number, serial, identification and name text.
 						if (string.IsNullOrEmpty(where))
 						{
-							where = string.Format("AND (strArtikelNr || ' ' || strSerienNr || ' ' || strIdentifikation || ' ' || strArtikel) LIKE '%{0}%' ", val);
+							where = string.Format("AND (strArtikelNr || ' ' || strSerienNr || ' ' || strIdentifikation || ' ' || strArtikel) LIKE '%{0}%' ", word);
 						}
 						else
 						{
@@ -597,7 +599,7 @@ namespace mFAP.Services
 											"\t\t\t\t\t\t\tVALUES\t(@guid, @strArtikelNr, @strSerienNr, @strIdentifikation, @strStandort, @strSpecs, @dblWeight, @strDimension, @lStatus, \r\n" +
 														"\t\t\t\t\t\t\t\t\t\t{0}, @strChange, {1},   '')",
 														CxDatabase.SqliteDatetime(article.Retirement),
-														"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')");
+														CxDatabase.SQL_DATETIME_NOW);
 
 						cmd.Parameters.AddWithValue("@guid", article.Guid);
 

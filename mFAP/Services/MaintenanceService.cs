@@ -13,7 +13,6 @@ namespace mFAP.Services
 {
     public class MaintenanceService
     {
-		// GetWartungsjournalStatusBezeichnung
 		public static string GetWartungsjournalStatusBezeichnung(MaintenanceStatus status)
 		{
 			// Unknown status values give an empty text instead of throwing.
@@ -69,8 +68,8 @@ namespace mFAP.Services
 						Description = reader.GetString("strBezeichnung"),
 						MaintenanceStatus = (MaintenanceStatus)reader.GetInt("lStatus"),
 						Status = GetWartungsjournalStatusBezeichnung((MaintenanceStatus)reader.GetInt("lStatus")),
-						Date = reader.GetInt("lStatus") == 2 ? DateTime.Now : reader.GetDateTime("dtAktion"), // current date time = started
-						RegisteredBy = reader.GetInt("lStatus") == 2 ? reader.GetString("UserContact") : reader.GetString("ErfassungContact"),
+						Date = (MaintenanceStatus)reader.GetInt("lStatus") == MaintenanceStatus.Generated ? DateTime.Now : reader.GetDateTime("dtAktion"), // current date time = started
+						RegisteredBy = (MaintenanceStatus)reader.GetInt("lStatus") == MaintenanceStatus.Generated ? reader.GetString("UserContact") : reader.GetString("ErfassungContact"),
 						Responsible = !reader.IsDBNull(reader.GetOrdinal("VerantwContact")) ? reader.GetString("VerantwContact") : AppResources.NoResponsible,
 						ResponsibleGuid = reader.GetGuid("guidVerantwContact"),
 						Maintenanceplan = new Maintenanceplan
@@ -194,7 +193,6 @@ namespace mFAP.Services
 			return await Task.FromResult(maintenances);
 		}
 
-		// GetCheclistsOfMaintenanceAsync
 		public static async Task<IEnumerable<Checklist>> GetChecklistsOfMaintenanceAsync(Guid maintenanceGuid, Guid maintenancePlanGuid)
 		{
 			List<Checklist> checklists = new List<Checklist>();
@@ -359,7 +357,7 @@ namespace mFAP.Services
 										(guid, guidArtikel, guidWartungsplan, guidErfassungContact, guidVerantwContact, strBezeichnung, strBemerkung, 
 										curKosten, dblArbeitszeit, dtAktion, lStatus, dtTimestamp, strCxSyncPartner)
 									VALUES	(@guid, @guidArtikel, @guidWartungsplan, @guidErfassungContact, @guidVerantwContact, @strBezeichnung, @strBemerkung,        
-										@curKosten, @dblArbeitszeit, {CxDatabase.SqliteDatetime(maintenance.Date)},   @lStatus, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"}, '')";
+										@curKosten, @dblArbeitszeit, {CxDatabase.SqliteDatetime(maintenance.Date)},   @lStatus, {CxDatabase.SQL_DATETIME_NOW}, '')";
 
 				cmd.Parameters.AddWithValue("@guid", maintenance.Guid);
 				cmd.Parameters.AddWithValue("@guidArtikel", maintenance.ArticleGuid);
@@ -389,16 +387,16 @@ namespace mFAP.Services
 			try
 			{
 				// create checklisteResponse
-				MaintenanceCheckStatus maintenanceCheckstatus = MaintenanceCheckStatus.None;
+				MaintenanceCheckStatus maintenanceCheckStatus = MaintenanceCheckStatus.None;
 				// Icon indexes below 2 carry no answer and keep the status at None; from 2 upwards
 				// the status is the index minus two.
 				if(checklist.IconIndex >= 2)
 				{
-					maintenanceCheckstatus = (MaintenanceCheckStatus)(checklist.IconIndex - 2);
+					maintenanceCheckStatus = (MaintenanceCheckStatus)(checklist.IconIndex - 2);
 				}
 
-				// create cikliste response if checkliste have changed or is new
-				if (checklist.StatusText != ((int)maintenanceCheckstatus).ToString() + checklist.Text || checklist.ResponseGuid == Guid.Empty)
+				// create checkliste response if checkliste has changed or is new
+				if (checklist.StatusText != ((int)maintenanceCheckStatus).ToString() + checklist.Text || checklist.ResponseGuid == Guid.Empty)
 				{
 					if (checklist.ResponseGuid == Guid.Empty)
 					{
@@ -417,7 +415,7 @@ namespace mFAP.Services
 					cmd.CommandText = $@"INSERT INTO syncChecklisteResponseChanged 
 											(guid, guidCheckliste, guidWartungsjournal, strBezeichnung, strBemerkung, strText, lStatus, lOrder, dtTimestamp, strCxSyncPartner)
 										VALUES	
-											(@guid, @guidCheckliste, @guidWartungsjournal, @strBezeichnung, @strBemerkung, @strText, @lStatus, @lOrder, {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"}, '')";
+											(@guid, @guidCheckliste, @guidWartungsjournal, @strBezeichnung, @strBemerkung, @strText, @lStatus, @lOrder, {CxDatabase.SQL_DATETIME_NOW}, '')";
 
 					cmd.Parameters.AddWithValue("@guid", checklist.ResponseGuid);
 					cmd.Parameters.AddWithValue("@guidCheckliste", checklist.Guid);
@@ -425,7 +423,7 @@ namespace mFAP.Services
 					cmd.Parameters.AddWithValue("@strBezeichnung", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Description) ? checklist.Description : string.Empty, 254));
 					cmd.Parameters.AddWithValue("@strBemerkung", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Remark) ? checklist.Remark : string.Empty));
 					cmd.Parameters.AddWithValue("@strText", CxDatabase.PSQL(!String.IsNullOrEmpty(checklist.Text) ? checklist.Text : string.Empty, 254));
-					cmd.Parameters.AddWithValue("@lStatus", (int)maintenanceCheckstatus);
+					cmd.Parameters.AddWithValue("@lStatus", (int)maintenanceCheckStatus);
 					cmd.Parameters.AddWithValue("@lOrder", checklist.Order);
 					cmd.ExecuteNonQuery();
 					transaction.Commit();
@@ -455,7 +453,7 @@ namespace mFAP.Services
 				cmd.CommandText = $@"INSERT INTO syncWartungsjournalChanged 
 											(guid, guidArtikel, guidWartungsplan, guidErfassungContact, strBezeichnung, strBemerkung, curKosten, dblArbeitszeit, lStatus, dtAktion, dtTimestamp, strCxSyncPartner)
 										VALUES
-											(@guid, @guidEmpty, @guidEmpty,			@guidEmpty,			'doDelete',		'',           0.0,       0.0,            0,       {"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},		{"STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME')"},   '')";
+											(@guid, @guidEmpty, @guidEmpty,			@guidEmpty,			'doDelete',		'',           0.0,       0.0,            0,       {CxDatabase.SQL_DATETIME_NOW},		{CxDatabase.SQL_DATETIME_NOW},   '')";
 
 				cmd.Parameters.AddWithValue("@guid", guid);
 				cmd.Parameters.AddWithValue("@guidEmpty", Guid.Empty);

@@ -4,6 +4,7 @@ using mFAP.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using WinFAPNames;
 
 namespace mFAP.Services
 {
@@ -98,18 +99,18 @@ namespace mFAP.Services
 
                 sql += "ORDER BY m.strMandant";
                 using CxDBCommand cmd = new CxDBCommand(sql, con);
-                CxDataReader r = cmd.ExecuteReader();
+                CxDataReader reader = cmd.ExecuteReader();
 
-                while (r.Read())
+                while (reader.Read())
                 {
                     mandanten.Add(new Mandant
                     {
-                        Guid = r.GetGuid("guid"),
-                        Name = r.GetString("strMandant")
+                        Guid = reader.GetGuid("guid"),
+                        Name = reader.GetString("strMandant")
                     });
                 }
 
-                r.Close();
+                reader.Close();
             }
             catch (Exception e)
             {
@@ -134,7 +135,7 @@ namespace mFAP.Services
                 {
                     // Persons are filtered by the right on their client, using the key prefix plus
                     // p.guidMandant and the same bit 0x1 on the signed-in user.
-                    sql += $"JOIN syncCxSec sec ON '4_{"B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC"}_' || p.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
+                    sql += $"JOIN syncCxSec sec ON '4_{Security.SEC_DATEN_MANDANT_PERSON}_' || p.guidMandant = sec.strFunctionKey AND sec.lRight & 0x1 = 0x1\r\n" +
                            $"\t\t\t\t\t\t\t\t\t\t\tJOIN CxSecUser ON sec.lSecUserID = CxSecUser.lCxSecUserID AND CxSecUser.strUserID = '{EscapeSql(CxSec.GetActiveUser())}' ";
                 }
 
@@ -148,25 +149,25 @@ namespace mFAP.Services
 
                 using SqliteConnection con = CxDatabase.GetOpenDBConnection;
                 using CxDBCommand cmd = new CxDBCommand(sql, con);
-                CxDataReader r = cmd.ExecuteReader();
+                CxDataReader reader = cmd.ExecuteReader();
 
-                while (r.Read())
+                while (reader.Read())
                 {
                     persons.Add(new Person
                     {
-                        Guid = r.GetGuid("guid"),
-                        Number = r.GetString("strPersonNr"),
-                        Name = r.GetString("strPerson"),
-                        Address = r.GetString("strAddress"),
+                        Guid = reader.GetGuid("guid"),
+                        Number = reader.GetString("strPersonNr"),
+                        Name = reader.GetString("strPerson"),
+                        Address = reader.GetString("strAddress"),
                         Mandant = new Mandant
                         {
-                            Guid = r.GetGuid("guidMandant"),
-                            Name = r.GetString("strMandant")
+                            Guid = reader.GetGuid("guidMandant"),
+                            Name = reader.GetString("strMandant")
                         }
                     });
                 }
 
-                r.Close();
+                reader.Close();
             }
             catch (Exception e)
             {
