@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ObvaZo.Mobile.CxPool;
 using Acr.UserDialogs;
+using WinFAPNames;
 
 namespace mFAP
 {
@@ -138,7 +139,7 @@ namespace mFAP
 
         private async void Device_Appearing(object sender, EventArgs e)
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("A9483095-6464-47E5-A0C7-8A6836E516FA"), CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync(Security.SEC_CXSYNC_PARTNER), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//cxSync/status/statusPage");
@@ -147,7 +148,7 @@ namespace mFAP
 
         private async void Settings_Appearing(object sender, EventArgs e)
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync("205AF275-FF69-40AD-9C7D-4FD03AF7607B"), CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticateCxSync(Security.SEC_CXSYNC_MANDAT), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//cxSync/status/statusPage");
@@ -156,7 +157,7 @@ namespace mFAP
 
         private async void AdvanceOptions_Appearing(object sender, EventArgs e)
         {
-            await App.AuthorizeAndAuthenticateCxSync("20CAA002-BD6C-4ECA-9E2D-278C92FBDE6F");
+            await App.AuthorizeAndAuthenticateCxSync(Security.SEC_CXSYNC_REINIT);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using ObvaZo.Mobile.CxPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using WinFAPNames;
 
 namespace mFAP.Views.Material
 {
@@ -55,7 +56,7 @@ namespace mFAP.Views.Material
         {
             // Read access is granted if either of the two rights covers the article's mandant; the
             // two results are OR-ed bit by bit before testing.
-            UInt32 articleRight = App.GetRight(new Guid("86B981FF-AC3F-4C00-8460-F1A7538FFDE7"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid) | App.GetRight(new Guid("53772D48-FC0C-4AB2-B6A0-D5CFC7A94B85"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
+            UInt32 articleRight = App.GetRight(new Guid(Security.SEC_ARTIKEL_STAMMDATEN), new Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), viewModel.ArticleViewModel.MandantGuid) | App.GetRight(new Guid(Security.SEC_ARTIKEL_DETAIL), new Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), viewModel.ArticleViewModel.MandantGuid);
 
             // Read and write are both taken from the combined mask.
             if (CxSec.IsRight(articleRight, CxSec.SEC_RIGHT_READ) == false)

@@ -12,6 +12,7 @@ using Xamarin.Forms.Xaml;
 using System.Linq;
 using System.Threading.Tasks;
 using mFAP.Views.Common;
+using WinFAPNames;
 
 namespace mFAP.Views.Material
 {
@@ -74,7 +75,7 @@ namespace mFAP.Views.Material
 
 		async Task Authenticate()
 		{
-			if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("F2E214BB-3BDF-4194-B9E8-025BE0B55A09"), CxSec.SEC_RIGHT_READ))
+			if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate(Security.SEC_ARTIKEL_JOURNAL), CxSec.SEC_RIGHT_READ))
 			{
 				await DisplayAlert(Resx.AppResources.AppName, Resx.AppResources.NoAccessRightMessage, Resx.AppResources.OK);
 				await Shell.Current.GoToAsync("//home/homePage");
@@ -83,8 +84,8 @@ namespace mFAP.Views.Material
 
 		void ApplySecurity()
 		{
-			uint security = App.GetRight(new Guid("F2E214BB-3BDF-4194-B9E8-025BE0B55A09"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
-			uint securityUserGroup = CxSec.GetRight(new Guid("F2E214BB-3BDF-4194-B9E8-025BE0B55A09"));
+			uint security = App.GetRight(new Guid(Security.SEC_ARTIKEL_JOURNAL), new Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), viewModel.ArticleViewModel.MandantGuid);
+			uint securityUserGroup = CxSec.GetRight(new Guid(Security.SEC_ARTIKEL_JOURNAL));
 
 			// Each call starts from everything disabled and read-only, then enables only what the
 			// current rights and selection allow.

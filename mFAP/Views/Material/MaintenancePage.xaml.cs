@@ -10,6 +10,7 @@ using mFAP.Resx;
 using mFAP.Classes;
 using ObvaZo.Mobile.CxPool;
 using mFAP.Views.Common;
+using WinFAPNames;
 
 namespace mFAP.Views.Material
 {
@@ -64,7 +65,7 @@ namespace mFAP.Views.Material
 
         async Task Authenticate()
         {
-            var right = await App.AuthorizeAndAuthenticate("475979CC-320B-4627-8464-C831710D87D9");
+            var right = await App.AuthorizeAndAuthenticate(Security.SEC_ARTIKEL_WARTUNG);
 
             if (!CxSec.IsRight(right, CxSec.SEC_RIGHT_READ))
             {
@@ -79,8 +80,8 @@ namespace mFAP.Views.Material
         /// </summary>
         void ApplySecurity()
         {
-            uint articleRight = App.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid);
-            uint userGroupRight = CxSec.GetRight(new Guid("475979CC-320B-4627-8464-C831710D87D9"));
+            uint articleRight = App.GetRight(new Guid(Security.SEC_ARTIKEL_WARTUNG), new Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), viewModel.ArticleViewModel.MandantGuid);
+            uint userGroupRight = CxSec.GetRight(new Guid(Security.SEC_ARTIKEL_WARTUNG));
 
             AddToolBarItem.IsEnabled = false;
             EditToolBarItem.IsEnabled = false;

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CxPool = ObvaZo.Mobile.CxPool;
+using WinFAPNames;
 
 namespace mFAP.Views.Material
 {
@@ -70,7 +71,7 @@ namespace mFAP.Views.Material
 
         private async Task Authenticate()
         {
-            uint right = await App.AuthorizeAndAuthenticate("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F");
+            uint right = await App.AuthorizeAndAuthenticate(Security.SEC_ARTIKEL_MATERIAL);
             if (!CxPool.CxSec.IsRight(right, CxPool.CxSec.SEC_RIGHT_READ))
             {
                 // With no Read right the user is told and sent to the home page.
@@ -82,8 +83,8 @@ namespace mFAP.Views.Material
 
         private void ApplySecurity()
         {
-            viewModel.SecRightSelected = (App.GetRight(new Guid("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F"), new Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), viewModel.ArticleViewModel.MandantGuid));
-            viewModel.SecRightMaterial = CxPool.CxSec.GetRight(new Guid("43EC1CB9-99C8-4E61-B23C-C3B378D5A52F"));
+            viewModel.SecRightSelected = (App.GetRight(new Guid(Security.SEC_ARTIKEL_MATERIAL), new Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), viewModel.ArticleViewModel.MandantGuid));
+            viewModel.SecRightMaterial = CxPool.CxSec.GetRight(new Guid(Security.SEC_ARTIKEL_MATERIAL));
 
             // Every call starts from everything disabled and read-only, then turns on only what
             // the licence, rights and current selection allow, and nothing for an article not

@@ -15,6 +15,7 @@ using ObvaZo.Mobile.CxPool;
 using mFAP.Models;
 using mFAP.Views.Common;
 using Xamarin.Forms.Xaml;
+using WinFAPNames;
 
 namespace mFAP.Views.Person
 {
@@ -73,7 +74,7 @@ namespace mFAP.Views.Person
 
         private async Task<bool> Authenticate()
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("7556AB0C-D847-41F0-888C-27D5B35B6516"), CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate(Security.SEC_PERSON_MATERIAL), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync("//home/homePage");
@@ -84,9 +85,9 @@ namespace mFAP.Views.Person
 
         private void ApplySecurity()
         {
-            viewModel.SecRightSelected = App.GetRight(new System.Guid("7556AB0C-D847-41F0-888C-27D5B35B6516"), new System.Guid("B2ECBA8A-5F0A-4B36-93AB-9C90C950AAAC"), viewModel.PersonViewModel.MandantGuid);
+            viewModel.SecRightSelected = App.GetRight(new System.Guid(Security.SEC_PERSON_MATERIAL), new System.Guid(Security.SEC_DATEN_MANDANT_PERSON), viewModel.PersonViewModel.MandantGuid);
            
-            viewModel.SecRightMaterial = CxSec.GetRight(new System.Guid("7556AB0C-D847-41F0-888C-27D5B35B6516"));
+            viewModel.SecRightMaterial = CxSec.GetRight(new System.Guid(Security.SEC_PERSON_MATERIAL));
 
             // Every call starts from all buttons disabled and read-only mode, so rights only ever
             // grant; a deselection or person change therefore drops rights a previous selection
@@ -125,7 +126,7 @@ namespace mFAP.Views.Person
                             // (MandantGuid), so a multi-selection across clients is judged item by
                             // item; one item without edit right makes the icon and display mode
                             // read-only.
-                            var right = App.GetRight(new System.Guid("1149E242-0BE9-45BC-B4F6-F091BBC697A4"), materialVM.MandantGuid);                           
+                            var right = App.GetRight(new System.Guid(Security.SEC_DATEN_MANDANT_ARTIKEL), materialVM.MandantGuid);                           
 
                             // Edit is enabled whenever any own-client item is selected, even
                             // without edit right; it then opens read-only with the "read" icon.

@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
 using ZXing.QrCode;
+using WinFAPNames;
 
 namespace mFAP.Views.Wartungsplan
 {
@@ -48,7 +49,7 @@ namespace mFAP.Views.Wartungsplan
 
         async Task<bool> Authenticate()
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("BFB11FC3-4664-45E8-9127-FAE9D21B342D"), CxSec.SEC_RIGHT_READ))
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate(Security.SEC_WARTUNGSPLAN_CHECKLISTE), CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
                 await Shell.Current.GoToAsync(@"//home/homePage");

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
+using WinFAPNames;
 
 namespace mFAP.Views.Wartungsplan
 {
@@ -43,7 +44,7 @@ namespace mFAP.Views.Wartungsplan
 
         private async Task<bool> Authenticate()
         {
-            var right = await App.AuthorizeAndAuthenticate("0BFB7829-74E3-47FD-A848-C357473696DD");
+            var right = await App.AuthorizeAndAuthenticate(Security.SEC_WARTUNGSPLAN_STAMMDATEN);
             // The read right is required for this page; without it the no-access alert is shown
             // and the page navigates back to the home page.
             if (!CxSec.IsRight(right, CxSec.SEC_RIGHT_READ))

@@ -9,6 +9,7 @@ using mFAP.Resx;
 using mFAP.ViewModels.Wartungsplan;
 
 using mFAP.Classes;
+using WinFAPNames;
 
 namespace mFAP.Views.Wartungsplan
 {
@@ -51,7 +52,7 @@ namespace mFAP.Views.Wartungsplan
 
         private async Task<bool> Authenticate()
         {
-            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate("28FD106F-D94E-44B3-B77B-BE4AC9C9F85D"),
+            if (!CxSec.IsRight(await App.AuthorizeAndAuthenticate(Security.SEC_WARTUNGSPLAN_DETAIL),
                 CxSec.SEC_RIGHT_READ))
             {
                 await DisplayAlert(AppResources.AppName, AppResources.NoAccessRightMessage, AppResources.OK);
