@@ -14,7 +14,6 @@ using mFAP.Resx;
 using ObvaZo.Mobile.CxPool;
 using mFAP.Models;
 using mFAP.Views.Common;
-using Xamarin.Forms.Xaml;
 using WinFAPNames;
 
 namespace mFAP.Views.Person
