@@ -17,7 +17,7 @@ namespace ObvaZo.Mobile.CxPool.ViewModel.CxSync
         private int synchronizationIntervalIndex;
         private string associatedWithClient;
         private int selectedSynchronizationIntervalIndex;
-        public List<SnychronizationInterval> synchronizationIntervalsDefault;
+        public List<SynchronizationInterval> synchronizationIntervalsDefault;
         public ObservableCollection<string> synchronizationIntervals;
 
         private string synchronizationInterval = string.Empty;
@@ -63,7 +63,7 @@ namespace ObvaZo.Mobile.CxPool.ViewModel.CxSync
         public int SynchronizationIntervalIndex { get => synchronizationIntervalIndex; set => SetProperty(ref synchronizationIntervalIndex, value); }
         public string AssociatedWithClient { get => associatedWithClient; set => SetProperty(ref associatedWithClient, value); }
         public int SelectedSynchronizationIntervalIndex { get => selectedSynchronizationIntervalIndex; set => SetProperty(ref selectedSynchronizationIntervalIndex, value); }
-        public List<SnychronizationInterval> SynchronizationIntervalsDefault { get => synchronizationIntervalsDefault; set => SetProperty(ref synchronizationIntervalsDefault, value); }
+        public List<SynchronizationInterval> SynchronizationIntervalsDefault { get => synchronizationIntervalsDefault; set => SetProperty(ref synchronizationIntervalsDefault, value); }
         public ObservableCollection<string> SynchronizationIntervals { get => synchronizationIntervals; set => SetProperty(ref synchronizationIntervals, value); }
         
         public string SynchronizationInterval { get => synchronizationInterval; set => SetProperty(ref synchronizationInterval, value); }
@@ -82,22 +82,22 @@ namespace ObvaZo.Mobile.CxPool.ViewModel.CxSync
         /// The Index values are what the configuration stores, so changing or reusing one changes
         /// the meaning of saved settings. Labels are built from the current resources on each call.
         /// </summary>
-        private static List<SnychronizationInterval> GetSynchronizationIntervalsDefault()
+        private static List<SynchronizationInterval> GetSynchronizationIntervalsDefault()
         {
-            return new List<SnychronizationInterval>
+            return new List<SynchronizationInterval>
             {
-                new SnychronizationInterval { Index = 0, Label = AppResources.Inactive },
-                new SnychronizationInterval { Index = -1, Label = AppResources.Automatic },
-                new SnychronizationInterval { Index = 1, Label = "1 " + AppResources.Minute },
-                new SnychronizationInterval { Index = 2, Label = "2 " + AppResources.Minutes },
-                new SnychronizationInterval { Index = 3, Label = "5 " + AppResources.Minutes },
-                new SnychronizationInterval { Index = 4, Label = "10 " + AppResources.Minutes },
-                new SnychronizationInterval { Index = 5, Label = "30 " + AppResources.Minutes },
-                new SnychronizationInterval { Index = 6, Label = "1 " + AppResources.Hour},
-                new SnychronizationInterval { Index = 7, Label = "2 " + AppResources.Hours},
-                new SnychronizationInterval { Index = 8, Label = "4 " + AppResources.Hours},
-                new SnychronizationInterval { Index = 9, Label = "8 " + AppResources.Hours},
-                new SnychronizationInterval { Index = 10, Label = "12 " + AppResources.Hours}
+                new SynchronizationInterval { Index = 0, Label = AppResources.Inactive },
+                new SynchronizationInterval { Index = -1, Label = AppResources.Automatic },
+                new SynchronizationInterval { Index = 1, Label = "1 " + AppResources.Minute },
+                new SynchronizationInterval { Index = 2, Label = "2 " + AppResources.Minutes },
+                new SynchronizationInterval { Index = 3, Label = "5 " + AppResources.Minutes },
+                new SynchronizationInterval { Index = 4, Label = "10 " + AppResources.Minutes },
+                new SynchronizationInterval { Index = 5, Label = "30 " + AppResources.Minutes },
+                new SynchronizationInterval { Index = 6, Label = "1 " + AppResources.Hour},
+                new SynchronizationInterval { Index = 7, Label = "2 " + AppResources.Hours},
+                new SynchronizationInterval { Index = 8, Label = "4 " + AppResources.Hours},
+                new SynchronizationInterval { Index = 9, Label = "8 " + AppResources.Hours},
+                new SynchronizationInterval { Index = 10, Label = "12 " + AppResources.Hours}
             };
         }
     }
