@@ -43,10 +43,10 @@ namespace ObvaZo.Mobile.CxPool
         {
             try
             {
-                using ( SHA512 sha256Hash = SHA512.Create() )
+                using ( SHA512 sha512 = SHA512.Create() )
                 {
                     byte[] bytes = Encoding.UTF8.GetBytes( plain );
-                    byte[] hash = sha256Hash.ComputeHash( bytes );
+                    byte[] hash = sha512.ComputeHash( bytes );
                     return newPrefix + Convert.ToBase64String( hash );
                 }
             }
@@ -141,11 +141,11 @@ namespace ObvaZo.Mobile.CxPool
             MD5 hash = MD5.Create();
             if ( 128 == hash.HashSize )
             {
-                byte[] b1 = hash.ComputeHash( Encoding.Unicode.GetBytes( keyPw ) );
-                byte[] b2 = hash.ComputeHash( Encoding.Unicode.GetBytes( ivPw ) );
-                Buffer.BlockCopy( b1, 0, key, 0, 16 );
-                Buffer.BlockCopy( b2, 0, key, 16, 16 );
-                Buffer.BlockCopy( b1, 0, iv, 0, 16 );
+                byte[] keyPwHash = hash.ComputeHash( Encoding.Unicode.GetBytes( keyPw ) );
+                byte[] ivPwHash = hash.ComputeHash( Encoding.Unicode.GetBytes( ivPw ) );
+                Buffer.BlockCopy( keyPwHash, 0, key, 0, 16 );
+                Buffer.BlockCopy( ivPwHash, 0, key, 16, 16 );
+                Buffer.BlockCopy( keyPwHash, 0, iv, 0, 16 );
             }
         }
     }
