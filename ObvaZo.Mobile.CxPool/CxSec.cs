@@ -155,17 +155,17 @@ namespace ObvaZo.Mobile.CxPool
 			}
 
             // old hash stored
-            bool bUpperCase = true;
+            bool bAscii = true;
 			if (savedHash.StartsWith("FEFF"))
 			{
-				bUpperCase = false;
+				bAscii = false;
 				savedHash = savedHash.Remove(0, 4);
 			}
 			if (15 <= savedHash.Length)
 				salt = savedHash.Substring(0, 15);
 
 			string toHash = salt + userID + plainPassword;
-			return (salt + CxCrypt.HashMd5(toHash, bUpperCase) == savedHash);
+			return (salt + CxCrypt.HashMd5(toHash, bAscii) == savedHash);
         }
 
 		/// <summary>
@@ -470,10 +470,10 @@ namespace ObvaZo.Mobile.CxPool
 		/// <returns>Bitmask with right from sec (set flags set)</returns>
 		public static uint GetRight(Guid function, Guid entity, string instance)
 		{
-			uint removeRight = CxSec.GetRight(CxSec.GetActiveUser(), function);
+			uint functionRight = CxSec.GetRight(CxSec.GetActiveUser(), function);
 			uint restrictionRight = CxSec.GetRight(CxSec.GetActiveUser(), entity, instance);
 
-			return removeRight & restrictionRight;
+			return functionRight & restrictionRight;
 		}
 
 		/**

@@ -152,10 +152,10 @@ namespace ObvaZo.Mobile.CxPool
 		public static bool CheckPassword(string plainPassword, string savedHash, string userID)
 		{
 			// savedHash must be a valid 32 character length MD5 hash with a 15 charecter salt start preamble
-			bool lowerCase = true;
+			bool ascii = true;
 			if (savedHash.StartsWith("FEFF"))
 			{
-				lowerCase = false;
+				ascii = false;
 				savedHash = savedHash.Remove(0, 4);
 			}
 
@@ -171,7 +171,7 @@ namespace ObvaZo.Mobile.CxPool
 			string sHash = savedSalt + userID + plainPassword;
 
 			// compute the total hash string for this password
-			return savedSalt + CxCrypt.HashMd5(sHash, lowerCase) == savedHash;
+			return savedSalt + CxCrypt.HashMd5(sHash, ascii) == savedHash;
 		}
 	}
 }
