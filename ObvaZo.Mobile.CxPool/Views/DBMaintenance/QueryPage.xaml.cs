@@ -56,10 +56,10 @@ namespace ObvaZo.Mobile.CxPool.Views.DBMaintenance
             {
                 // Cells get an opaque background matching the theme so that only the spacing shows
                 // gray.
-                Color selectedColor = Color.White;
+                Color cellColor = Color.White;
                 if (Application.Current.RequestedTheme == OSAppTheme.Dark)
                 {
-                    selectedColor = Color.Black;
+                    cellColor = Color.Black;
                 }
                 // Clear removes the previous grid from the layout before a new one is created, so
                 // repeated runs never stack tables.
@@ -89,31 +89,31 @@ namespace ObvaZo.Mobile.CxPool.Views.DBMaintenance
                             if (grid.Children.Count <= 0)
                             {
                                 grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
-                                Label label = new Label() { BackgroundColor = selectedColor, Padding = 2 };
-                                grid.Children.Add(label);
+                                Label cornerLabel = new Label() { BackgroundColor = cellColor, Padding = 2 };
+                                grid.Children.Add(cornerLabel);
                                 for (int i = 0; i < reader.FieldCount; i++)
                                 {
                                     grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
-                                    Label column = new Label() { BackgroundColor = selectedColor, Text = reader.GetName(i), FontAttributes = FontAttributes.Bold, Padding = 2 };
-                                    Grid.SetColumn(column, i + 1);
-                                    grid.Children.Add(column);
+                                    Label headerLabel = new Label() { BackgroundColor = cellColor, Text = reader.GetName(i), FontAttributes = FontAttributes.Bold, Padding = 2 };
+                                    Grid.SetColumn(headerLabel, i + 1);
+                                    grid.Children.Add(headerLabel);
                                 }
                             }
                             // Only data rows get a RowDefinition, so the grid ends up with one row
                             // definition fewer than the rows it uses for cells.
                             grid.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
-                            Label label0 = new Label() { BackgroundColor = selectedColor, Text = rowNumber.ToString(), Padding = 2 };
-                            Grid.SetColumn(label0, 0);
+                            Label rowNumberLabel = new Label() { BackgroundColor = cellColor, Text = rowNumber.ToString(), Padding = 2 };
+                            Grid.SetColumn(rowNumberLabel, 0);
                             // Data rows start at grid row 1 because row 0 holds the header;
                             // rowNumber doubles as the grid row index and the visible row number.
-                            Grid.SetRow(label0, rowNumber);
-                            grid.Children.Add(label0);
+                            Grid.SetRow(rowNumberLabel, rowNumber);
+                            grid.Children.Add(rowNumberLabel);
                             for (int i = 0; i < reader.FieldCount; i++)
                             {
-                                Label label1 = new Label() { BackgroundColor = selectedColor, Text = reader[i].ToString(), Padding = 2 };
-                                Grid.SetColumn(label1, i + 1);
-                                Grid.SetRow(label1, rowNumber);
-                                grid.Children.Add(label1);
+                                Label cellLabel = new Label() { BackgroundColor = cellColor, Text = reader[i].ToString(), Padding = 2 };
+                                Grid.SetColumn(cellLabel, i + 1);
+                                Grid.SetRow(cellLabel, rowNumber);
+                                grid.Children.Add(cellLabel);
                             }
                             rowNumber++;
                         }
