@@ -154,7 +154,7 @@ namespace ObvaZo.Mobile.CxPool.ViewModels.Authenticator
             {
                 UserDialogs.Instance.ShowLoading();
 
-                CxDatabase.ExecSQL(String.Format("DELETE FROM Authenticator"));
+                CxDatabase.ExecSQL("DELETE FROM Authenticator");
             }
             catch (Exception ex)
             {

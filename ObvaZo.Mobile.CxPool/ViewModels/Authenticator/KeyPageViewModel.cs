@@ -14,12 +14,12 @@ namespace ObvaZo.Mobile.CxPool.ViewModels.Authenticator
         /// </summary>
         public async Task Save(string issuer, string key, int digits, int period)
         {
-            var keyDialog = string.Empty;
+            var storedKey = string.Empty;
             if(!string.IsNullOrEmpty(key))
             {
                 // Spaces are removed and letters made lower case, so "ABCD EFGH" is stored as
                 // "abcdefgh"; a null key is stored as an empty string.
-                keyDialog = key.Replace(" ", "").ToLower();
+                storedKey = key.Replace(" ", "").ToLower();
             }            
 
             try
@@ -28,7 +28,7 @@ namespace ObvaZo.Mobile.CxPool.ViewModels.Authenticator
 
                 // The delete runs on its own before the insert and not in the same transaction, so
                 // a failed insert leaves no account stored.
-                CxDatabase.ExecSQL(String.Format("DELETE FROM Authenticator"));
+                CxDatabase.ExecSQL("DELETE FROM Authenticator");
 
                 using (var dbCon = CxDatabase.GetOpenDBConnection)
                 {
@@ -40,7 +40,7 @@ namespace ObvaZo.Mobile.CxPool.ViewModels.Authenticator
                             VALUES (@strIssuer, @strKey, @lDigits, @lPeriod, STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME'))";
 
                         dbCmd.Parameters.AddWithValue("@strIssuer", !string.IsNullOrEmpty(issuer) ? issuer : string.Empty);
-                        dbCmd.Parameters.AddWithValue("@strKey", keyDialog);
+                        dbCmd.Parameters.AddWithValue("@strKey", storedKey);
                         dbCmd.Parameters.AddWithValue("@lDigits", digits);
                         dbCmd.Parameters.AddWithValue("@lPeriod", period);
 

@@ -109,7 +109,7 @@ namespace ObvaZo.Mobile.VelroZa.Views.Authenticator
                             key,
                             viewModel.GetDigits(),
                             period
-                        ).ToString(),
+                        ),
                         ".{3}", "$0 "
                     );
                     //since using binding to IsVisible does not work on UWP & Android 
@@ -152,9 +152,9 @@ namespace ObvaZo.Mobile.VelroZa.Views.Authenticator
                 // Folds the seconds onto the period, so with a 30-second period second 45 gives
                 // (45-30)/30 = 0.5. This holds only while period is at most 60 and divides a
                 // minute evenly.
-                double step = (sec % period) / Convert.ToDouble(period);
+                double progress = (sec % period) / Convert.ToDouble(period);
 
-                Device.BeginInvokeOnMainThread(() => progressBar.ProgressTo(step, 500, Easing.Linear));
+                Device.BeginInvokeOnMainThread(() => progressBar.ProgressTo(progress, 500, Easing.Linear));
             }
         }
 
