@@ -225,10 +225,9 @@ namespace ObvaZo.Mobile.CxPool
 			}
 			if ( ONLY_ERROR_MESSAGE != theException.Message )
 			{
-				Type theException_type = theException.GetType();
 				sb.Append( "\r\nEXCEPTION-TYP" );
 				sb.Append( ":\r\n" );
-				sb.Append( theException_type.FullName.ToString() );
+				sb.Append( theException.GetType().FullName );
 			}
 
 			sb.Append( "\r\nCALLER" );
@@ -242,7 +241,7 @@ namespace ObvaZo.Mobile.CxPool
 				}
 				else
 				{
-					sb.Append( caller_type.FullName.ToString() );
+					sb.Append( caller_type.FullName );
 				}
 				sb.Append( ":\r\n" );
 			}
