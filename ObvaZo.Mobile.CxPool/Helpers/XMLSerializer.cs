@@ -27,7 +27,7 @@ namespace ObvaZo.Mobile.CxPool.Helpers
                         serializer.Serialize(textWriter, obj);
                         // The writer emits a UTF-8 preamble, so the returned string may begin with
                         // a byte order mark ahead of the XML declaration.
-                        returnValue = (ByteArrayToStringUtf8(((MemoryStream)textWriter.BaseStream).ToArray()));
+                        returnValue = ByteArrayToStringUtf8(stream.ToArray());
                     }
                 }
             }
@@ -71,15 +71,13 @@ namespace ObvaZo.Mobile.CxPool.Helpers
         private static string ByteArrayToStringUtf8(byte[] value)
         {
             UTF8Encoding enc = new UTF8Encoding();
-            string data = enc.GetString(value);
-            return data;
+            return enc.GetString(value);
         }
 
         private static byte[] StringToByteArrayUtf8(string value)
         {
             UTF8Encoding enc = new UTF8Encoding();
-            byte[] data = enc.GetBytes(value);
-            return data;
+            return enc.GetBytes(value);
         }
     }
 }
