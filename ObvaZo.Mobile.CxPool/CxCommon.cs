@@ -477,7 +477,7 @@ namespace ObvaZo.Mobile.CxPool
 						using ( SqliteCommand cmd = conn.CreateCommand() )
 						{
 							cmd.CommandType = CommandType.Text;
-							cmd.CommandText = @"INSERT INTO syncScreenshot(imgGIF, dtTimestamp) VALUES (@gif, STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME'))";
+							cmd.CommandText = $@"INSERT INTO syncScreenshot(imgGIF, dtTimestamp) VALUES (@gif, {CxDatabase.SQL_DATETIME_NOW})";
 							cmd.Parameters.AddWithValue( "@gif", gif );
 							cmd.ExecuteNonQuery();
 						}

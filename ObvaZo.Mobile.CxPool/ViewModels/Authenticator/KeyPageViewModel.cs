@@ -36,8 +36,8 @@ namespace ObvaZo.Mobile.CxPool.ViewModels.Authenticator
                     {
                         dbCmd.CommandType = CommandType.Text;
                         // The timestamp uses the device's local time with fractional seconds.
-                        dbCmd.CommandText = @"INSERT INTO [Authenticator]([strIssuer],[strKey],[lDigits],[lPeriod],[dtTimestamp])
-                            VALUES (@strIssuer, @strKey, @lDigits, @lPeriod, STRFTIME('%Y-%m-%d %H:%M:%f', 'NOW', 'LOCALTIME'))";
+                        dbCmd.CommandText = $@"INSERT INTO [Authenticator]([strIssuer],[strKey],[lDigits],[lPeriod],[dtTimestamp])
+                            VALUES (@strIssuer, @strKey, @lDigits, @lPeriod, {CxDatabase.SQL_DATETIME_NOW})";
 
                         dbCmd.Parameters.AddWithValue("@strIssuer", !string.IsNullOrEmpty(issuer) ? issuer : string.Empty);
                         dbCmd.Parameters.AddWithValue("@strKey", storedKey);
