@@ -61,7 +61,7 @@ namespace ObvaZo.Mobile.CxPool
 				// The message is cut to 4000 characters before quotes are doubled.
 				CxDatabase.ExecSQL($@"
 					INSERT INTO syncCxDataLogger (guidID, lType, strMessage, dtTimestamp)
-					VALUES('{id.ToString()}', {(int) type}, '{CxDatabase.PSQL(msg, 4000)}', {CxDatabase.SQL_DATETIME_NOW})");
+					VALUES('{id}', {(int) type}, '{CxDatabase.PSQL(msg, 4000)}', {CxDatabase.SQL_DATETIME_NOW})");
 				}
 			catch(Exception)
 				{
