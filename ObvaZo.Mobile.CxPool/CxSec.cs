@@ -251,8 +251,7 @@ namespace ObvaZo.Mobile.CxPool
 							}
 
 							// Check password with strUserID
-							bool check = CheckPassword(strPassword, password, rUserID);
-							if (check)
+							if (CheckPassword(strPassword, password, rUserID))
 							{
                                 // Passwords are the same
 								strValidUserID = usrIDUserName;
@@ -262,8 +261,7 @@ namespace ObvaZo.Mobile.CxPool
 							{
 								// Check password with strUserID2
 								rUserID = drUser.GetString("strUserID2");
-								bool check2 = CheckPassword(strPassword, password, rUserID);
-								if (check2)
+								if (CheckPassword(strPassword, password, rUserID))
 								{
 									// Passwords are the same
 									strValidUserID = usrIDUserName;
