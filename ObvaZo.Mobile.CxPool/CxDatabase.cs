@@ -497,7 +497,7 @@ namespace ObvaZo.Mobile.CxPool
 					{
 					bool fExists = false;
 
-					string sqlSelect = $@"SELECT 1 FROM [{"CxSystem"}] WHERE [strAppName] = '{appName}'";
+					string sqlSelect = $@"SELECT 1 FROM [CxSystem] WHERE [strAppName] = '{appName}'";
 					using (SqliteCommand command = new SqliteCommand(sqlSelect, con))
 						{
 						// ExecuteScalar gives null when no row matches; a found row yields 1.
