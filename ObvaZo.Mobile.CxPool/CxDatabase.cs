@@ -340,17 +340,17 @@ namespace ObvaZo.Mobile.CxPool
 
 			if (Device.RuntimePlatform == Device.Android)
 				{
-				strKindOf = "MobileAndroid";
+				strKindOf = CxCommon.PARTNER_KINDOF_ANDROID;
 				}
 			else if (Device.RuntimePlatform == Device.iOS)
 				{
-				strKindOf = "MobileIOS";
+				strKindOf = CxCommon.PARTNER_KINDOF_IOS;
 				}
 			else if (Device.RuntimePlatform == Device.macOS)
 				{
 				// macOS is reported with the same kind as iOS; any other platform writes an empty
 				// strKindOf.
-				strKindOf = "MobileIOS";
+				strKindOf = CxCommon.PARTNER_KINDOF_IOS;
 				}
 
 			CxDatabase.ExecSQL($@"UPDATE syncCxSyncPartner SET strKindOf = '{strKindOf}', strVersion = '{strManifestVersion}', strPlatform = '{PSQL(strPlatform)}'
