@@ -340,17 +340,17 @@ namespace ObvaZo.Mobile.CxPool
 
 			if (Device.RuntimePlatform == Device.Android)
 				{
-				strKindOf = "MobileAndroid";
+				strKindOf = CxCommon.PARTNER_KINDOF_ANDROID;
 				}
 			else if (Device.RuntimePlatform == Device.iOS)
 				{
-				strKindOf = "MobileIOS";
+				strKindOf = CxCommon.PARTNER_KINDOF_IOS;
 				}
 			else if (Device.RuntimePlatform == Device.macOS)
 				{
 				// macOS is reported with the same kind as iOS; any other platform writes an empty
 				// strKindOf.
-				strKindOf = "MobileIOS";
+				strKindOf = CxCommon.PARTNER_KINDOF_IOS;
 				}
 
 			CxDatabase.ExecSQL($@"UPDATE syncCxSyncPartner SET strKindOf = '{strKindOf}', strVersion = '{strManifestVersion}', strPlatform = '{PSQL(strPlatform)}'
@@ -497,7 +497,7 @@ namespace ObvaZo.Mobile.CxPool
 					{
 					bool fExists = false;
 
-					string sqlSelect = $@"SELECT 1 FROM [{"CxSystem"}] WHERE [strAppName] = '{appName}'";
+					string sqlSelect = $@"SELECT 1 FROM [CxSystem] WHERE [strAppName] = '{appName}'";
 					using (SqliteCommand command = new SqliteCommand(sqlSelect, con))
 						{
 						// ExecuteScalar gives null when no row matches; a found row yields 1.

@@ -155,17 +155,17 @@ namespace ObvaZo.Mobile.CxPool
 			}
 
             // old hash stored
-            bool bUpperCase = true;
+            bool bAscii = true;
 			if (savedHash.StartsWith("FEFF"))
 			{
-				bUpperCase = false;
+				bAscii = false;
 				savedHash = savedHash.Remove(0, 4);
 			}
 			if (15 <= savedHash.Length)
 				salt = savedHash.Substring(0, 15);
 
 			string toHash = salt + userID + plainPassword;
-			return (salt + CxCrypt.HashMd5(toHash, bUpperCase) == savedHash);
+			return (salt + CxCrypt.HashMd5(toHash, bAscii) == savedHash);
         }
 
 		/// <summary>
@@ -251,8 +251,7 @@ namespace ObvaZo.Mobile.CxPool
 							}
 
 							// Check password with strUserID
-							bool check = CheckPassword(strPassword, password, rUserID);
-							if (check)
+							if (CheckPassword(strPassword, password, rUserID))
 							{
                                 // Passwords are the same
 								strValidUserID = usrIDUserName;
@@ -262,8 +261,7 @@ namespace ObvaZo.Mobile.CxPool
 							{
 								// Check password with strUserID2
 								rUserID = drUser.GetString("strUserID2");
-								bool check2 = CheckPassword(strPassword, password, rUserID);
-								if (check2)
+								if (CheckPassword(strPassword, password, rUserID))
 								{
 									// Passwords are the same
 									strValidUserID = usrIDUserName;
@@ -470,10 +468,10 @@ namespace ObvaZo.Mobile.CxPool
 		/// <returns>Bitmask with right from sec (set flags set)</returns>
 		public static uint GetRight(Guid function, Guid entity, string instance)
 		{
-			uint removeRight = CxSec.GetRight(CxSec.GetActiveUser(), function);
+			uint functionRight = CxSec.GetRight(CxSec.GetActiveUser(), function);
 			uint restrictionRight = CxSec.GetRight(CxSec.GetActiveUser(), entity, instance);
 
-			return removeRight & restrictionRight;
+			return functionRight & restrictionRight;
 		}
 
 		/**
