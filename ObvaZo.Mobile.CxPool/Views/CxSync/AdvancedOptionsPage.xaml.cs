@@ -5,6 +5,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
+using CxPoolNames;
 
 namespace ObvaZo.Mobile.CxPool.Views.CxSync
 {
@@ -30,12 +31,12 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
         /// </summary>
         private void Authorize()
         {
-            CxDatabase.DBLookup("1", "CxSecUser", "", out object foo);
-            if (foo != null)
+            CxDatabase.DBLookup("1", "CxSecUser", "", out object user);
+            if (user != null)
             {
                 // One right, read from this fixed Guid, governs both the delete and the
                 // reinitialize button.
-                uint sourceRight = CxSec.GetRight(new Guid("20CAA002-BD6C-4ECA-9E2D-278C92FBDE6F"));
+                uint sourceRight = CxSec.GetRight(new Guid(Security.SEC_FUNCID_CXSYNC_REINIT));
 
                 CxSec.ApplyRight(deleteDatabaseButton, sourceRight);
                 CxSec.ApplyRight(reinitializeSynchronizationButton, sourceRight);

@@ -4,6 +4,7 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using CxPoolNames;
 
 namespace ObvaZo.Mobile.CxPool.Views.CxSync
 {
@@ -41,8 +42,8 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
 			{
                 // The edit item's state is applied only after Refresh completes, and only when a
                 // user record exists.
-                uint moduleRight = CxSec.GetRight(new Guid("A9483095-6464-47E5-A0C7-8A6836E516FA"));
-				await Refresh(CxSec.IsRight(moduleRight, 1u));
+                uint moduleRight = CxSec.GetRight(new Guid(Security.SEC_FUNCID_CXSYNC_PARTNER));
+				await Refresh(CxSec.IsRight(moduleRight, CxSec.SEC_RIGHT_READ));
 				CxSec.ApplyRight(editToolBarItem, moduleRight);
             }
 		}

@@ -3,6 +3,7 @@ using ObvaZo.Mobile.CxPool.Resx;
 using ObvaZo.Mobile.CxPool.ViewModel;
 using ObvaZo.Mobile.CxPool.ViewModel.CxSync;
 using Xamarin.Forms;
+using CxPoolNames;
 
 namespace ObvaZo.Mobile.CxPool.Views.CxSync
 {
@@ -57,11 +58,11 @@ namespace ObvaZo.Mobile.CxPool.Views.CxSync
             CxDatabase.DBLookup("1", "CxSecUser", "", out object pk);
             if (pk != null)
             {
-                // Right bit 1 decides whether values are shown; the same right value also drives
+                // The read right decides whether values are shown; the same right value also drives
                 // the edit toolbar item.
-                uint r = CxSec.GetRight(new Guid("205AF275-FF69-40AD-9C7D-4FD03AF7607B"));
-                await Refresh(CxSec.IsRight(r, 1u) ? true : false);
-                CxSec.ApplyRight(editToolBarItem, r);              
+                uint right = CxSec.GetRight(new Guid(Security.SEC_FUNCID_CXSYNC_MANDAT));
+                await Refresh(CxSec.IsRight(right, CxSec.SEC_RIGHT_READ));
+                CxSec.ApplyRight(editToolBarItem, right);              
             }
         }
 
