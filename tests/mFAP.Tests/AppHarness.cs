@@ -131,6 +131,7 @@ namespace mFAP.Tests
 
         public void Dispose()
         {
+            StopPageTimers();
             ActivityThread.Quit();
             main.Join(Timeout);
             // The sync service's timer is disposed without waiting for its callbacks: its last run of the sync
@@ -138,6 +139,19 @@ namespace mFAP.Tests
             FieldInfo running = typeof(ObvaZo.Mobile.CxPool.CxSync.BackgroundJob).GetField("backgroundJobRunning", BindingFlags.Static | BindingFlags.NonPublic);
             SpinWait.SpinUntil(() => !(bool)running.GetValue(null), Timeout);
             log.Dispose();
+        }
+
+        // The end of the process also ends the timers of its pages (the authenticator's renews its password every
+        // second, reading the database, while it thinks itself shown).
+        static void StopPageTimers()
+        {
+            IEnumerable<Page> pages = Shell.Current?.Items.SelectMany(item => item.Items).SelectMany(section => section.Items)
+                .Select(content => ((IShellContentController)content).Page).Where(page => page != null) ?? Enumerable.Empty<Page>();
+            foreach (Page page in pages)
+                foreach (FieldInfo field in page.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Timer)))
+                    using (var done = new ManualResetEvent(false))
+                        if ((field.GetValue(page) as Timer)?.Dispose(done) == true)
+                            done.WaitOne(Timeout);
         }
 
         // The static fields of the app and its stand-ins as a new process has them, taken when the tests load.

@@ -284,7 +284,6 @@ namespace mFAP.Tests
                 await app.Until(NoModal);
                 Assert.Equal(new[] { "Typed|gezdgnbvgy3tqojq|6|30" }, Lines("SELECT strIssuer, strKey, lDigits, lPeriod FROM Authenticator"));
                 await app.Until(() => Shown().Replace(" ", "") == Otp("GEZDGNBVGY3TQOJQ", 30));
-                await app.GoTo("//home/homePage");   // the page's timer reads the database while it is shown, also after the app ends
             }
         }
 
